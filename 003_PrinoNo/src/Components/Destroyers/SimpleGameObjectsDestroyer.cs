@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace PrinoNo.CoreLib.Components.Destroyers {
+    [AddComponentMenu("PrinoNo/SimpleGameObjectsDestroyer")]
+    public class SimpleGameObjectsDestroyer : BaseGameObjectsDestroyer {
+        private void OnEnable() => DestroyAll();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PrinoNo.CoreLib.Components.Helpers {
+    public class SetNullParentHelper : MonoBehaviour {
+        private void Awake() {
+            transform.SetParent(null, true);
+        }
+    }
+}

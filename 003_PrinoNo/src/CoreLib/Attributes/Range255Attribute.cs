@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PrinoNo.CoreLib.Attributes
+{
+    public class Range255Attribute : PropertyAttribute
+    {
+    
+    }
+}

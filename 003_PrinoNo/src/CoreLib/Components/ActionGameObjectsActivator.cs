@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace PrinoNo.CoreLib.Components.Activators
+{
+    [AddComponentMenu("PrinoNo/" + nameof(ActionGameObjectsActivator))]
+    public class ActionGameObjectsActivator : BaseGameObjectsActivator
+    {
+        public void PerformActivateDeactivate(bool toActivate)
+        {
+            ActivateDeactivate(toActivate);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace PrinoNo.CoreLib.Patterns.Pool {
+    public static class PoolUtil {
+        public static void InitIfNotYet<T>(Pool<T> pool, T prefab, Transform container) where T : Component {
+            if ( !pool.IsInit ) {
+                pool.Init(prefab, container);
+            }
+        }
+
+        public static void DeactivateAndClear<T>(List<T> items, Pool<T> itemsPool) where T : Component {
+            items.ForEach(itemsPool.Deactivate);
+            items.Clear();
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace PrinoNo.CoreLib.Patterns.ServiceLocator.Service {
+    public interface IService {
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+namespace PrinoNo.CoreLib.Utils.UnityBased {
+  public static class CoroutinesUtil {
+    public static void CallAfter(float seconds, MonoBehaviour coroutineHolder, Action action) {
+      coroutineHolder.StartCoroutine(CallAfterCoroutine(seconds, action));
+    }
+
+    public static void CallNextFrame(MonoBehaviour coroutineHolder, Action action) =>
+      CallAfterFrames(coroutineHolder, action, 1);
+
+    public static void CallAfterFrames(MonoBehaviour coroutineHolder, Action action, int numFrames = 3) {
+      coroutineHolder.StartCoroutine(CallAfterFramesCoroutine(action, numFrames));
+    }
+
+    public static void ShowAndHide(float seconds, MonoBehaviour coroutineHolder, GameObject gameObject) {
+      if (!coroutineHolder.isActiveAndEnabled) return;
+      gameObject.SetActive(true);
+      CallAfter(seconds, coroutineHolder, () => gameObject.SetActive(false));
+    }
+
+    public static void StopIfNotNull(ref Coroutine coroutine, MonoBehaviour coroutineHolder) {
+      if (coroutine is not null) {
+        coroutineHolder.StopCoroutine(coroutine);
+        coroutine = null;
+      }
+    }
+
+    private static IEnumerator CallAfterCoroutine(float seconds, Action action) {
+      yield return new WaitForSeconds(seconds);
+      action.Invoke();
+    }
+
+    private static IEnumerator CallAfterFramesCoroutine(Action action, int numFrames) {
+      for (var i = 0; i < numFrames; i++) {
+        yield return null;
+      }
+
+      action.Invoke();
+    }
+  }
+}

@@ -1,0 +1,11 @@
+namespace PrinoNo.DebugLib.Model.Enumerations
+{
+    public enum DebugLevel
+    {
+        None = 0,
+        Low,
+        Medium,
+        High,
+        Uttermost
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrinoNo.ShadersLib.Legacy.Common.Enumerations {
+    public enum HsvChannel {
+        Hue,
+        Saturation,
+        Value
+    }
+}

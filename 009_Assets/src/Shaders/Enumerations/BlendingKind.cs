@@ -1,0 +1,9 @@
+namespace PrinoNo.ShadersLib.Enumerations {
+    public enum BlendingKind {
+        Default,
+        Multiply,
+        Screen,
+        HardLight,
+        Overlay
+    }
+}

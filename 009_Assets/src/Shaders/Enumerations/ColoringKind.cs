@@ -1,0 +1,8 @@
+namespace PrinoNo.ShadersLib.Enumerations {
+    public enum ColoringKind {
+        None,
+        Single,
+        Multi,
+        MultiAndNonColored
+    }
+}

@@ -1,0 +1,9 @@
+namespace PrinoNo.ShadersLib.Enumerations {
+    public enum ExtendedDetailKind {
+        None,
+        Albedo,
+        AlbedoNormal,
+        AlbedoUniversal,
+        AllMaps
+    }
+}

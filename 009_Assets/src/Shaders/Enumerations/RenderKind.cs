@@ -1,0 +1,7 @@
+namespace PrinoNo.ShadersLib.Enumerations {
+    public enum RenderKind {
+        Opaque,
+        AlphaTest,
+        AlphaBlend
+    }
+}

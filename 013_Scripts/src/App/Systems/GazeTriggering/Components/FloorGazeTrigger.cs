@@ -1,0 +1,6 @@
+namespace CyveVik.App.Systems.GazeTriggering.Components
+{
+    public class FloorGazeTrigger : BaseGazeTrigger
+    {
+    }
+}

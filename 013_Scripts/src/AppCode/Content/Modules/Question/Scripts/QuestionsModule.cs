@@ -1,0 +1,6 @@
+namespace CyveVik.Activities.Modules.Questions
+{
+	public class QuestionsModule : BaseActivitiesModule<QuestionsModule>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace CyveVik.Gamification.Modules.Lottery
+{
+    public class LotteryModule : BaseGamificationModule<LotteryModule>
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using CyveVik.Core.Constants;
+using CyveVik.Core.Modules.Localization.Components.Localizers;
+
+namespace CyveVik.Gamification.Modules.Polls.Components.Items.Diagram
+{
+    public class DiagramLegendItem : MonoBehaviour
+    {
+        [SerializeField] private Image _image;
+        [SerializeField] private TMP_Text _textPercent;
+        [SerializeField] private TextMeshProLocalizer _textLegend;
+
+        public void Set(string legend, int index, float percent)
+        {
+            _image.color = Colors.Palette[index % Colors.Palette.Length];
+            _textLegend.ChangeId(legend);
+            _textPercent.text = $"{percent * 100:f1}%";
+        }
+    }
+}

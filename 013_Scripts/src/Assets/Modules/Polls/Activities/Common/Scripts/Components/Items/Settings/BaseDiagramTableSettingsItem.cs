@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using CyveVik.Activities.Modules.Polls.Model.Data.Settings;
+using CyveVik.Activities.Screens.Subviews.Activities.Items;
+
+namespace CyveVik.Activities.Modules.Polls.Components.Items.Settings
+{
+    public abstract class BaseDiagramTableSettingsItem<T> : BaseSettingsItem<T> where T : BaseDiagramTableSettingsData, new()
+    {
+        [SerializeField]
+        protected Toggle _toggleCanSelectMany;
+    
+        [SerializeField]
+        protected TMP_InputField _inputFieldDelayBefore;
+    
+        [SerializeField]
+        protected TMP_InputField _inputFieldQuestionTimeLimit;
+
+        protected void SetInputsFromData()
+        {
+            _toggleCanSelectMany.isOn = Data.CanSelectMany;
+            _inputFieldDelayBefore.text = Data.DelayBefore.ToString();
+            _inputFieldQuestionTimeLimit.text = Data.QuestionTimeLimit.ToString();
+        }
+        
+        protected void SetDataFromInputs()
+        {
+            Data.CanSelectMany = _toggleCanSelectMany.isOn;
+            Data.DelayBefore = int.Parse(_inputFieldDelayBefore.text);
+            Data.QuestionTimeLimit = int.Parse(_inputFieldQuestionTimeLimit.text);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using TMPro;
+using UnityEngine;
+using CyveVik.Activities.Modules.Polls.Model.Data.Settings;
+using CyveVik.Activities.Screens.Subviews.Activities.Items;
+using CyveVik.Core.Systems.Communication;
+
+namespace CyveVik.Activities.Modules.Polls.Components.Items.Settings
+{
+    public class FigureColorPollSettingsItem : BaseSettingsItem<FigureColorSettingsData>
+    {
+        [SerializeField]
+        private TMP_InputField _inputFieldDelayBefore;
+        
+        protected override void Send(Action onSuccess)
+        {
+            Data.DelayBefore = int.Parse(_inputFieldDelayBefore.text);
+            CommunicationSystem.SendServerActivity(Data, onSuccess, Debug.LogException);
+        }
+
+        protected override void SetUiFromData()
+        {
+            _inputFieldDelayBefore.text = Data.DelayBefore.ToString();
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using Firebase.Firestore;
+using CyveVik.Libs.SerializationLib.Data.Stored.Shared;
+
+namespace CyveVik.Activities.Modules.Flipchart.Model.Data
+{
+    [FirestoreData]
+    public class FlipchartResultsData
+        : ServerSharedData
+    {
+        [FirestoreProperty]
+        public long ActivityStartId { get; set; }
+        [FirestoreProperty]
+        public List<int> IndexesOfUserCards { get; set; } = new List<int>();
+        [FirestoreProperty]
+        public List<float> CardsPositionsX { get; set; } = new List<float>();
+        [FirestoreProperty]
+        public List<float> CardsPositionsY { get; set; } = new List<float>();
+        [FirestoreProperty]
+        public List<bool> CardsResults { get; set; } = new List<bool>();
+        [FirestoreProperty]
+        public int BackgroundSpriteIndex { get; set; } = -1;
+    }
+}

@@ -1,0 +1,9 @@
+using CyveVik.App.Screens.Common.Popups.BasicPopups;
+
+namespace CyveVik.Gamification.Modules.Gathering
+{
+    //--------------------------------------------------------------------------------------------------------------
+    public class GatheringModule : BaseGamificationModule<GatheringModule>
+    {
+    }
+}

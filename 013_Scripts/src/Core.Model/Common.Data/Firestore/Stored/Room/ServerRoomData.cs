@@ -1,0 +1,9 @@
+using Firebase.Firestore;
+
+namespace CyveVik.Core.Model.Common.Data.Firestore.Stored.Room
+{
+    [FirestoreData]
+    public abstract class ServerRoomData : RoomStoredFirestoreData
+    {
+    }
+}

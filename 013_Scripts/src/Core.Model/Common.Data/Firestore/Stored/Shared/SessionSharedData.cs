@@ -1,0 +1,9 @@
+using Firebase.Firestore;
+
+namespace CyveVik.Core.Model.Common.Data.Firestore.Stored.Shared
+{
+    [FirestoreData]
+    public abstract class SessionSharedData : SharedStoredFirestoreData
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Firebase.Firestore;
+using CyveVik.Core.Model.Common.Enumerations;
+
+namespace CyveVik.Core.Model.Common.Data.Firestore.Volatile
+{
+    [FirestoreData]
+    public abstract class VolatileVisibleChatData : VolatileFirestoreData
+    {
+        public override VolatileLevel Level => VolatileLevel.NoVolatileDistribution;
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace CyveVik.Core.Services.Server.ServerTime
+{
+    public interface IServerTimeService
+    {
+        double GetLocalUnixTime();
+
+        Task<double> GetUnixTime();
+    }
+}

@@ -1,0 +1,6 @@
+namespace CyveVik.Activities.Modules.VideoHelmet
+{
+  public class VideoHelmetModule : BaseActivitiesModule<VideoHelmetModule>
+  {
+  }
+}

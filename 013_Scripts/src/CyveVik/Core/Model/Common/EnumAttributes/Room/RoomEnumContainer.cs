@@ -1,0 +1,8 @@
+using PrinoNo.EnumLib.Model.EnumAttributes;
+
+namespace CyveVik.Core.Model.Common.EnumAttributes.Room
+{
+    public class RoomEnumContainer : BaseEnumContainer<RoomEnumAttribute>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using CyveVik.Core.Components.Items;
+
+namespace CyveVik.Gamification.Modules.Presentations.Components.Items
+{
+    public class PresentationButtonItem : BaseButtonItem
+    {
+        protected override void HandleClick()
+        {
+            PresentationsModule.StartPresentationControl();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using CyveVik.App.Scopes;
+using CyveVik.Core.Services.Photon;
+using CyveVik.Core.Systems.Executing.Runtime;
+
+using static CyveVik.Libs.SerializationLib.Enumerations.VolatileLevel;
+
+namespace CyveVik.Activities.Modules.Lottery
+{
+	public class LotteryModule : BaseActivitiesModule<LotteryModule>
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using PrinoNo.CoreLib.Utils.UnityBased;
+
+namespace CyveVik.Activities.Modules.Polls.Components.Activators
+{
+	public class TeamFigureColorPollActivator : MonoBehaviour
+	{
+		private void OnEnable()
+		{
+			this.CallNextFrame(PollsModule.StartTeamFigureColorPoll);
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using CyveVik.Libs.SerializationLib.Enumerations;
+using PrinoNo.CoreLib.Patterns.Mvvm;
+
+namespace CyveVik.Activities.Modules.Polls.Model.Data.Common
+{
+    public class QuestionsPollData
+    {
+        public List<QuestionData> Questions { get; set; }
+    
+        public long ActivityStartId { get; set; }
+
+        public bool CanSelectMany { get; set; }
+    
+        public float QuestionTimeLimit { get; set; }
+        
+        public bool IsForTeam { get; set; }
+        
+        public int PlayerRoleCaptain { get; set; }
+    }
+}

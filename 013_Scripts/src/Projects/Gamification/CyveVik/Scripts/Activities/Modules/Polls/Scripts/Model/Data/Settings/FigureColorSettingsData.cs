@@ -1,0 +1,9 @@
+using Firebase.Firestore;
+
+namespace CyveVik.Activities.Modules.Polls.Model.Data.Settings
+{
+    [FirestoreData]
+    public class FigureColorSettingsData : BasePollSettingsData
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace CyveVik.Activities.Modules.SpecialChats
+{
+    public class SpecialChatsModule: BaseActivitiesModule<SpecialChatsModule> { }
+}

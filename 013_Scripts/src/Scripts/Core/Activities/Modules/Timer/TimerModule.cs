@@ -1,0 +1,4 @@
+namespace CyveVik.Activities.Modules.Timer
+{
+    public class TimerModule: BaseActivitiesModule<TimerModule> { }
+}

@@ -1,0 +1,43 @@
+using System;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using CyveVik.Core.Services.Content.Model.Enumerations;
+
+namespace CyveVik.Core.Services.Content.Model.Steps
+{
+    public abstract class BaseGenericStep<TObject> : BaseStep
+    {
+        private readonly string _key;
+        private readonly Action<TObject> _onSuccess;
+        protected AsyncOperationHandle<TObject> Handle { get; private set; }
+
+        protected BaseGenericStep(StepKind kind, float progressFactor, string key, Action<TObject> onSuccess, Action onFail) : base(kind, progressFactor, onFail)
+        {
+            _key = key;
+            _onSuccess = onSuccess;
+        }
+
+        protected override void LoadImpl()
+        {
+            Handle = Load(_key);
+            Handle.Completed += handle =>
+            {
+                if (Handle.Status == AsyncOperationStatus.Succeeded)
+                {
+                    State = StepState.LoadingSuccess;
+                    _onSuccess.Invoke(Handle.Result);
+                }
+                else
+                {
+                    HandleFail();
+                }
+            };
+        }
+
+        protected abstract AsyncOperationHandle<TObject> Load(string key);
+
+        protected override float GetProgressImpl()
+        {
+            return Handle.PercentComplete;
+        }
+    }
+}

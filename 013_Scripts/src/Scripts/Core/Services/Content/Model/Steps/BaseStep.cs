@@ -1,0 +1,59 @@
+using System;
+using CyveVik.Core.Services.Content.Model.Enumerations;
+
+namespace CyveVik.Core.Services.Content.Model.Steps
+{
+    public abstract class BaseStep
+    {
+        private readonly Action _onFail;
+        public StepKind Kind { get; }
+        public float ProgressFactor { get; }
+        public StepState State { get; protected set; }
+
+        protected BaseStep(StepKind kind, float progressFactor, Action onFail)
+        {
+            Kind = kind;
+            ProgressFactor = progressFactor;
+            _onFail = onFail;
+            State = StepState.Waiting;
+        }
+
+        public void Load()
+        {
+            State = StepState.Loading;
+            LoadImpl();
+        }
+
+        public void Release()
+        {
+            if (State != StepState.Released && State != StepState.Waiting)
+            {
+                State = StepState.Released;
+                ReleaseImpl();
+            }
+        }
+
+        public float GetProgress()
+        {
+            switch (State)
+            {
+                case StepState.Loading:
+                    return GetProgressImpl();
+                case StepState.LoadingSuccess:
+                    return 1f;
+                default:
+                    return 0;
+            }
+        }
+
+        protected void HandleFail()
+        {
+            State = StepState.LoadingFail;
+            _onFail.Invoke();
+        }
+
+        protected abstract void LoadImpl();
+        protected abstract void ReleaseImpl();
+        protected abstract float GetProgressImpl();
+    }
+}

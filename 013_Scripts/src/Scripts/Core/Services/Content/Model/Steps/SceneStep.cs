@@ -1,0 +1,27 @@
+using System;
+using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.ResourceManagement.ResourceProviders;
+using UnityEngine.SceneManagement;
+using CyveVik.Core.Services.Content.Model.Enumerations;
+
+namespace CyveVik.Core.Services.Content.Model.Steps
+{
+    public class SceneStep : BaseGenericStep<SceneInstance>
+    {
+        public SceneStep(StepKind kind, float progressFactor, string key, Action<SceneInstance> onSuccess, Action onFail)
+            : base(kind, progressFactor, key, onSuccess, onFail)
+        {
+        }
+
+        protected override void ReleaseImpl()
+        {
+            Addressables.UnloadSceneAsync(Handle, true);
+        }
+
+        protected override AsyncOperationHandle<SceneInstance> Load(string key)
+        {
+            return Addressables.LoadSceneAsync(key, LoadSceneMode.Additive, true, 100);
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace CyveVik.Activities.Components.Helpers
+{
+    public class SpriteAddressableHelper : MonoBehaviour
+    {
+        #region Fields
+
+        [SerializeField] private Image _image;
+        [SerializeField] private AssetReference _assetReference;
+        
+        private bool _isLoaded;
+        private Color _startColor;
+
+        #endregion
+
+
+
+        #region MonoBehaviour
+
+        private void Awake()
+        {
+            _startColor = _image.color;
+        }
+
+        private void OnEnable()
+        {
+            if (!_isLoaded)
+            {
+                _image.color = Color.clear;
+                _assetReference.LoadAssetAsync<Sprite>().Completed += LoadCompleteHandler;
+            }
+        }
+
+        private void OnDisable()
+        {
+            if (_isLoaded)
+            {
+                _isLoaded = false;
+                _image.sprite = null;
+                _assetReference.ReleaseAsset();
+                Resources.UnloadUnusedAssets();
+            }
+        }
+
+        #endregion
+
+
+
+        #region Handlers
+
+        private void LoadCompleteHandler(AsyncOperationHandle<Sprite> handler)
+        {
+            if (enabled)
+            {
+                _isLoaded = true;
+                _image.sprite = handler.Result;
+                _image.color = _startColor;
+            }
+            else
+            {
+                _assetReference.ReleaseAsset();
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+namespace CyveVik.App.Modules.Launcher.Model.Enumerations
+{
+    public enum LaunchingOptions
+    {
+        None = 0,
+        DisableFb = 1 << 0
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyveVik.Core.Constants
+{
+    public static class ShadersKeywords
+    {
+        public const string DetailMaps = "_DETAIL_MULX2";
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyveVik.Core.Model.Users.Interfaces
+{
+    public interface IUserIdProvider
+    {
+        int UserId { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace CyveVik.Gamification.Entities.Game
+{
+    public abstract class WithoutSettingsGameEntity : BaseGameEntity
+    {
+        protected override void PrepareGameRunning()
+        {
+            base.PrepareGameRunning();
+            StartGameRunning();
+        }
+    }
+}

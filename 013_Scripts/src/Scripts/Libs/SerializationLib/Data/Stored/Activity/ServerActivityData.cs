@@ -1,0 +1,9 @@
+using Firebase.Firestore;
+
+namespace CyveVik.Libs.SerializationLib.Data.Stored.Activity
+{
+    [FirestoreData]
+    public abstract class ServerActivityData : ActivityStoredData
+    {
+    }
+}

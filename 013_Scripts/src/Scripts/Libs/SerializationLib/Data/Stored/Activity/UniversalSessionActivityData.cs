@@ -1,0 +1,11 @@
+using Firebase.Firestore;
+using CyveVik.Libs.SerializationLib.Data.Common;
+
+namespace CyveVik.Libs.SerializationLib.Data.Stored.Activity
+{
+    [FirestoreData]
+    public class UniversalSessionActivityData : SessionActivityData
+    {
+        [FirestoreProperty] public UniversalSerializedData Data { get; set; } = new UniversalSerializedData();
+    }
+}

@@ -1,0 +1,9 @@
+using Firebase.Firestore;
+
+namespace CyveVik.Libs.SerializationLib.Data.Stored.Local
+{
+    [FirestoreData]
+    public abstract class LocalStoredData : StoredSerializedData
+    {
+    }
+}

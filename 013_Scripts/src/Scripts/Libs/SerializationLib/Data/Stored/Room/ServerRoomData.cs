@@ -1,0 +1,9 @@
+using Firebase.Firestore;
+
+namespace CyveVik.Libs.SerializationLib.Data.Stored.Room
+{
+    [FirestoreData]
+    public abstract class ServerRoomData : RoomStoredData
+    {
+    }
+}

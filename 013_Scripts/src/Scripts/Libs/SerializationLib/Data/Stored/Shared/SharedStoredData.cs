@@ -1,0 +1,9 @@
+using Firebase.Firestore;
+
+namespace CyveVik.Libs.SerializationLib.Data.Stored.Shared
+{
+    [FirestoreData]
+    public abstract class SharedStoredData : StoredSerializedData
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Firebase.Firestore;
+
+namespace CyveVik.Libs.SerializationLib.Data.Stored.User
+{
+    [FirestoreData]
+    public abstract class SessionUserData : UserStoredData
+    {
+    }
+}

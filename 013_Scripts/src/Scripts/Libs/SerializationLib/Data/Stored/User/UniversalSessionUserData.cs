@@ -1,0 +1,11 @@
+using Firebase.Firestore;
+using CyveVik.Libs.SerializationLib.Data.Common;
+
+namespace CyveVik.Libs.SerializationLib.Data.Stored.User
+{
+    [FirestoreData]
+    public class UniversalSessionUserData : SessionUserData
+    {
+        [FirestoreProperty] public UniversalSerializedData Data { get; set; } = new UniversalSerializedData();
+    }
+}

@@ -1,0 +1,10 @@
+using Firebase.Firestore;
+
+namespace CyveVik.Libs.SerializationLib.Data.Volatile
+{
+    [FirestoreData]
+    public abstract class VolatileNearbyRoomsData : VolatileSerializedData
+    {
+        public override Enumerations.VolatileLevel Level => Enumerations.VolatileLevel.NearbyRooms;
+    }
+}

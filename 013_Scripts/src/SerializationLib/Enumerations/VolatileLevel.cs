@@ -1,0 +1,11 @@
+namespace CyveVik.Libs.SerializationLib.Enumerations
+{
+    public enum VolatileLevel
+    {
+        NoVolatileDistribution,
+        Activity,
+        Room,
+        NearbyRooms,
+        Shared
+    }
+}

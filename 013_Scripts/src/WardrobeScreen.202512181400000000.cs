@@ -1,0 +1,4 @@
+namespace CyveVik.App.Screens.Preparing.Wardrobe {
+	public class WardrobeScreen : BasePreparingScreen {
+	}
+}

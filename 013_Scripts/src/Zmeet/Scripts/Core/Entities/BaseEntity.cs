@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CyveVik.Core.Entities
+{
+    public abstract class BaseEntity : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace CyveVik.Gamification.Modules.SpecialChats
+{
+    public class SpecialChatsModule : BaseGamificationModule<SpecialChatsModule> { }
+}

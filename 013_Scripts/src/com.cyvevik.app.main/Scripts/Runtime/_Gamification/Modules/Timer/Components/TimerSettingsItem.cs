@@ -1,0 +1,34 @@
+using System;
+using TMPro;
+using UnityEngine;
+using CyveVik.Core.Systems.Communication;
+using CyveVik.Gamification.Modules.Timer.Model.Data;
+using CyveVik.Gamification.Screens.Subviews.Games.Items;
+
+namespace CyveVik.Gamification.Modules.Timer.Components
+{
+    public class TimerSettingsItem : BaseGameSettingsItem<TimerSettingsData>
+    {
+        [SerializeField] private TMP_InputField _inputFieldStartTimeCaption;
+        [SerializeField] private TMP_InputField _inputFieldEndTimeCaption;
+        [SerializeField] private TMP_InputField _inputFieldRunningCaption;
+        [SerializeField] private TMP_InputField _inputFieldActiveDurationInSeconds;
+        
+        protected override void Send(Action onSuccess)
+        {
+            Data.ActiveDurationInSeconds = int.Parse(_inputFieldActiveDurationInSeconds.text);
+            Data.OptionalStartCaption = _inputFieldStartTimeCaption.text;
+            Data.OptionalEndCaption = _inputFieldEndTimeCaption.text;
+            Data.TimerRunningCaption = _inputFieldRunningCaption.text;
+            CommunicationSystem.SendServerShared(Data, onSuccess, Debug.LogException);
+        }
+
+        protected override void SetUiFromData()
+        {
+            _inputFieldStartTimeCaption.text = Data.OptionalStartCaption;
+            _inputFieldEndTimeCaption.text = Data.OptionalEndCaption;
+            _inputFieldRunningCaption.text = Data.TimerRunningCaption;
+            _inputFieldActiveDurationInSeconds.text = Data.ActiveDurationInSeconds.ToString();
+        }
+    }
+}

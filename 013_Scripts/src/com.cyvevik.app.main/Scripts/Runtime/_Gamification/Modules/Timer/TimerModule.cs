@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace CyveVik.Gamification.Modules.Timer
+{
+    public class TimerModule : BaseGamificationModule<TimerModule> { }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CyveVik.Gamification.Modules.VideoHelmet
+{
+    public class VideoHelmetModule : BaseGamificationModule<VideoHelmetModule>
+    {
+    }
+}
