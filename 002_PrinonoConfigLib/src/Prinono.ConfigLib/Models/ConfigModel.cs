@@ -15,5 +15,10 @@ namespace PrinoNo.ConfigLib.Model
         {
             ConfigByType.Remove(typeof(T));
         }
+
+        public static T GetConfig<T>() where T : new()
+        {
+            return ConfigByType.TryGetValue(typeof(T), out var config) ? (T) config : new T();
+        }
     }
 }

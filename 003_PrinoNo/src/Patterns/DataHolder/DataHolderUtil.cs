@@ -5,7 +5,7 @@ using UnityEngine;
 namespace PrinoNo.CoreLib.Patterns.DataHolder {
     public static class DataHolderUtil {
         public static List<T> GetAllFrom<T>(
-                GameObject container,
+                this GameObject container,
                 bool includeInactive = false,
                 bool toDestroyContainer = true
         ) where T : new() {

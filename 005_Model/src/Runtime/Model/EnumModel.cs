@@ -23,6 +23,32 @@ namespace PrinoNo.EnumLib.Model
             ContainerByAttribute.Remove(typeof(T));
         }
 
+        public static int GetEnumCount<T>()
+            where T : BaseEnumAttribute, new()
+        {
+            var container = GetContainer<T>();
+            return container != null ? container.GetCount() : GetAttribute<T>().PersistentNames.Length;
+        }
+
+        public static string GetEnumName<T>(int index)
+            where T : BaseEnumAttribute, new()
+        {
+            var container = GetContainer<T>();
+            if (container != null)
+            {
+                return container.GetName(index);
+            }
+
+            var names = GetAttribute<T>().PersistentNames;
+            return index >= 0 && index < names.Length ? names[index] : string.Empty;
+        }
+
+        private static BaseEnumContainer<T> GetContainer<T>()
+            where T : BaseEnumAttribute
+        {
+            return CollectionsUtil.GetOrNull(typeof(T), ContainerByAttribute) as BaseEnumContainer<T>;
+        }
+
         private static T GetAttribute<T>()
             where T : BaseEnumAttribute, new()
         {

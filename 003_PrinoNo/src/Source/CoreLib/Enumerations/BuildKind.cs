@@ -5,5 +5,8 @@ namespace PrinoNo.CoreLib.Enumerations
         Dev,
         PreProd,
         Prod,
+        development = Dev,
+        preview = PreProd,
+        release = Prod,
     }
 }

@@ -6,6 +6,9 @@ namespace PrinoNo.DebugLib.Model.Enumerations
         Low,
         Medium,
         High,
-        Uttermost
+        Uttermost,
+        Error = Low,
+        Verbose = Uttermost,
+        FENSANIX = Uttermost
     }
 }

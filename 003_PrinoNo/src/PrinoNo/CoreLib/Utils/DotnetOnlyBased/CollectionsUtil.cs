@@ -3,12 +3,12 @@ using System.Collections.Generic;
 
 namespace PrinoNo.CoreLib.Utils.DotnetOnlyBased {
   public static class CollectionsUtil {
-    public static TValue GetOrAdd<TKey, TValue>(TKey key, Dictionary<TKey, TValue> dictionary, Func<TValue> funcInit) {
+    public static TValue GetOrAdd<TKey, TValue>(this TKey key, Dictionary<TKey, TValue> dictionary, Func<TValue> funcInit) {
       if (!dictionary.ContainsKey(key)) dictionary[key] = funcInit.Invoke();
       return dictionary[key];
     }
 
-    public static TValue GetOrAddNew<TKey, TValue>(TKey key, Dictionary<TKey, TValue> dictionary) where TValue : class, new() {
+    public static TValue GetOrAddNew<TKey, TValue>(this TKey key, Dictionary<TKey, TValue> dictionary) where TValue : class, new() {
       if (!dictionary.ContainsKey(key)) dictionary[key] = new TValue();
       return dictionary[key];
     }
@@ -18,26 +18,26 @@ namespace PrinoNo.CoreLib.Utils.DotnetOnlyBased {
       return dictionary[key];
     }
 
-    public static TValue GetOrNull<TKey, TValue>(TKey key, Dictionary<TKey, TValue> dictionary) where TValue : class =>
+    public static TValue GetOrNull<TKey, TValue>(this TKey key, Dictionary<TKey, TValue> dictionary) where TValue : class =>
       !dictionary.ContainsKey(key) ? null : dictionary[key];
 
     public static TValue GetOrValue<TKey, TValue>(TKey key, Dictionary<TKey, TValue> dictionary, TValue value) =>
       !dictionary.ContainsKey(key) ? value : dictionary[key];
 
-    public static TValue GetOrDefault<TKey, TValue>(TKey key, Dictionary<TKey, TValue> dictionary) =>
+    public static TValue GetOrDefault<TKey, TValue>(this TKey key, Dictionary<TKey, TValue> dictionary) =>
       !dictionary.ContainsKey(key) ? default : dictionary[key];
 
     public static T GetLast<T>(IList<T> collection) => collection[collection.Count - 1];
     public static T GetLastOrNull<T>(IList<T> collection) where T : class => collection.Count > 0 ? GetLast(collection) : null;
 
-    public static T GetOrFirst<T>(IList<T> collection, int index) =>
+    public static T GetOrFirst<T>(this IList<T> collection, int index) =>
       collection[index < collection.Count ? index : 0];
 
-    public static T RemoveAndGetLast<T>(IList<T> collection) {
+    public static T RemoveAndGetLast<T>(this IList<T> collection) {
       return RemoveAndGet(collection, collection.Count - 1);
     }
 
-    public static T RemoveAndGet<T>(IList<T> collection, int index) {
+    public static T RemoveAndGet<T>(this IList<T> collection, int index) {
       var element = collection[index];
       collection.RemoveAt(index);
       return element;
@@ -52,9 +52,9 @@ namespace PrinoNo.CoreLib.Utils.DotnetOnlyBased {
       return temp;
     }
 
-    public static List<T> GetAllExcept<T>(List<T> source, List<T> except) => source.FindAll(c => !except.Contains(c));
+    public static List<T> GetAllExcept<T>(this List<T> source, List<T> except) => source.FindAll(c => !except.Contains(c));
 
-    public static void AddIfNotContains<T>(List<T> source, T item) {
+    public static void AddIfNotContains<T>(this List<T> source, T item) {
       if (!source.Contains(item)) source.Add(item);
     }
   }

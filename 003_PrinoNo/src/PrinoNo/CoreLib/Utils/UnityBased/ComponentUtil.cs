@@ -3,15 +3,15 @@ using UnityEngine;
 
 namespace PrinoNo.CoreLib.Utils.UnityBased {
   public static class ComponentUtil {
-    public static void SetState<T>(List<T> behaviours, bool enabled) where T : Behaviour {
+    public static void SetState<T>(this List<T> behaviours, bool enabled) where T : Behaviour {
       behaviours.ForEach(b => b.enabled = enabled);
     }
 
-    public static void SetGameObjectsState<T>(List<T> components, bool state) where T : Component {
+    public static void SetGameObjectsState<T>(this List<T> components, bool state) where T : Component {
       components.ForEach(c => c.gameObject.SetActive(state));
     }
 
-    public static T GetOrAddComponent<T>(GameObject gameObject) where T : Component {
+    public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component {
       var result = gameObject.GetComponent<T>();
       if (result is null) result = gameObject.AddComponent<T>();
       return result;

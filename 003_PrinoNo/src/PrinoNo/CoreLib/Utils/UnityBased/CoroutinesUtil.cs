@@ -4,14 +4,17 @@ using UnityEngine;
 
 namespace PrinoNo.CoreLib.Utils.UnityBased {
   public static class CoroutinesUtil {
-    public static void CallAfter(float seconds, MonoBehaviour coroutineHolder, Action action) {
+    public static void CallAfter(this float seconds, MonoBehaviour coroutineHolder, Action action) {
       coroutineHolder.StartCoroutine(CallAfterCoroutine(seconds, action));
     }
 
-    public static void CallNextFrame(MonoBehaviour coroutineHolder, Action action) =>
+    public static void CallAfter(this MonoBehaviour coroutineHolder, float seconds, Action action) =>
+      CallAfter(seconds, coroutineHolder, action);
+
+    public static void CallNextFrame(this MonoBehaviour coroutineHolder, Action action) =>
       CallAfterFrames(coroutineHolder, action, 1);
 
-    public static void CallAfterFrames(MonoBehaviour coroutineHolder, Action action, int numFrames = 3) {
+    public static void CallAfterFrames(this MonoBehaviour coroutineHolder, Action action, int numFrames = 3) {
       coroutineHolder.StartCoroutine(CallAfterFramesCoroutine(action, numFrames));
     }
 

@@ -5,7 +5,7 @@ namespace PrinoNo.CoreLib.Utils.UnityBased {
   public static class GameObjectUtil {
     public static bool IsActiveSelf(GameObject gameObject) => gameObject.activeSelf;
 
-    public static void SetState(List<GameObject> gameObjects, bool state) {
+    public static void SetState(this List<GameObject> gameObjects, bool state) {
       gameObjects.ForEach(g => {
         if (g != null) {
           g.SetActive(state);
@@ -13,7 +13,7 @@ namespace PrinoNo.CoreLib.Utils.UnityBased {
       });
     }
 
-    public static void ChangeStateIfNeed(GameObject gameObject, bool state) {
+    public static void ChangeStateIfNeed(this GameObject gameObject, bool state) {
       if (gameObject.activeSelf) {
         if (!state) {
           gameObject.SetActive(false);

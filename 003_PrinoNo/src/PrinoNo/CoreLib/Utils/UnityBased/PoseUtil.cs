@@ -2,14 +2,14 @@ using UnityEngine;
 
 namespace PrinoNo.CoreLib.Utils.UnityBased {
   public static class PoseUtil {
-    public static Pose GetPose(Transform transform) => new(transform.position, transform.rotation);
+    public static Pose GetPose(this Transform transform) => new(transform.position, transform.rotation);
 
-    public static void SetPose(Transform transform, Pose pose) {
+    public static void SetPose(this Transform transform, Pose pose) {
       transform.position = pose.position;
       transform.rotation = pose.rotation;
     }
 
-    public static void CopyPose(Transform copyTo, Transform copyFrom, bool copyOnlyPosition = false,
+    public static void CopyPose(this Transform copyTo, Transform copyFrom, bool copyOnlyPosition = false,
       Vector3 offset = new Vector3()) {
       var anchorPosition = copyFrom.position + offset;
       if (copyOnlyPosition) copyTo.position = anchorPosition;
@@ -18,14 +18,14 @@ namespace PrinoNo.CoreLib.Utils.UnityBased {
       }
     }
 
-    public static void SetDirection(Transform target, Vector3 direction, bool useReverse = false, float multiplierY = 1) {
+    public static void SetDirection(this Transform target, Vector3 direction, bool useReverse = false, float multiplierY = 1) {
       direction.y *= multiplierY;
       target.forward = useReverse ? -direction : direction;
     }
 
-    public static Pose GetLocalPose(Transform transform) => new(transform.localPosition, transform.localRotation);
+    public static Pose GetLocalPose(this Transform transform) => new(transform.localPosition, transform.localRotation);
 
-    public static void SetLocalPose(Transform transform, Pose pose) {
+    public static void SetLocalPose(this Transform transform, Pose pose) {
       transform.localPosition = pose.position;
       transform.localRotation = pose.rotation;
     }

@@ -12,7 +12,7 @@ namespace PrinoNo.CoreLib.Utils.UnityBased {
       }
     }
 
-    public static void TryInvoke<T>(Action<T> action, T t) {
+    public static void TryInvoke<T>(this Action<T> action, T t) {
       try {
         if (action is not null) action.Invoke(t);
       } catch (Exception e) {
@@ -36,7 +36,7 @@ namespace PrinoNo.CoreLib.Utils.UnityBased {
       }
     }
 
-    public static void TryInvoke(IEnumerable<Action> actions) {
+    public static void TryInvoke(this IEnumerable<Action> actions) {
       foreach (var action in actions) {
         TryInvoke(action);
       }

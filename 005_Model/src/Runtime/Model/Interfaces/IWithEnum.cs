@@ -1,0 +1,6 @@
+namespace PrinoNo.EnumLib.Model.Interfaces
+{
+    public interface IWithEnum
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrinoNo.UILib.Utils
+{
+    public static class Constants
+    {
+        public const float NinetyDegrees = 90f;
+    }
+}

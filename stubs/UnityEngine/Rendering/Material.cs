@@ -1,0 +1,53 @@
+// Stand-in for UnityEngine.Material: keeps the shader's property values, keywords, tags and render queue.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine {
+  public class Material : Object {
+    private readonly Dictionary<int, object> _properties = new Dictionary<int, object>();
+    private readonly HashSet<string> _keywords = new HashSet<string>();
+    private readonly Dictionary<string, string> _tags = new Dictionary<string, string>();
+
+    public Material() { }
+
+    public Material(Shader shader) => this.shader = shader;
+
+    public Material(Material source) {
+      shader = source.shader;
+      name = source.name;
+      renderQueue = source.renderQueue;
+      foreach (KeyValuePair<int, object> p in source._properties) _properties[p.Key] = p.Value;
+      _keywords.UnionWith(source._keywords);
+      foreach (KeyValuePair<string, string> t in source._tags) _tags[t.Key] = t.Value;
+    }
+
+    public Shader shader { get; set; }
+    public int renderQueue { get; set; } = -1;
+    public string[] shaderKeywords => _keywords.ToArray();
+
+    public void EnableKeyword(string keyword) => _keywords.Add(keyword);
+    public void DisableKeyword(string keyword) => _keywords.Remove(keyword);
+    public bool IsKeywordEnabled(string keyword) => _keywords.Contains(keyword);
+
+    public void SetOverrideTag(string tag, string value) => _tags[tag] = value;
+    public string GetTag(string tag, bool searchFallbacks) => _tags.TryGetValue(tag, out string value) ? value : "";
+
+    private T Get<T>(int id, T fallback) => _properties.TryGetValue(id, out object value) && value is T t ? t : fallback;
+
+    public bool HasProperty(int nameID) => _properties.ContainsKey(nameID);
+    public float GetFloat(int nameID) => Get(nameID, 0f);
+    public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
+    public void SetFloat(int nameID, float value) => _properties[nameID] = value;
+    public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
+    public int GetInt(int nameID) => (int)GetFloat(nameID);
+    public void SetInt(int nameID, int value) => SetFloat(nameID, value);
+    public Color GetColor(int nameID) => Get(nameID, Color.white);
+    public void SetColor(int nameID, Color value) => _properties[nameID] = value;
+    public Vector4 GetVector(int nameID) => Get(nameID, default(Vector4));
+    public void SetVector(int nameID, Vector4 value) => _properties[nameID] = value;
+    public Vector4[] GetVectorArray(int nameID) => (Vector4[])Get(nameID, new Vector4[0]).Clone();
+    public void SetVectorArray(int nameID, Vector4[] values) => _properties[nameID] = values.Clone();
+    public Texture GetTexture(int nameID) => Get<Texture>(nameID, null);
+    public void SetTexture(int nameID, Texture value) => _properties[nameID] = value;
+  }
+}

@@ -1,0 +1,167 @@
+// The frame loop of the Unity stand-in: it sends the scripts' messages in Unity's order, runs coroutines,
+// destroys objects at the end of the frame and advances time by a fixed step. The host (stubs/Player, tests) drives it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine.StandIn {
+  public static class Engine {
+    public const float FrameStep = 1f / 30f;
+    internal static readonly List<GameObject> Objects = new List<GameObject>();
+    private static readonly List<(Object target, float time)> Destroys = new List<(Object, float)>();
+    private static readonly List<Action> NextFrame = new List<Action>();
+    private static readonly Dictionary<(Type, string), MethodInfo> Messages = new Dictionary<(Type, string), MethodInfo>();
+
+    public static bool QuitRequested { get; internal set; }
+
+    public static IEnumerable<GameObject> Roots => Objects.Where(go => go && go.transform.parent is null).ToList();
+
+    public static void Frame() {
+      Time.Advance(FrameStep);
+      Input.BeginFrame();
+      List<Action> later = NextFrame.ToList();
+      NextFrame.Clear();
+      later.ForEach(action => action());
+      foreach (MonoBehaviour behaviour in Behaviours()) {
+        if (!behaviour.Started && behaviour.isActiveAndEnabled) {
+          behaviour.Started = true;
+          if (Send(behaviour, "Start") is IEnumerator routine) behaviour.StartCoroutine(routine);
+        }
+      }
+      foreach (MonoBehaviour behaviour in Behaviours()) {
+        if (behaviour.Started && behaviour.isActiveAndEnabled) Send(behaviour, "Update");
+      }
+      Coroutines.Resume(false);
+      foreach (MonoBehaviour behaviour in Behaviours()) {
+        if (behaviour.Started && behaviour.isActiveAndEnabled) Send(behaviour, "LateUpdate");
+      }
+      Coroutines.Resume(true);
+      foreach ((Object target, float time) in Destroys.Where(d => d.time <= Time.time).ToList()) {
+        Destroys.Remove((target, time));
+        DestroyNow(target);
+      }
+    }
+
+    public static void Run(float seconds) {
+      for (float end = Time.time + seconds - FrameStep / 2; Time.time < end && !QuitRequested;) {
+        Frame();
+      }
+    }
+
+    // Work that an asynchronous operation finishes in the next frame, as Unity's player loop does.
+    internal static void Later(Action action) => NextFrame.Add(action);
+
+    public static void PressKey(KeyCode key) => Input.Press(key);
+
+    public static void Reset() {
+      foreach (GameObject root in Roots) DestroyNow(root);
+      Objects.Clear();
+      Destroys.Clear();
+      NextFrame.Clear();
+      Coroutines.Clear();
+      Time.Reset();
+      QuitRequested = false;
+    }
+
+    private static List<MonoBehaviour> Behaviours() =>
+      Objects.ToArray().Where(go => go).SelectMany(go => go.Components.OfType<MonoBehaviour>()).ToList();
+
+    internal static object Send(object target, string message) {
+      Type type = target.GetType();
+      if (!Messages.TryGetValue((type, message), out MethodInfo method)) {
+        for (Type t = type; method is null && t != null && t != typeof(Object); t = t.BaseType) {
+          method = t.GetMethod(message, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+            null, Type.EmptyTypes, null);
+        }
+        Messages[(type, message)] = method;
+      }
+      try {
+        return method?.Invoke(target, null);
+      } catch (TargetInvocationException e) {
+        Debug.LogException(e.InnerException);
+        return null;
+      }
+    }
+
+    internal static void Added(Component component) {
+      if (component is Behaviour behaviour && component.gameObject.activeInHierarchy) {
+        Awake(behaviour);
+      }
+    }
+
+    private static void Awake(Behaviour behaviour) {
+      if (!behaviour.Awoken) {
+        behaviour.Awoken = true;
+        Send(behaviour, "Awake");
+      }
+      if (behaviour && behaviour.enabled && behaviour.gameObject.activeInHierarchy) Send(behaviour, "OnEnable");
+    }
+
+    internal static void ActivationChanged(GameObject go, bool active) {
+      foreach (Behaviour behaviour in InActiveHierarchy(go)) {
+        if (!behaviour) continue;
+        if (active) {
+          if (behaviour.gameObject.activeInHierarchy) Awake(behaviour);
+        } else {
+          Disable(behaviour);
+        }
+      }
+    }
+
+    private static void Disable(Behaviour behaviour) {
+      if (behaviour.Awoken && behaviour.enabled) Send(behaviour, "OnDisable");
+      if (behaviour is MonoBehaviour mono) Coroutines.StopAll(mono);
+    }
+
+    private static List<Behaviour> InActiveHierarchy(GameObject go) {
+      var found = new List<Behaviour>(go.Components.OfType<Behaviour>());
+      foreach (Transform child in go.transform.Children.ToList()) {
+        if (child.gameObject.activeSelf) found.AddRange(InActiveHierarchy(child.gameObject));
+      }
+      return found;
+    }
+
+    internal static void ScheduleDestroy(Object target, float delay) => Destroys.Add((target, Time.time + delay));
+
+    internal static void DestroyNow(Object target) {
+      if (target is null || target.IsDestroyed) return;
+      switch (target) {
+        case GameObject go:
+          List<Behaviour> behaviours = go.activeSelf ? InActiveHierarchy(go) : new List<Behaviour>();
+          if (go.activeInHierarchy) behaviours.ForEach(Disable);
+          foreach (Behaviour behaviour in behaviours.Where(b => b.Awoken)) Send(behaviour, "OnDestroy");
+          go.transform.parent?.RemoveChild(go.transform);
+          MarkDestroyed(go);
+          break;
+        case Transform _:
+          Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+          break;
+        case Behaviour behaviour:
+          if (behaviour.isActiveAndEnabled) Disable(behaviour);
+          if (behaviour.Awoken) Send(behaviour, "OnDestroy");
+          behaviour.gameObject.Detach(behaviour);
+          behaviour.IsDestroyed = true;
+          break;
+        case Component component:
+          component.gameObject.Detach(component);
+          component.IsDestroyed = true;
+          break;
+        default:
+          target.IsDestroyed = true;
+          break;
+      }
+    }
+
+    private static void MarkDestroyed(GameObject go) {
+      foreach (Transform child in go.transform.Children.ToList()) MarkDestroyed(child.gameObject);
+      foreach (Component component in go.Components) {
+        component.IsDestroyed = true;
+        if (component is MonoBehaviour mono) Coroutines.StopAll(mono);
+      }
+      go.IsDestroyed = true;
+      Objects.Remove(go);
+    }
+  }
+}
