@@ -41,6 +41,9 @@ namespace CyveVik.Core.Model.Shared
             return DataContainerServer.GetOrInit<TData>(dataId);
         }
         
+        public static TData GetOrInitServer<TData>() where TData : ServerSharedData, new() =>
+            GetOrInitServer<TData>(new TData().DataId);
+
         public static TData GetOrInitSession<TData>(int dataId) where TData : SessionSharedData, new()
         {
             return DataContainerSession.GetOrInit<TData>(dataId);

@@ -65,6 +65,12 @@ namespace CyveVik.Core.Model.Users
             return userData;
         }
 
+        public static TData GetOrInitServer<TData>(int userId) where TData : ServerUserData, new() =>
+            GetOrInitServer<TData>(userId, new TData().DataId);
+
+        public static TData GetOrInitSession<TData>(int userId) where TData : SessionUserData, new() =>
+            GetOrInitSession<TData>(userId, new TData().DataId);
+
         public static UserStoredData GetOrNullServer(int userId, int dataId)
         {
             return DataContainersMapServer.GetOrNull(userId, dataId);

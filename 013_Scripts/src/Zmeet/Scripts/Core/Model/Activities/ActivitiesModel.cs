@@ -32,6 +32,9 @@ namespace CyveVik.Core.Model.Activities
             return data;
         }
 
+        public static TData GetOrInitServer<TData>(int activityId) where TData : ServerActivityData, new() =>
+            GetOrInitServer<TData>(activityId, new TData().DataId);
+
         public static TData GetOrInitSession<TData>(int activityId, int dataId) where TData : SessionActivityData, new()
         {
             var data = DataContainersMapSession.GetOrInit<TData>(activityId, dataId);

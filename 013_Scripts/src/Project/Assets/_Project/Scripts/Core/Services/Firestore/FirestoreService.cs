@@ -5,12 +5,10 @@ using Firebase.Firestore;
 using CyveVik.Core.Services.Auth.Data;
 using CyveVik.Core.Services.Server.Database;
 using CyveVik.Core.Services.Server.Model.Data;
-using CyveVik.Libs.ConfigLib;
 using CyveVik.Libs.SerializationLib.Data.Stored.Activity;
 using CyveVik.Libs.SerializationLib.Data.Stored.Room;
 using CyveVik.Libs.SerializationLib.Data.Stored.Shared;
 using CyveVik.Libs.SerializationLib.Data.Stored.User;
-using CyveVik.Core.Services.BackendFunctions;
 namespace CyveVik.Core.Services.Firestore
 {
     internal class FirestoreService : IDatabaseUserService, IDatabaseEventsDataService, IDatabaseEventRelatedDataService
