@@ -19,7 +19,7 @@ namespace CyveVik.Core.Model.Users.Utils
         {
             return mode switch
             {
-                UserIdProviderMode.LocalDefault => DefaultUserIdProvider,
+                UserIdProviderMode.UseCurrentUserId => DefaultUserIdProvider,
                 _ => gameObject.GetComponentInParent<IUserIdProvider>()
             };
         }
