@@ -38,6 +38,7 @@ namespace CyveVik.Core.Services.Auth
         public async Task<GlobalUserData> SignUpEmailPasswordAsync(string email, string pass, string name, string companyName)
         {
             var user = await _auth.CreateUserWithEmailAndPasswordAsync(email, pass);
+            await user.UpdateUserProfileAsync(new UserProfile {DisplayName = name});
             var userData = GetUserData(user);
             var userInfo = new UserInfoDataBuilder()
                 .SetFirstName(name)
