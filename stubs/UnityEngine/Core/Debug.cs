@@ -7,8 +7,6 @@ namespace UnityEngine {
 
     public static void Log(object message, Object context) => Log(message);
 
-    public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-
     public static void LogError(object message) => Console.WriteLine("Error: " + message);
 
     public static void LogError(object message, Object context) => LogError(message);

@@ -121,9 +121,6 @@ namespace UnityEngine {
       return default;
     }
 
-    public static GameObject Find(string name) =>
-      Engine.Objects.FirstOrDefault(go => go && go.activeInHierarchy && (go.name == name || go.transform.Path == name));
-
     public static GameObject FindWithTag(string tag) =>
       Engine.Objects.FirstOrDefault(go => go && go.activeInHierarchy && go.tag == tag);
 

@@ -19,13 +19,7 @@ namespace UnityEngine {
     public static string ToJson(object obj, bool prettyPrint) =>
       obj is null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Settings);
 
-    public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-
-    public static object FromJson(string json, Type type) =>
-      string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, Settings);
-
-    public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
-      JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
+    public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonConvert.DeserializeObject<T>(json, Settings);
 
     private sealed class FieldsResolver : DefaultContractResolver {
       protected override List<MemberInfo> GetSerializableMembers(Type objectType) =>

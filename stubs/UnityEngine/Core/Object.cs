@@ -80,8 +80,6 @@ namespace UnityEngine {
 
     public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
-    public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-
     public static Object[] FindObjectsOfType(Type type) {
       var found = new List<Object>();
       foreach (GameObject go in Engine.Objects.ToArray()) {

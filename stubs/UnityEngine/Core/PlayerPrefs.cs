@@ -11,9 +11,6 @@ namespace UnityEngine {
     public static void SetInt(string key, int value) => Values[key] = value;
     public static void SetFloat(string key, float value) => Values[key] = value;
     public static void SetString(string key, string value) => Values[key] = value;
-    public static bool HasKey(string key) => Values.ContainsKey(key);
-    public static void DeleteKey(string key) => Values.Remove(key);
-    public static void DeleteAll() => Values.Clear();
     public static void Save() { }
   }
 }

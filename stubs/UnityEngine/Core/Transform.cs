@@ -25,7 +25,6 @@ namespace UnityEngine {
     }
 
     internal IReadOnlyList<Transform> Children => _children;
-    internal string Path => _parent is null ? name : _parent.Path + "/" + name;
 
     public Transform parent {
       get => _parent;
@@ -115,8 +114,6 @@ namespace UnityEngine {
       position += relativeTo == Space.Self ? rotation * translation : translation;
     }
 
-    public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-
     internal void RemoveChild(Transform child) => _children.Remove(child);
 
     public Transform GetChild(int index) => _children[index];
@@ -136,8 +133,6 @@ namespace UnityEngine {
       }
       return false;
     }
-
-    public int GetSiblingIndex() => _parent?._children.IndexOf(this) ?? 0;
 
     public void SetSiblingIndex(int index) {
       if (_parent is null) return;

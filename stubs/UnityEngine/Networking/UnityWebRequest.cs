@@ -18,7 +18,6 @@ namespace UnityEngine.Networking {
     public bool isDone { get; private set; }
     public Result result { get; private set; } = Result.InProgress;
     public string error { get; private set; }
-    public long responseCode { get; private set; }
     public bool isNetworkError => result == Result.ConnectionError;
     public bool isHttpError => result == Result.ProtocolError;
 
@@ -31,21 +30,20 @@ namespace UnityEngine.Networking {
       Engine.Later(() => {
         string path = Web.LocalPath(url);
         if (path is null) {
-          Finish(Result.ConnectionError, 0, "Cannot resolve destination host");
+          Finish(Result.ConnectionError, "Cannot resolve destination host");
         } else if (!File.Exists(path)) {
-          Finish(Result.ProtocolError, 404, "HTTP/1.1 404 Not Found");
+          Finish(Result.ProtocolError, "HTTP/1.1 404 Not Found");
         } else {
           downloadHandler.data = File.ReadAllBytes(path);
-          Finish(Result.Success, 200, null);
+          Finish(Result.Success, null);
         }
         operation.isDone = true;
       });
       return operation;
     }
 
-    private void Finish(Result value, long code, string message) {
+    private void Finish(Result value, string message) {
       result = value;
-      responseCode = code;
       error = message;
       isDone = true;
     }

@@ -30,7 +30,6 @@ namespace UnityEngine {
     public bool IsKeywordEnabled(string keyword) => _keywords.Contains(keyword);
 
     public void SetOverrideTag(string tag, string value) => _tags[tag] = value;
-    public string GetTag(string tag, bool searchFallbacks) => _tags.TryGetValue(tag, out string value) ? value : "";
 
     private T Get<T>(int id, T fallback) => _properties.TryGetValue(id, out object value) && value is T t ? t : fallback;
 

@@ -11,7 +11,5 @@ namespace UnityEngine {
       }
       return id;
     }
-
-    public static Shader Find(string name) => new Shader { name = name };
   }
 }

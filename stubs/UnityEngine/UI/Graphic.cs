@@ -22,12 +22,9 @@ namespace UnityEngine.UI {
       set => m_Material = value;
     }
 
-    public bool raycastTarget { get; set; } = true;
     public RectTransform rectTransform => GetComponent<RectTransform>();
 
     public virtual void SetVerticesDirty() => _verticesDirty = true;
-    public virtual void SetMaterialDirty() { }
-    public virtual void SetAllDirty() => SetVerticesDirty();
 
     public Rect GetPixelAdjustedRect() => rectTransform.rect;
 

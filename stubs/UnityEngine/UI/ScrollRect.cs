@@ -5,6 +5,5 @@ namespace UnityEngine.UI {
   public class ScrollRect : UIBehaviour {
     public RectTransform content;
     public float verticalNormalizedPosition { get; set; } = 1f;
-    public float horizontalNormalizedPosition { get; set; }
   }
 }
