@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 
 namespace Firebase.Auth {
   public sealed class FirebaseAuth {
@@ -40,6 +41,16 @@ namespace Firebase.Auth {
 
     public void SignOut() => CurrentUser = null;
 
+    // The host's starting accounts: [{ "UserId", "Email", "Password", "DisplayName", "IsEmailVerified" }].
+    public static void LoadAccounts(string json) {
+      foreach (JObject a in JArray.Parse(json)) {
+        var user = new FirebaseUser((string)a["UserId"], (string)a["Email"]) {
+          DisplayName = (string)a["DisplayName"] ?? "", IsEmailVerified = (bool?)a["IsEmailVerified"] ?? false
+        };
+        DefaultInstance._accounts[user.Email] = (user, (string)a["Password"]);
+      }
+    }
+
     internal Task UpdatePassword(FirebaseUser user, string password) {
       lock (_accounts) {
         if (password is null || password.Length < 6) return Fail<bool>("The password must be 6 characters long or more.");
@@ -59,9 +70,9 @@ namespace Firebase.Auth {
 
     public string UserId { get; }
     public string Email { get; }
-    public string DisplayName { get; private set; } = "";
+    public string DisplayName { get; internal set; } = "";
     public Uri PhotoUrl { get; private set; }
-    public bool IsEmailVerified { get; private set; }
+    public bool IsEmailVerified { get; internal set; }
 
     public Task UpdateUserProfileAsync(UserProfile profile) {
       DisplayName = profile.DisplayName ?? DisplayName;

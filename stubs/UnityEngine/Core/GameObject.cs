@@ -10,6 +10,7 @@ namespace UnityEngine {
     private bool _activeSelf = true;
 
     internal bool DontDestroy { get; set; }
+    internal bool IsAsset { get; set; }
     internal IReadOnlyList<Component> Components => _components;
 
     public GameObject() : this("New Game Object") { }
@@ -32,7 +33,7 @@ namespace UnityEngine {
     public string tag { get; set; } = "Untagged";
     public int layer { get; set; }
     public bool activeSelf => _activeSelf;
-    public bool activeInHierarchy => _activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
+    public bool activeInHierarchy => _activeSelf && !IsAsset && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
     public void SetActive(bool value) {
       if (_activeSelf == value || IsDestroyed) return;
@@ -53,7 +54,7 @@ namespace UnityEngine {
       }
       foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true)) {
         foreach (Type required in new[] { require.m_Type0, require.m_Type1 }.Where(t => t != null)) {
-          if (GetComponent(required) == null) AddComponent(required);
+          if (GetComponent(required) == null) AddComponent(SerializedFields.Concrete(required));
         }
       }
       var component = (Component)Activator.CreateInstance(type, true);

@@ -14,8 +14,9 @@ namespace UnityEngine.Networking {
     }
 
     public string url { get; }
-    public DownloadHandler downloadHandler { get; }
+    public DownloadHandler downloadHandler { get; set; }
     public bool isDone { get; private set; }
+    public float downloadProgress => isDone ? 1f : 0f;
     public Result result { get; private set; } = Result.InProgress;
     public string error { get; private set; }
     public bool isNetworkError => result == Result.ConnectionError;
@@ -34,7 +35,7 @@ namespace UnityEngine.Networking {
         } else if (!File.Exists(path)) {
           Finish(Result.ProtocolError, "HTTP/1.1 404 Not Found");
         } else {
-          downloadHandler.data = File.ReadAllBytes(path);
+          downloadHandler.Receive(File.ReadAllBytes(path));
           Finish(Result.Success, null);
         }
         operation.isDone = true;
@@ -58,8 +59,24 @@ namespace UnityEngine.Networking {
   }
 
   public class DownloadHandler {
-    public byte[] data { get; internal set; }
+    public byte[] data { get; private set; }
+
+    internal virtual void Receive(byte[] bytes) => data = bytes;
+
     public string text => data is null ? null : System.Text.Encoding.UTF8.GetString(data);
+  }
+
+  public sealed class DownloadHandlerBuffer : DownloadHandler { }
+
+  public sealed class DownloadHandlerFile : DownloadHandler {
+    private readonly string _path;
+
+    public DownloadHandlerFile(string path) => _path = path;
+
+    internal override void Receive(byte[] bytes) {
+      Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_path)));
+      File.WriteAllBytes(_path, bytes);
+    }
   }
 
   public sealed class DownloadHandlerTexture : DownloadHandler {

@@ -17,7 +17,7 @@ namespace UnityEngine.StandIn {
       var found = new List<FieldInfo>();
       for (Type t = type; t != null && t != typeof(object); t = t.BaseType) {
         found.AddRange(t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-          .Where(f => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
+          .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
       }
       return Cache[type] = found.ToArray();
     }
@@ -66,7 +66,7 @@ namespace UnityEngine.StandIn {
         if (type.IsAbstract) return null;
       }
       if (type == typeof(GameObject)) {
-        return Child(name, owner, true);
+        return name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? Asset(name) : Child(name, owner, true);
       }
       if (typeof(Component).IsAssignableFrom(type)) {
         if (Depth(owner.transform) >= MaxDepth) return null;
@@ -76,7 +76,7 @@ namespace UnityEngine.StandIn {
             if (ancestor) return ancestor;
           }
         }
-        GameObject child = Child(name, owner, !IsShownByCode(type));
+        GameObject child = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? Asset(name) : Child(name, owner, !IsShownByCode(type));
         return type == typeof(Transform) ? child.transform : child.AddComponent(type);
       }
       Object blank = typeof(ScriptableObject).IsAssignableFrom(type)
@@ -93,6 +93,13 @@ namespace UnityEngine.StandIn {
       child.SetActive(active);
       child.transform.SetParent(owner.transform, false);
       return child;
+    }
+
+    // A prefab is an asset, not a part of the scene: it gets no messages until the code instantiates it.
+    private static GameObject Asset(string name) {
+      var asset = new GameObject(name) { IsAsset = true };
+      Engine.Objects.Remove(asset);
+      return asset;
     }
 
     private static int Depth(Transform transform) => transform.parent is null ? 0 : Depth(transform.parent) + 1;

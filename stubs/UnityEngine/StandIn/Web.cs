@@ -6,6 +6,9 @@ namespace UnityEngine.StandIn {
   public static class Web {
     public static readonly Dictionary<string, string> Hosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
+    // The pages that stand in for the sites the browser opens (Application.OpenURL), by host.
+    public static readonly Dictionary<string, Action<Uri>> Pages = new Dictionary<string, Action<Uri>>(StringComparer.OrdinalIgnoreCase);
+
     internal static string LocalPath(string url) {
       if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri)) return null;
       if (uri.IsFile) return uri.LocalPath;

@@ -2,7 +2,7 @@ using PrinoNo.AssFramework.App;
 using PrinoNo.AssFramework.App.Screens;
 using UnityEngine;
 using PrinoNo.AssFramework.App.Screens.ScreensManager;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 
 namespace CyveVik.App.Screens.Common
 {

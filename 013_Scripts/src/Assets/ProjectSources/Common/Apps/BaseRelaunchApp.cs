@@ -10,7 +10,7 @@ namespace CyveVik.App.Apps
 
         public static bool IsFinished { get; private set; }
 
-        public static void FinishApp(bool wasQuit)
+        public static void FinishApp(bool wasQuit = false)
         {
             IsFinished = true;
             GetScreensManager<T>().HideAll();

@@ -1,7 +1,7 @@
 using CyveVik.App.Apps.Launching;
 using CyveVik.App.Modules.Launcher;
 using CyveVik.App.Screens.Common;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 
 namespace CyveVik.App.Screens.Launching
 {

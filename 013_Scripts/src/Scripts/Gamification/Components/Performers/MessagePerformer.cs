@@ -1,5 +1,5 @@
 using UnityEngine;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 
 namespace CyveVik.Gamification.Components.Performers
 {

@@ -1,5 +1,5 @@
 using CyveVik.App.Modules.World;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.App.Screens.Common.Utils;
 using CyveVik.App.Screens.Game.Gameplay.Subviews.Question;
 using CyveVik.App.Screens.Game.Gameplay.Subviews.Recording;

@@ -7,6 +7,8 @@ namespace CyveVik.Core.Constants
     {
         public const string CyveVikLauncherDeepLink = "zmeetlauncher://";
         
+        public const string FacebookAvatarPage = "https://fb-avatar.zmeet.example/?userId={0}&name={1}";
+
         public static string Dlc => CdnBase + "/Dlc";
 
         public static string LaunchingDataUrl => CdnBase + "/Settings/" + CoreLibSettings.BuildKindText + LaunchingSuffix;

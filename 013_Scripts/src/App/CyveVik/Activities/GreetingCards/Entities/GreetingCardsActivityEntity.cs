@@ -4,7 +4,7 @@ using CyveVik.Activities.Modules.GreetingCards.Components.Items;
 using CyveVik.Activities.Modules.GreetingCards.Model;
 using CyveVik.Activities.Modules.GreetingCards.Model.Data;
 using CyveVik.Activities.Modules.GreetingCards.Model.Interfaces;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Constants;
 using CyveVik.Core.Model.Cameras;
 using CyveVik.Core.Model.Users;

@@ -1,4 +1,4 @@
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.App.Screens.Game.Admin;
 using CyveVik.App.Screens.Game.Chat;
 using CyveVik.App.Screens.Game.Gameplay;

@@ -7,7 +7,7 @@ namespace CyveVik.Core.Modules.Localization.Model.Utils
     {
         public static void LoadLocalizationTo(LocalizationTable localizationTable, string text)
         {
-            string[][] localizationsParseTsv = ParsingUtil.ParseTsv(text);
+            var localizationsParseTsv = ParsingUtil.ParseTsv(text);
             foreach (string[] row in localizationsParseTsv)
             {
                 if (row.Length <= 1)

@@ -1,4 +1,4 @@
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.App.Screens.Common.Utils;
 using CyveVik.App.Screens.Launching.Profile;
 using CyveVik.App.Screens.Launching.Welcome;

@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using CyveVik.App.Screens.Common;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Modules.Localization.Components.Localizers;
 using CyveVik.Core.Model.Models.Users;
 using CyveVik.Core.Services.Chat;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.App.Screens.Common.Utils;
 using CyveVik.App.Screens.Launching.Welcome;
 using CyveVik.Core.Services.Auth;

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.App.Screens.Common.Utils;
 using CyveVik.App.Screens.Launching.Profile;
 using CyveVik.Core.Services.Auth;

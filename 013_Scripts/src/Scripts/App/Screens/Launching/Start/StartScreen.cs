@@ -1,8 +1,7 @@
 using CyveVik.App.Modules.Launcher;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.App.Screens.Launching.SelectLanguage;
 using CyveVik.Core.Modules.Localization;
-using Loading = CyveVik.App.Screens.Common.Popups.BasicPopups.Loading;
 
 namespace CyveVik.App.Screens.Launching.Start
 {

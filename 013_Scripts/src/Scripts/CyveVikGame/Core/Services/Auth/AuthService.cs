@@ -14,6 +14,14 @@ namespace CyveVik.Core.Services.Auth
 
         public static event Action OnUserUpdated = () => { };
 
+        public static void GetCachedUser(Action<GlobalUserData> onLoaded) =>
+            Service.GetCachedUser(user =>
+            {
+                User = user;
+                OnUserUpdated();
+                onLoaded?.Invoke(user);
+            });
+
         public static void LoginEmailPassword(string email, string password, Action<GlobalUserData> onSuccess,
             Action<SystemException> onFail) =>
             Handle(Service.LoginEmailPasswordAsync(email, password), onSuccess, e => onFail?.Invoke(ToSystem(e)));

@@ -1,6 +1,6 @@
 using System;
 using PrinoNo.PermissionsLib;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 
 namespace CyveVik.App.Screens.Common.Utils
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using CyveVik.App.Constants;
 using CyveVik.App.Main;
 using CyveVik.App.Main.Types;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.App.Screens.Main.Game.Chat.Timeline.Types.Base;
 using CyveVik.Authorization.Model.Interfaces;
 using CyveVik.Core.Constants;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Entities;
 using CyveVik.Core.Model.Activities;
 using CyveVik.Activities.Model;

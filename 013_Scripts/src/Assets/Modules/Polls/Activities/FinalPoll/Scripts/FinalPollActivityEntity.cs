@@ -3,7 +3,7 @@ using UnityEngine;
 using CyveVik.Activities.Entities.Activity;
 using CyveVik.Activities.Model.Utils;
 using CyveVik.Activities.Modules.Polls.Model.Data.Common;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.EnumAttributes;
 using CyveVik.Libs.SerializationLib.Data.Stored.User;

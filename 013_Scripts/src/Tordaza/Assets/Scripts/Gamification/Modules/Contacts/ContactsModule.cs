@@ -1,6 +1,6 @@
 using UnityEngine;
 using CyveVik.App.Constants;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Constants;
 using CyveVik.Core.Model.Models.Cameras;
 using CyveVik.Core.Model.Models.EventShared;

@@ -1,7 +1,7 @@
 using CyveVik.App.Model.GazeTrigger;
 using CyveVik.Activities.Entities.Triggered;
 using CyveVik.App.Model.GazeTrigger.Interfaces;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.App.Systems.GazeTriggering.Components;
 using CyveVik.Core.Entities;
 using PrinoNo.CoreLib.Utils.DotnetOnlyBased;

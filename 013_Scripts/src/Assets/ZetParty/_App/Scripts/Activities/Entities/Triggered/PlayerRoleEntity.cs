@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CyveVik.Core.Model.Users;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Systems.Communication;
 using CyveVik.Core.Entities;
 using CyveVik.Core.Model.Users.Data;

@@ -1,4 +1,4 @@
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 
 namespace CyveVik.Gamification.Modules.Gathering
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using CyveVik.App.Constants;
 using CyveVik.App.Screens.Common;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Modules.PhotoRecording;
 using PrinoNo.UILib.Components.Fitting;
 

@@ -5,7 +5,7 @@ using CyveVik.App.Modules.Character;
 using CyveVik.App.Modules.Character.Components.Common.Features;
 using CyveVik.App.Modules.Character.Model.Enumerations;
 using CyveVik.App.Screens.Common;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Model.Cameras;
 using CyveVik.Core.Modules.PhotoRecording;
 using CyveVik.Core.Modules.VideoRecording;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Model.Models.Users;
 using CyveVik.Gamification.Entities.Game;
 using CyveVik.Gamification.Model.Data;

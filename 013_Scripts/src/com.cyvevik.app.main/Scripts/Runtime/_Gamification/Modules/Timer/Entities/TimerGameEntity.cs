@@ -1,5 +1,5 @@
 using CyveVik.Core.Model.Models.EventShared;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Gamification.Entities.Game;
 using CyveVik.Gamification.Modules.Timer.Model.Data;
 

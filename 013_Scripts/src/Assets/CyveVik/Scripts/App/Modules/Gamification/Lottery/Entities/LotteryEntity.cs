@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Entities;
 using CyveVik.Core.Model.Common.EnumAttributes.PlayerRole;
 using CyveVik.Core.Model.Common.Utils;

@@ -6,7 +6,7 @@ using CyveVik.App.Model.Eye.Enumerations;
 using CyveVik.App.Model.InputControl;
 using CyveVik.App.Modules.Localization;
 using CyveVik.App.Screens.Common;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.App.Screens.Common.Utils;
 using CyveVik.Core.Model.Data;
 using CyveVik.Core.Model.Users;

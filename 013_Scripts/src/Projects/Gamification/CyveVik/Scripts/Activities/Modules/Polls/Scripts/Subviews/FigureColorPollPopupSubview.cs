@@ -4,7 +4,7 @@ using CyveVik.Activities.Modules.Polls.Components.Items.Common;
 using CyveVik.Activities.Modules.Polls.Model.Data.Common;
 using CyveVik.Activities.Modules.Polls.Model.Data.Volatile;
 using CyveVik.App.Screens.Common;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Modules.Localization.Components.Localizers;
 using CyveVik.Core.Services.Chat;

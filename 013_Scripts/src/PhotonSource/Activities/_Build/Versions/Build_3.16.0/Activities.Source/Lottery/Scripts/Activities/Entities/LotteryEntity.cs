@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using CyveVik.Activities.Modules.Lottery.Components;
 using CyveVik.Activities.Modules.Lottery.Model.Data;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 using CyveVik.Core.Entities;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.EnumAttributes;

@@ -1,0 +1,7 @@
+using UnityEngine;
+using PrinoNo.CoreLib.Patterns.Singleton;
+
+namespace PrinoNo.AssFramework.Core.Services {
+    public abstract class BaseMonoService<T> : LatentMonoSingleton<T> where T : MonoBehaviour {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyveVik.App.Model.InputControl.Enumerations
+{
+    public enum SpinMode
+    {
+        None,
+        Hand,
+        Head
+    }
+}

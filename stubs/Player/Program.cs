@@ -1,0 +1,45 @@
+// The host stand-in: plays Unity's part for the client. It loads the starting data from content/, builds the
+// Launching scene, runs frames and takes typed commands, one a line, printing what the user would see.
+using System;
+using System.IO;
+using Facebook;
+using Firebase.Auth;
+using Firebase.Firestore;
+using UnityEngine.StandIn;
+
+namespace CyveVik.Player {
+  public static class Program {
+    public static void Main() {
+      Start(FindContent());
+      var commands = new Commands(Console.Out);
+      string line;
+      while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
+        if (line.Trim().Length == 0) continue;
+        Console.WriteLine("> " + line);
+        if (!commands.Run(line)) break;
+      }
+    }
+
+    // The data and the settings of the stand-ins, then the first scene.
+    public static void Start(string content) {
+      FirestoreStandIn.Load(File.ReadAllText(Path.Combine(content, "database.json")));
+      FirebaseAuth.LoadAccounts(File.ReadAllText(Path.Combine(content, "accounts.json")));
+      Web.Hosts["static-content-cdn.example"] = Path.Combine(content, "cdn");
+      Web.Hosts["graph.facebook.example"] = Path.Combine(content, "facebook");
+      Web.Pages["fb-avatar.zmeet.example"] = FacebookAvatarPage.Open;
+      Assets.SceneBuilder = Scenes.Build;
+      Scenes.Build("LaunchingScene");
+      Engine.Frame();
+    }
+
+    public static string FindContent() {
+      foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
+        for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent) {
+          string content = Path.Combine(dir.FullName, "content");
+          if (File.Exists(Path.Combine(content, "database.json"))) return content;
+        }
+      }
+      throw new DirectoryNotFoundException("content/ was not found above " + Directory.GetCurrentDirectory());
+    }
+  }
+}

@@ -1,0 +1,43 @@
+// The host's scene building: a scene key names its app (LaunchingApp for the start, "PreparingScene" ->
+// PreparingApp ...); the scene holds the app object with its component, the app's screens as hidden children,
+// and the BasicPopups object.
+using System;
+using System.Linq;
+using CyveVik.App.Apps.Launching;
+using CyveVik.App.Screens.Common.Popups;
+using PrinoNo.AssFramework.App;
+using PrinoNo.AssFramework.App.Screens;
+using UnityEngine;
+
+namespace CyveVik.Player {
+  public static class Scenes {
+    private static readonly Type[] ProjectTypes = typeof(LaunchingApp).Assembly.GetTypes();
+
+    public static void Build(string key) {
+      string appName = key.EndsWith("Scene") ? key.Substring(0, key.Length - "Scene".Length) + "App" : key;
+      Type appType = ProjectTypes.FirstOrDefault(t => t.Name == appName && typeof(BaseApp).IsAssignableFrom(t) && !t.IsAbstract)
+        ?? throw new InvalidOperationException($"The scene '{key}' can't be built: there is no app '{appName}'.");
+
+      new GameObject(nameof(BasicPopups)).AddComponent<BasicPopups>();
+
+      var app = new GameObject(appType.Name);
+      app.SetActive(false);
+      app.AddComponent(appType);
+      foreach (Type screenType in ProjectTypes.Where(t => IsScreenOf(t, appType)).OrderBy(t => t.Name)) {
+        var screen = new GameObject(screenType.Name);
+        screen.SetActive(false);
+        screen.transform.SetParent(app.transform, false);
+        screen.AddComponent(screenType);
+      }
+      app.SetActive(true);
+    }
+
+    private static bool IsScreenOf(Type type, Type appType) {
+      if (type.IsAbstract || !typeof(BaseScreen).IsAssignableFrom(type)) return false;
+      for (Type t = type; t != null; t = t.BaseType) {
+        if (t.IsGenericType && t.GetGenericArguments().Contains(appType)) return true;
+      }
+      return false;
+    }
+  }
+}
