@@ -9,7 +9,6 @@ using CyveVik.Core.Model.Users.Data;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Services.Voice.Model.Data;
 using PrinoNo.AssFramework.Core.Services;
-using PrinoNo.AssFramework.Configs.ProjectConfig.ConfigModels;
 using PrinoNo.AddressablesLib.Model;
 using PrinoNo.CoreLib.Patterns.DataHolder;
 using PrinoNo.CoreLib.Utils.UnityBased;

@@ -1,0 +1,4 @@
+// Stand-in for UnityEngine.Canvas: the root of a UI (nothing is drawn).
+namespace UnityEngine {
+  public class Canvas : Behaviour { }
+}
