@@ -11,8 +11,10 @@ namespace UnityEngine.ResourceManagement.AsyncOperations {
     internal AsyncOperationStatus Status;
     internal Exception Exception;
     internal event Action Done;
+    internal float StartTime = Time.time;
 
     internal bool IsDone => Status != AsyncOperationStatus.None;
+    internal float Percent => IsDone ? 1f : Mathf.Clamp01((Time.time - StartTime) / StandIn.Assets.LoadTime);
 
     internal void Finish(Func<object> work) {
       try {
@@ -35,6 +37,10 @@ namespace UnityEngine.ResourceManagement.AsyncOperations {
     }
   }
 
+  public struct DownloadStatus {
+    public float Percent;
+  }
+
   public struct AsyncOperationHandle : IEnumerator {
     internal readonly Operation Op;
 
@@ -44,9 +50,11 @@ namespace UnityEngine.ResourceManagement.AsyncOperations {
     public bool IsDone => Op != null && Op.IsDone;
     public AsyncOperationStatus Status => Op?.Status ?? AsyncOperationStatus.None;
     public Exception OperationException => Op?.Exception;
-    public float PercentComplete => IsDone ? 1f : 0f;
+    public float PercentComplete => Op?.Percent ?? 0f;
 
     public bool IsValid() => Op != null;
+
+    public DownloadStatus GetDownloadStatus() => new DownloadStatus { Percent = PercentComplete };
 
     public event Action<AsyncOperationHandle> Completed {
       add {
@@ -70,7 +78,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations {
     public bool IsDone => Op != null && Op.IsDone;
     public AsyncOperationStatus Status => Op?.Status ?? AsyncOperationStatus.None;
     public Exception OperationException => Op?.Exception;
-    public float PercentComplete => IsDone ? 1f : 0f;
+    public float PercentComplete => Op?.Percent ?? 0f;
 
     public bool IsValid() => Op != null;
 

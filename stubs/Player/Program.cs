@@ -27,6 +27,8 @@ namespace CyveVik.Player {
       Web.Hosts["static-content-cdn.example"] = Path.Combine(content, "cdn");
       Web.Hosts["graph.facebook.example"] = Path.Combine(content, "facebook");
       Web.Pages["fb-avatar.zmeet.example"] = FacebookAvatarPage.Open;
+      ContentAssets.Read(Path.Combine(content, "addressables.json"));
+      Assets.Loader = ContentAssets.Load;
       Assets.SceneBuilder = Scenes.Build;
       Scenes.Build("LaunchingScene");
       Engine.Frame();

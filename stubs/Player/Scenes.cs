@@ -1,6 +1,6 @@
 // The host's scene building: a scene key names its app (LaunchingApp for the start, "PreparingScene" ->
 // PreparingApp ...); the scene holds the app object with its component, the app's screens as hidden children,
-// and the BasicPopups object.
+// and, in the first scene, the BasicPopups object (later scenes are loaded beside it).
 using System;
 using System.Linq;
 using CyveVik.App.Apps.Launching;
@@ -8,6 +8,7 @@ using CyveVik.App.Screens.Common.Popups;
 using PrinoNo.AssFramework.App;
 using PrinoNo.AssFramework.App.Screens;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace CyveVik.Player {
   public static class Scenes {
@@ -18,7 +19,7 @@ namespace CyveVik.Player {
       Type appType = ProjectTypes.FirstOrDefault(t => t.Name == appName && typeof(BaseApp).IsAssignableFrom(t) && !t.IsAbstract)
         ?? throw new InvalidOperationException($"The scene '{key}' can't be built: there is no app '{appName}'.");
 
-      new GameObject(nameof(BasicPopups)).AddComponent<BasicPopups>();
+      if (Object.FindObjectOfType<BasicPopups>() == null) new GameObject(nameof(BasicPopups)).AddComponent<BasicPopups>();
 
       var app = new GameObject(appType.Name);
       app.SetActive(false);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using CyveVik.Core.Modules.Localization;
 using CyveVik.Core.Services.Auth;
 using CyveVik.Player;
 using UnityEngine;
@@ -18,6 +19,7 @@ namespace CyveVik.Tests
         {
             Engine.Reset();
             AuthService.SignOut();
+            if (LocalizationModule.Localizations != null) LocalizationModule.ChangeLocalization(0);
             Program.Start(Program.FindContent());
             _commands = new Commands(_output);
         }

@@ -75,7 +75,7 @@ namespace CyveVik.Tests
                 click {App}SignUpConfirmEmailScreen/_buttonNext
                 click {App}SignUpUserInfoScreen/_buttonNext");
 
-            Assert.Contains("EmptyName", play.Show("BasicPopups"));
+            Assert.Matches("EmptyName|Please enter your name", play.Show("BasicPopups"));
 
             play.Play($@"click {Popups}_messagePopupSubview/_buttonOk
                 type {App}SignUpUserInfoScreen/_inputFieldName Ann Lee
@@ -98,7 +98,7 @@ namespace CyveVik.Tests
                 type {logIn}_inputFieldPass wrong-pass
                 click {logIn}_buttonNext
                 wait 0.5");
-            Assert.Contains("TryAgain", play.Show("BasicPopups"));
+            Assert.Matches("TryAgain|Try again", play.Show("BasicPopups"));
 
             play.Play($"click {Popups}_messagePopupSubview/_buttonOk\nclick {logIn}_buttonResetPass\nwait 0.5");
             Assert.Contains("\"Cool\"", play.Show("BasicPopups"));

@@ -42,6 +42,11 @@ namespace UnityEngine {
     public void SetInt(int nameID, int value) => SetFloat(nameID, value);
     public Color GetColor(int nameID) => Get(nameID, Color.white);
     public void SetColor(int nameID, Color value) => _properties[nameID] = value;
+    public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
+    public Color color {
+      get => GetColor(Shader.PropertyToID("_Color"));
+      set => SetColor("_Color", value);
+    }
     public Vector4 GetVector(int nameID) => Get(nameID, default(Vector4));
     public void SetVector(int nameID, Vector4 value) => _properties[nameID] = value;
     public Vector4[] GetVectorArray(int nameID) => (Vector4[])Get(nameID, new Vector4[0]).Clone();

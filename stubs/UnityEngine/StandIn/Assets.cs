@@ -6,6 +6,9 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine.StandIn {
   public static class Assets {
+    // The game time that a load takes, as a download of the asset would.
+    public static float LoadTime = 1f;
+
     // Loads the asset of a key; the host sets it. Throws for a key it does not know.
     public static Func<string, Type, object> Loader = (key, type) => throw new InvalidOperationException($"No asset for the key '{key}'.");
 
@@ -15,10 +18,13 @@ namespace UnityEngine.StandIn {
     internal static object Load(object key, Type type) => Loader(key?.ToString(), type);
 
     internal static SceneInstance LoadScene(object key, LoadSceneMode mode) {
-      GameObject[] previous = mode == LoadSceneMode.Single ? Engine.Roots.Where(go => !go.DontDestroy).ToArray() : new GameObject[0];
+      GameObject[] previous = Engine.Roots.ToArray();
       SceneBuilder(key?.ToString());
-      foreach (GameObject root in previous) Engine.DestroyNow(root);
-      return new SceneInstance { Key = key?.ToString() };
+      GameObject[] built = Engine.Roots.Except(previous).ToArray();
+      if (mode == LoadSceneMode.Single) {
+        foreach (GameObject root in previous.Where(go => !go.DontDestroy)) Engine.DestroyNow(root);
+      }
+      return new SceneInstance { Scene = new Scene { name = key?.ToString(), Roots = built } };
     }
   }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine.StandIn {
     public const float FrameStep = 1f / 30f;
     internal static readonly List<GameObject> Objects = new List<GameObject>();
     private static readonly List<(Object target, float time)> Destroys = new List<(Object, float)>();
-    private static readonly List<Action> NextFrame = new List<Action>();
+    private static readonly List<(float time, Action action)> Timed = new List<(float, Action)>();
     private static readonly Dictionary<(Type, string), MethodInfo> Messages = new Dictionary<(Type, string), MethodInfo>();
 
     public static bool QuitRequested { get; internal set; }
@@ -21,9 +21,10 @@ namespace UnityEngine.StandIn {
     public static void Frame() {
       Time.Advance(FrameStep);
       Input.BeginFrame();
-      List<Action> later = NextFrame.ToList();
-      NextFrame.Clear();
-      later.ForEach(action => action());
+      foreach ((float time, Action action) due in Timed.Where(t => t.time <= Time.time).ToList()) {
+        Timed.Remove(due);
+        due.action();
+      }
       foreach (MonoBehaviour behaviour in Behaviours()) {
         if (!behaviour.Started && behaviour.isActiveAndEnabled) {
           behaviour.Started = true;
@@ -50,8 +51,8 @@ namespace UnityEngine.StandIn {
       }
     }
 
-    // Work that an asynchronous operation finishes in the next frame, as Unity's player loop does.
-    internal static void Later(Action action) => NextFrame.Add(action);
+    // Work that an asynchronous operation finishes in a later frame, as Unity's player loop does.
+    internal static void Later(Action action, float delay = 0f) => Timed.Add((Time.time + delay, action));
 
     public static void PressKey(KeyCode key) => Input.Press(key);
 
@@ -59,7 +60,7 @@ namespace UnityEngine.StandIn {
       foreach (GameObject root in Roots) DestroyNow(root);
       Objects.Clear();
       Destroys.Clear();
-      NextFrame.Clear();
+      Timed.Clear();
       Coroutines.Clear();
       Time.Reset();
       QuitRequested = false;

@@ -8,7 +8,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine.StandIn {
-  internal static class SerializedFields {
+  public static class SerializedFields {
     private const int MaxDepth = 12;
     private static readonly Dictionary<Type, FieldInfo[]> Cache = new Dictionary<Type, FieldInfo[]>();
 
@@ -45,7 +45,7 @@ namespace UnityEngine.StandIn {
         Type type = field.FieldType;
         object value = null;
         if (typeof(Object).IsAssignableFrom(type)) {
-          value = Blank(type, field.Name, owner);
+          value = Blank(type, field.Name.Replace("k__BackingField", "").Trim('<', '>'), owner);
         } else if (type.IsArray) {
           value = Array.CreateInstance(type.GetElementType(), 0);
         } else if (type == typeof(string)) {
@@ -60,7 +60,8 @@ namespace UnityEngine.StandIn {
       }
     }
 
-    private static Object Blank(Type type, string name, Component owner) {
+    // A blank object for a field, as a scene holds it: a child object with the component, or a blank asset.
+    public static Object Blank(Type type, string name, Component owner) {
       if (type.IsAbstract) {
         type = Concrete(type);
         if (type.IsAbstract) return null;

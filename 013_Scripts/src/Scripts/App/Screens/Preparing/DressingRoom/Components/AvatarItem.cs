@@ -22,7 +22,7 @@ namespace CyveVik.App.Screens.Preparing.DressingRoom.Components
             _imageChoice = imageChoice;
             _onSelectedHandler = onSelectedHandler;
 
-            AddressablesUtil.LoadAssetAsync(Avatar._spriteReference, gameObject, SetSprite);
+            AddressablesUtil.LoadAssetAsync<Sprite>(Avatar._spriteReference, gameObject, SetSprite);
         }
 
         public void SetSelected(bool isSelected)

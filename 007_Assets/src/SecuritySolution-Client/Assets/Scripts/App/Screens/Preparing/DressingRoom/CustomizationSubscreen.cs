@@ -6,7 +6,7 @@ using CyveVik.App.Modules.CharactersCustomization.Components;
 using CyveVik.App.Modules.CharactersCustomization.Entities;
 using CyveVik.App.Modules.CharactersCustomization.Models;
 using CyveVik.App.Modules.CharactersCustomization.Models.Data;
-using CyveVik.App.Screens.Common.Popups.BasicPopups;
+using static CyveVik.App.Screens.Common.Popups.BasicPopups;
 
 namespace CyveVik.App.Screens.Preparing.DressingRoom
 {

@@ -1,0 +1,106 @@
+using System.IO;
+using System.Linq;
+using CyveVik.App.Apps;
+using CyveVik.App.Apps.Preparing;
+using CyveVik.App.Services.Content;
+using CyveVik.Core.Model.Users;
+using CyveVik.Core.Modules.Localization;
+using CyveVik.Player;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace CyveVik.Tests
+{
+    public class PreparingTests
+    {
+        private const string Item = "LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/";
+        private const string Badge = "PreparingApp/BadgeScreen/";
+        private const string Room = "PreparingApp/DressingRoomScreen/";
+
+        private static Launching GoAsGuest() => new Launching().Play(@"wait 1
+            click LaunchingApp/SelectLanguageScreen/_buttonNext
+            click LaunchingApp/WelcomeScreen/_buttonAsGuest
+            wait 0.5");
+
+        private static Launching ToDressingRoom() => GoAsGuest().Play($@"click {Item}_buttonGo
+            wait 10
+            set {Room.TrimEnd('/')} _togglesCategories 2
+            type {Badge}_inputName Guest Smith
+            toggle {Badge}_togglePolicy on
+            click {Badge}_buttonNext
+            wait 2");
+
+        [Fact]
+        public void GoLoadsTheEventContentWithProgressThenTheBadge()
+        {
+            var play = GoAsGuest().Play($"click {Item}_buttonGo\nwait 2");
+            Assert.Matches("_textProgress  \"[1-9][0-9]? %\"", play.Show("BasicPopups"));
+
+            play.Play("wait 8");
+
+            Assert.True(ContentService.IsPreparingLoaded());
+            Assert.False(Launching.IsShown("BasicPopups/_loadingPopupSubview"));
+            Assert.True(Launching.IsShown(Badge.TrimEnd('/')));
+            Assert.Equal("Loading...", LocalizationModule.GetLocalizationFor("Loading"));
+            Assert.Equal(6, ContentService.CharacterAssetsObject._items.Count);
+        }
+
+        [Fact]
+        public void AMissingAssetShowsTheFailMessageAfterTheRetries()
+        {
+            var play = GoAsGuest();
+            JObject catalog = JObject.Parse(File.ReadAllText(Path.Combine(Program.FindContent(), "addressables.json")));
+            catalog.Remove("CharacterAssets");
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, catalog.ToString());
+            ContentAssets.Read(path);
+
+            play.Play($"click {Item}_buttonGo\nwait 4");
+            Assert.DoesNotContain("could not be loaded", play.Show("BasicPopups"));
+
+            play.Play("wait 4");
+            Assert.Contains("\"The event's content could not be loaded.\"", play.Show("BasicPopups"));
+        }
+
+        [Fact]
+        public void TheBadgeNeedsThePolicyThenKeepsTheEditedData()
+        {
+            var play = GoAsGuest().Play($@"click {Item}_buttonGo
+                wait 10
+                type {Badge}_inputName Guest Smith
+                type {Badge}_inputCompany Acme
+                click {Badge}_buttonNext");
+
+            Assert.Contains("Please accept the privacy policy.", play.Show("BasicPopups"));
+            Assert.False(Launching.IsShown(Room.TrimEnd('/')));
+
+            play.Play($"key Return\ntoggle {Badge}_togglePolicy on\nclick {Badge}_buttonNext");
+
+            Assert.True(Launching.IsShown(Room.TrimEnd('/')));
+            Assert.Equal("Guest Smith", UsersModel.CurrentBadge.Name);
+            Assert.Equal("Acme", UsersModel.CurrentBadge.Company);
+        }
+
+        [Fact]
+        public void TheDressingRoomListsTheAllowedAvatarsAndTheChoiceFinishesTheApp()
+        {
+            var play = ToDressingRoom().Play($@"toggle {Room}_togglesCategories[0] off
+                toggle {Room}_togglesCategories[1] on
+                wait 2");
+
+            string items = play.Show(Room + "_transformItemsContainer");
+            Assert.Contains("Avatar3Sprite", items);
+            Assert.Contains("Avatar4Sprite", items);
+            Assert.DoesNotContain("Avatar5Sprite", items);
+
+            play.Play($"click {Room}_buttonRight\nclick {Room}_buttonNext\nwait 1");
+
+            Assert.Equal(3, PlayerPrefs.GetInt("PlayerAvatarIndex"));
+            Assert.Equal(3, UsersModel.CurrentAvatar.AvatarIndex);
+            Assert.True(BaseRelaunchApp<PreparingApp>.IsFinished);
+            Assert.True(Launching.IsShown("BasicPopups/_loadingPopupSubview"));
+            Assert.False(ContentService.IsGameLoaded());
+        }
+    }
+}
