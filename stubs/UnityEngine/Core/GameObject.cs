@@ -98,8 +98,9 @@ namespace UnityEngine {
 
     public T[] GetComponents<T>() => _components.Where(c => c && c is T).Cast<T>().ToArray();
 
+    // The object's own components are searched even while it is inactive, then its (active) children.
     public T GetComponentInChildren<T>(bool includeInactive = false) =>
-      GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+      GetComponents<T>().Concat(GetComponentsInChildren<T>(includeInactive)).FirstOrDefault();
 
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
       var found = new List<T>();
