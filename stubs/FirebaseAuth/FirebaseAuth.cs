@@ -1,65 +1,63 @@
-// Stand-in for Firebase Authentication (Firebase.Auth), a sign-in service: accounts kept in memory for the run
-// (sign up, log in, reset, sign out, profile update); nothing leaves the process.
+// Stand-in for Firebase Authentication (Firebase.Auth), a sign-in service: the accounts are kept by the server
+// stand-in (stubs/Server) for every client (sign up, log in, reset, sign out, profile update).
 using System;
-using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using ServerStandIn;
 
 namespace Firebase.Auth {
   public sealed class FirebaseAuth {
-    private readonly Dictionary<string, (FirebaseUser user, string password)> _accounts =
-      new Dictionary<string, (FirebaseUser, string)>(StringComparer.OrdinalIgnoreCase);
+    private readonly object _gate = new object();
+    private Connection _server;
 
     public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
 
     public FirebaseUser CurrentUser { get; private set; }
 
-    public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string email, string password) {
-      lock (_accounts) {
-        if (string.IsNullOrEmpty(email) || !email.Contains("@")) return Fail<FirebaseUser>("The email address is badly formatted.");
-        if (password is null || password.Length < 6) return Fail<FirebaseUser>("The password must be 6 characters long or more.");
-        if (_accounts.ContainsKey(email)) return Fail<FirebaseUser>("The email address is already in use by another account.");
-        var user = new FirebaseUser(Guid.NewGuid().ToString("N").Substring(0, 28), email);
-        _accounts[email] = (user, password);
-        return Task.FromResult(CurrentUser = user);
-      }
-    }
+    public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string email, string password) => SignIn("auth.signUp", email, password);
 
-    public Task<FirebaseUser> SignInWithEmailAndPasswordAsync(string email, string password) {
-      lock (_accounts) {
-        if (!_accounts.TryGetValue(email ?? "", out var account)) return Fail<FirebaseUser>("There is no user record corresponding to this identifier.");
-        if (account.password != password) return Fail<FirebaseUser>("The password is invalid or the user does not have a password.");
-        return Task.FromResult(CurrentUser = account.user);
-      }
-    }
+    public Task<FirebaseUser> SignInWithEmailAndPasswordAsync(string email, string password) => SignIn("auth.signIn", email, password);
 
-    public Task SendPasswordResetEmailAsync(string email) {
-      lock (_accounts) {
-        return _accounts.ContainsKey(email ?? "") ? Task.CompletedTask : Fail<bool>("There is no user record corresponding to this identifier.");
-      }
-    }
+    public Task SendPasswordResetEmailAsync(string email) => Run(() => Ask("auth.reset", email));
 
     public void SignOut() => CurrentUser = null;
 
-    // The host's starting accounts: [{ "UserId", "Email", "Password", "DisplayName", "IsEmailVerified" }].
-    public static void LoadAccounts(string json) {
-      foreach (JObject a in JArray.Parse(json)) {
-        var user = new FirebaseUser((string)a["UserId"], (string)a["Email"]) {
-          DisplayName = (string)a["DisplayName"] ?? "", IsEmailVerified = (bool?)a["IsEmailVerified"] ?? false
-        };
-        DefaultInstance._accounts[user.Email] = (user, (string)a["Password"]);
+    private Task<FirebaseUser> SignIn(string op, string email, string password) {
+      try {
+        var user = FirebaseUser.From((JObject)Ask(op, email, password)["user"]);
+        return Task.FromResult(CurrentUser = user);
+      } catch (FirebaseException e) {
+        return Task.FromException<FirebaseUser>(e);
       }
     }
 
-    internal Task UpdatePassword(FirebaseUser user, string password) {
-      lock (_accounts) {
-        if (password is null || password.Length < 6) return Fail<bool>("The password must be 6 characters long or more.");
-        _accounts[user.Email] = (user, password);
+    internal Task UpdatePassword(FirebaseUser user, string password) => Run(() => Ask("auth.password", user.Email, password));
+
+    internal Task UpdateProfile(FirebaseUser user) => Run(() => Ask("auth.profile", user.Email, null, new JObject {
+      ["DisplayName"] = user.DisplayName, ["PhotoUrl"] = user.PhotoUrl?.ToString(), ["IsEmailVerified"] = user.IsEmailVerified
+    }));
+
+    private static Task Run(Action ask) {
+      try {
+        ask();
         return Task.CompletedTask;
+      } catch (FirebaseException e) {
+        return Task.FromException(e);
       }
     }
 
-    private static Task<T> Fail<T>(string message) => Task.FromException<T>(new FirebaseException(message));
+    // The server's errors come back as the service's own.
+    private JObject Ask(string op, string email, string password = null, JObject user = null) {
+      try {
+        lock (_gate) {
+          if (_server is null || !_server.IsOpen) _server = Connection.Open() ?? throw new IOException("No sign-in server answers at " + Connection.Address + ".");
+        }
+        return _server.Ask(new JObject { ["op"] = op, ["email"] = email, ["password"] = password, ["user"] = user });
+      } catch (Exception e) when (e is ServerException || e is IOException || e is TimeoutException) {
+        throw new FirebaseException(e.Message);
+      }
+    }
   }
 
   public sealed class FirebaseUser {
@@ -74,16 +72,22 @@ namespace Firebase.Auth {
     public Uri PhotoUrl { get; private set; }
     public bool IsEmailVerified { get; internal set; }
 
+    // A user as the server keeps it: { "UserId", "Email", "DisplayName", "PhotoUrl", "IsEmailVerified" }.
+    internal static FirebaseUser From(JObject user) => new FirebaseUser((string)user["UserId"], (string)user["Email"]) {
+      DisplayName = (string)user["DisplayName"] ?? "", IsEmailVerified = (bool)user["IsEmailVerified"],
+      PhotoUrl = user["PhotoUrl"]?.Type == JTokenType.String ? new Uri((string)user["PhotoUrl"]) : null
+    };
+
     public Task UpdateUserProfileAsync(UserProfile profile) {
       DisplayName = profile.DisplayName ?? DisplayName;
       PhotoUrl = profile.PhotoUrl ?? PhotoUrl;
-      return Task.CompletedTask;
+      return FirebaseAuth.DefaultInstance.UpdateProfile(this);
     }
 
     // The stand-in has no mailbox: the link in the verification email counts as followed.
     public Task SendEmailVerificationAsync() {
       IsEmailVerified = true;
-      return Task.CompletedTask;
+      return FirebaseAuth.DefaultInstance.UpdateProfile(this);
     }
 
     public Task UpdatePasswordAsync(string password) => FirebaseAuth.DefaultInstance.UpdatePassword(this, password);

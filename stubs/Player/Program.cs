@@ -1,16 +1,19 @@
-// The host stand-in: plays Unity's part for the client. It loads the starting data from content/, builds the
-// Launching scene, runs frames and takes typed commands, one a line, printing what the user would see.
+// The host stand-in: plays Unity's part for the client. It starts the server stand-in (stubs/Server, loaded from
+// content/) unless one answers already, builds the Launching scene, runs frames and takes typed commands, one a line,
+// printing what the user would see.
 using System;
 using System.IO;
+using System.Net.Sockets;
 using Facebook;
-using Firebase.Auth;
-using Firebase.Firestore;
+using ServerStandIn;
 using UnityEngine.StandIn;
 
 namespace CyveVik.Player {
   public static class Program {
     public static void Main() {
       Start(FindContent());
+      // Other users' Players share this world: the frames keep pace with the clock.
+      Engine.KeepPace = true;
       var commands = new Commands(Console.Out);
       string line;
       while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
@@ -20,10 +23,9 @@ namespace CyveVik.Player {
       }
     }
 
-    // The data and the settings of the stand-ins, then the first scene.
+    // The server and the settings of the stand-ins, then the first scene.
     public static void Start(string content) {
-      FirestoreStandIn.Load(File.ReadAllText(Path.Combine(content, "database.json")));
-      FirebaseAuth.LoadAccounts(File.ReadAllText(Path.Combine(content, "accounts.json")));
+      StartServer(content);
       Web.Hosts["static-content-cdn.example"] = Path.Combine(content, "cdn");
       Web.Hosts["graph.facebook.example"] = Path.Combine(content, "facebook");
       Web.Pages["fb-avatar.zmeet.example"] = FacebookAvatarPage.Open;
@@ -32,6 +34,18 @@ namespace CyveVik.Player {
       Assets.SceneBuilder = Scenes.Build;
       Scenes.Build("LaunchingScene");
       Engine.Frame();
+    }
+
+    // The servers' stand-in, in this process, when none answers at its address (Connection.Address): the Players
+    // started meanwhile use it.
+    public static void StartServer(string content) {
+      if (Connection.Answers()) return;
+      try {
+        Server.Start(Connection.Address, File.ReadAllText(Path.Combine(content, "database.json")),
+          File.ReadAllText(Path.Combine(content, "accounts.json")));
+      } catch (SocketException) {
+        // Another Player started it at the same moment.
+      }
     }
 
     public static string FindContent() {

@@ -4,6 +4,7 @@ using System.Linq;
 using CyveVik.Core.Modules.Localization;
 using CyveVik.Core.Services.Auth;
 using CyveVik.Player;
+using Firebase.Firestore;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -20,6 +21,7 @@ namespace CyveVik.Tests
             Engine.Reset();
             AuthService.SignOut();
             if (LocalizationModule.Localizations != null) LocalizationModule.ChangeLocalization(0);
+            FirestoreStandIn.Load(File.ReadAllText(Path.Combine(Program.FindContent(), "database.json")));
             Program.Start(Program.FindContent());
             _commands = new Commands(_output);
         }

@@ -1,22 +1,16 @@
-// Stand-in helper with no Firestore counterpart: the in-memory content of the database, which the host and tests
-// may Clear or Load from JSON text { "collectionPath": { "docId": { "field": value } } }.
+// Stand-in helper with no Firestore counterpart: the client's way to the database that the server stand-in
+// (stubs/Server) holds for every client; the host and tests may Load its documents from JSON text
+// { "collectionPath": { "docId": { "field": value } } }.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using ServerStandIn;
 
 namespace Firebase.Firestore {
   public static class FirestoreStandIn {
-    private sealed class Doc {
-      public string Collection;
-      public string Id;
-      public long Order;
-      public Dictionary<string, object> Data;
-    }
-
     // One write: Data null deletes; Update merges the fields by their dotted paths into an existing document.
     internal sealed class Write {
       public readonly string Path;
@@ -27,95 +21,42 @@ namespace Firebase.Firestore {
     }
 
     private static readonly object Gate = new object();
-    private static readonly Dictionary<string, Doc> Docs = new Dictionary<string, Doc>();
-    private static long _order;
+    private static Connection _connection;
 
-    public static void Clear() {
-      lock (Gate) {
-        Docs.Clear();
-      }
-    }
+    public static void Load(string json) => Ask(new JObject { ["op"] = "db.load", ["json"] = json });
 
-    public static void Load(string json) {
-      var reader = new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None };
-      var writes = new List<Write>();
-      foreach (JProperty collection in JObject.Load(reader).Properties()) {
-        foreach (JProperty document in ((JObject)collection.Value).Properties()) {
-          string path = FirebaseFirestore.Join(FirebaseFirestore.Join(null, collection.Name.Trim('/'), true), document.Name, false);
-          writes.Add(new Write(path, (Dictionary<string, object>)FromJson(document.Value), false));
-        }
-      }
-      lock (Gate) {
-        Docs.Clear();
-        Apply(writes);
-      }
-    }
+    internal static Task Commit(IReadOnlyList<Write> writes) => Run(() => Ask(new JObject {
+      ["op"] = "db.commit",
+      ["writes"] = new JArray(writes.Select(w => new JObject { ["path"] = w.Path, ["data"] = ValueMapper.ToJson(w.Data), ["update"] = w.Update }))
+    }));
 
-    internal static Task Commit(IReadOnlyList<Write> writes) {
+    internal static Dictionary<string, object> Read(string path) =>
+      (Dictionary<string, object>)ValueMapper.FromJson(Ask(new JObject { ["op"] = "db.read", ["path"] = path })["data"]);
+
+    // The documents of one collection that match every filter, in the order they were created, as (id, data).
+    internal static List<KeyValuePair<string, Dictionary<string, object>>> Find(string collection, JArray filters, int limit) =>
+      Ask(new JObject { ["op"] = "db.find", ["collection"] = collection, ["filters"] = filters, ["limit"] = limit })["docs"]
+        .Select(d => new KeyValuePair<string, Dictionary<string, object>>((string)d["id"], (Dictionary<string, object>)ValueMapper.FromJson(d["data"])))
+        .ToList();
+
+    // The answer as a finished task: the stand-in asks the server at once.
+    internal static Task<T> Run<T>(Func<T> ask) {
       try {
-        lock (Gate) {
-          Apply(writes);
-        }
-        return Task.CompletedTask;
+        return Task.FromResult(ask());
       } catch (Exception exception) {
-        return Task.FromException(exception);
+        return Task.FromException<T>(exception);
       }
     }
 
-    internal static Dictionary<string, object> Read(string path) {
+    private static JObject Ask(JObject request) {
+      Connection connection;
       lock (Gate) {
-        return Docs.TryGetValue(path, out Doc doc) ? (Dictionary<string, object>)ValueMapper.Copy(doc.Data) : null;
-      }
-    }
-
-    // The documents of one collection that match, in the order they were created, as (id, copy of the data).
-    internal static List<KeyValuePair<string, Dictionary<string, object>>> Find(
-        string collection, Func<string, Dictionary<string, object>, bool> match, int limit) {
-      lock (Gate) {
-        return Docs.Values.Where(d => d.Collection == collection).OrderBy(d => d.Order).Where(d => match(d.Id, d.Data))
-          .Take(limit < 0 ? int.MaxValue : limit)
-          .Select(d => new KeyValuePair<string, Dictionary<string, object>>(d.Id, (Dictionary<string, object>)ValueMapper.Copy(d.Data)))
-          .ToList();
-      }
-    }
-
-    // All or nothing: an update of a missing document fails the whole commit.
-    private static void Apply(IReadOnlyList<Write> writes) {
-      var exists = new Dictionary<string, bool>();
-      foreach (Write write in writes) {
-        if (write.Update && !(exists.TryGetValue(write.Path, out bool e) ? e : Docs.ContainsKey(write.Path))) {
-          throw new InvalidOperationException("No document to update: " + write.Path);
+        if (_connection is null || !_connection.IsOpen) {
+          _connection = Connection.Open() ?? throw new IOException("No database server answers at " + Connection.Address + ".");
         }
-        exists[write.Path] = write.Data != null;
+        connection = _connection;
       }
-      Timestamp now = Timestamp.GetCurrentTimestamp();
-      foreach (Write write in writes) {
-        var data = (Dictionary<string, object>)ValueMapper.Copy(write.Data, now);
-        if (data == null) {
-          Docs.Remove(write.Path);
-        } else if (write.Update) {
-          foreach (KeyValuePair<string, object> field in data) {
-            ValueMapper.SetField(Docs[write.Path].Data, field.Key, field.Value);
-          }
-        } else if (Docs.TryGetValue(write.Path, out Doc doc)) {
-          doc.Data = data;
-        } else {
-          int cut = write.Path.LastIndexOf('/');
-          Docs[write.Path] = new Doc { Collection = write.Path.Substring(0, cut), Id = write.Path.Substring(cut + 1), Order = ++_order, Data = data };
-        }
-      }
-    }
-
-    private static object FromJson(JToken token) {
-      switch (token.Type) {
-        case JTokenType.Object: return ((JObject)token).Properties().ToDictionary(p => p.Name, p => FromJson(p.Value));
-        case JTokenType.Array: return token.Select(FromJson).ToList();
-        case JTokenType.Integer: return (long)token;
-        case JTokenType.Float: return (double)token;
-        case JTokenType.Boolean: return (bool)token;
-        case JTokenType.Null: return null;
-        default: return token.ToString();
-      }
+      return connection.Ask(request);
     }
   }
 }

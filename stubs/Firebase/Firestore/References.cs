@@ -1,15 +1,16 @@
-// Stand-in for Firebase.Firestore.Query, CollectionReference and DocumentReference (Unity SDK), over the in-memory store.
+// Stand-in for Firebase.Firestore.Query, CollectionReference and DocumentReference (Unity SDK), over the server's database.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 
 namespace Firebase.Firestore {
   public class Query {
-    private readonly Func<string, Dictionary<string, object>, bool>[] _filters;
+    private readonly JArray _filters;
     private readonly int _limit;
 
-    internal Query(string collectionPath, Func<string, Dictionary<string, object>, bool>[] filters, int limit) {
+    internal Query(string collectionPath, JArray filters, int limit) {
       CollectionPath = collectionPath;
       _filters = filters;
       _limit = limit;
@@ -17,33 +18,27 @@ namespace Firebase.Firestore {
 
     internal string CollectionPath { get; }
 
-    public Query WhereEqualTo(string path, object value) {
-      object wanted = ValueMapper.ToTree(value);
-      return Where((id, data) => ValueMapper.TryGetField(data, path, out object field) && ValueMapper.Equal(field, wanted));
-    }
+    public Query WhereEqualTo(string path, object value) =>
+      Where(new JObject { ["path"] = path, ["value"] = ValueMapper.ToJson(ValueMapper.ToTree(value)) });
 
     public Query WhereIn(FieldPath fieldPath, IEnumerable<object> values) {
       if (fieldPath != FieldPath.DocumentId) {
         throw new NotSupportedException("The stand-in filters WhereIn by FieldPath.DocumentId only");
       }
-      var ids = new HashSet<string>(values.Select(v => v as string ?? (v as DocumentReference)?.Id));
-      return Where((id, data) => ids.Contains(id));
+      return Where(new JObject { ["ids"] = new JArray(values.Select(v => v as string ?? (v as DocumentReference)?.Id)) });
     }
 
     public Query Limit(int limit) => new Query(CollectionPath, _filters, limit);
 
-    public Task<QuerySnapshot> GetSnapshotAsync(Source source = Source.Default) {
-      var documents = FirestoreStandIn.Find(CollectionPath, (id, data) => _filters.All(f => f(id, data)), _limit)
-        .Select(d => new DocumentSnapshot(new DocumentReference(CollectionPath + "/" + d.Key), d.Value));
-      return Task.FromResult(new QuerySnapshot(documents.ToList()));
-    }
+    public Task<QuerySnapshot> GetSnapshotAsync(Source source = Source.Default) =>
+      FirestoreStandIn.Run(() => new QuerySnapshot(FirestoreStandIn.Find(CollectionPath, _filters, _limit)
+        .Select(d => new DocumentSnapshot(new DocumentReference(CollectionPath + "/" + d.Key), d.Value)).ToList()));
 
-    private Query Where(Func<string, Dictionary<string, object>, bool> filter) =>
-      new Query(CollectionPath, _filters.Append(filter).ToArray(), _limit);
+    private Query Where(JObject filter) => new Query(CollectionPath, new JArray(_filters.Append(filter)), _limit);
   }
 
   public sealed class CollectionReference : Query {
-    internal CollectionReference(string path) : base(path, new Func<string, Dictionary<string, object>, bool>[0], -1) { }
+    internal CollectionReference(string path) : base(path, new JArray(), -1) { }
 
     public string Path => CollectionPath;
 
@@ -69,7 +64,7 @@ namespace Firebase.Firestore {
     public Task DeleteAsync() => FirestoreStandIn.Commit(new[] { new FirestoreStandIn.Write(Path, null, false) });
 
     public Task<DocumentSnapshot> GetSnapshotAsync(Source source = Source.Default) =>
-      Task.FromResult(new DocumentSnapshot(this, FirestoreStandIn.Read(Path)));
+      FirestoreStandIn.Run(() => new DocumentSnapshot(this, FirestoreStandIn.Read(Path)));
 
     public override string ToString() => Path;
   }

@@ -1,5 +1,6 @@
 // Stand-in for the Firestore SDK's converters: objects to plain value trees (maps, lists, long, double, bool,
-// string, Timestamp, byte[], null) and back, by the [FirestoreProperty] members of [FirestoreData] types.
+// string, Timestamp, byte[], null) and back, by the [FirestoreProperty] members of [FirestoreData] types; value trees
+// to JSON and back, as they travel to the server stand-in (a Timestamp, byte[] or the server time mark is tagged).
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -7,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 
 namespace Firebase.Firestore {
   internal static class ValueMapper {
@@ -132,6 +134,34 @@ namespace Firebase.Firestore {
         case List<object> x when b is List<object> y: return x.Count == y.Count && x.Zip(y, Equal).All(same => same);
         case byte[] x when b is byte[] y: return x.SequenceEqual(y);
         default: return Equals(a, b);
+      }
+    }
+
+    public static JToken ToJson(object tree) {
+      switch (tree) {
+        case Dictionary<string, object> map: return new JObject(map.Select(p => new JProperty(p.Key, ToJson(p.Value))));
+        case List<object> list: return new JArray(list.Select(ToJson));
+        case Timestamp time: return new JObject { ["$time"] = time.ToString() };
+        case byte[] bytes: return new JObject { ["$bytes"] = Convert.ToBase64String(bytes) };
+        case FieldValue _: return new JObject { ["$serverTime"] = true };
+        default: return new JValue(tree);
+      }
+    }
+
+    public static object FromJson(JToken token) {
+      switch (token.Type) {
+        case JTokenType.Object:
+          var map = (JObject)token;
+          if (map.Count == 1 && map["$time"] != null) return FromTree((string)map["$time"], typeof(Timestamp));
+          if (map.Count == 1 && map["$bytes"] != null) return Convert.FromBase64String((string)map["$bytes"]);
+          if (map.Count == 1 && map["$serverTime"] != null) return FieldValue.ServerTimestamp;
+          return map.Properties().ToDictionary(p => p.Name, p => FromJson(p.Value));
+        case JTokenType.Array: return token.Select(FromJson).ToList();
+        case JTokenType.Integer: return (long)token;
+        case JTokenType.Float: return (double)token;
+        case JTokenType.Boolean: return (bool)token;
+        case JTokenType.Null: return null;
+        default: return token.ToString();
       }
     }
 

@@ -14,6 +14,7 @@ namespace ExitGames.Client.Photon {
   //   'z' object[]: length, each element as a value  'h' Hashtable: count, key and value of each entry as values
   //   'y' T[]: type code of T, length, elements      'L' List<T>: type code of T, count, elements
   //   'D' Dictionary<K, V>: type codes of K and V, count, key and value of each entry
+  //   'V' UnityEngine.Vector3: x, y, z as floats (the Unity type that PUN adds to the protocol, for observers' streams)
   //   0 object: only as the type code of elements, keys or values (each one is then written as a value)
   // An element, key or value of type byte, short, int, long, float, double or bool is written as its bare body;
   // any other is written as a value (type code and body), so it may be null.
@@ -23,7 +24,7 @@ namespace ExitGames.Client.Photon {
       ByteCode = (byte)'b', ShortCode = (byte)'k', IntCode = (byte)'i', LongCode = (byte)'l',
       FloatCode = (byte)'f', DoubleCode = (byte)'d', BoolCode = (byte)'o', StringCode = (byte)'s',
       ByteArrayCode = (byte)'x', ObjectArrayCode = (byte)'z', HashtableCode = (byte)'h',
-      ArrayCode = (byte)'y', ListCode = (byte)'L', DictionaryCode = (byte)'D';
+      ArrayCode = (byte)'y', ListCode = (byte)'L', DictionaryCode = (byte)'D', Vector3Code = (byte)'V';
 
     public byte[] Serialize(object obj) {
       var writer = new Writer();
@@ -59,6 +60,7 @@ namespace ExitGames.Client.Photon {
       if (type == typeof(byte[])) return ByteArrayCode;
       if (type == typeof(object[])) return ObjectArrayCode;
       if (type == typeof(Hashtable)) return HashtableCode;
+      if (type == typeof(UnityEngine.Vector3)) return Vector3Code;
       if (type.IsArray && type == type.GetElementType().MakeArrayType()) return ArrayCode;
       if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return ListCode;
       if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return DictionaryCode;
@@ -149,6 +151,13 @@ namespace ExitGames.Client.Photon {
             foreach (object item in objects)
               WriteValue(item);
             break;
+          case Vector3Code:
+            var vector = (UnityEngine.Vector3)value;
+            foreach (float coordinate in new[] { vector.x, vector.y, vector.z }) {
+              BinaryPrimitives.WriteSingleBigEndian(buffer, coordinate);
+              _stream.Write(buffer.Slice(0, 4));
+            }
+            break;
           case HashtableCode:
             var hashtable = (Hashtable)value;
             WriteInt(hashtable.Count);
@@ -227,6 +236,7 @@ namespace ExitGames.Client.Photon {
           case ByteArrayCode: return typeof(byte[]);
           case ObjectArrayCode: return typeof(object[]);
           case HashtableCode: return typeof(Hashtable);
+          case Vector3Code: return typeof(UnityEngine.Vector3);
           case ArrayCode: return ReadTypeCode(ReadByte()).MakeArrayType();
           case ListCode: return typeof(List<>).MakeGenericType(ReadTypeCode(ReadByte()));
           case DictionaryCode:
@@ -274,6 +284,9 @@ namespace ExitGames.Client.Photon {
             for (int i = 0; i < objects.Length; i++)
               objects[i] = ReadValue();
             return objects;
+          case Vector3Code:
+            return new UnityEngine.Vector3(BinaryPrimitives.ReadSingleBigEndian(Take(4)), BinaryPrimitives.ReadSingleBigEndian(Take(4)),
+              BinaryPrimitives.ReadSingleBigEndian(Take(4)));
           case HashtableCode:
             int entries = ReadCount();
             var hashtable = new Hashtable(entries);

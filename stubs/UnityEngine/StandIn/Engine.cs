@@ -16,6 +16,12 @@ namespace UnityEngine.StandIn {
 
     public static bool QuitRequested { get; internal set; }
 
+    // Set by the host: Run's frames keep pace with the clock (a run of two seconds lasts two seconds).
+    public static bool KeepPace { get; set; }
+
+    // The network clients' work each frame: what the servers sent reaches the callback targets here.
+    internal static event Action Networking;
+
     public static IEnumerable<GameObject> Roots => Objects.Where(go => go && go.transform.parent is null).ToList();
 
     public static void Frame() {
@@ -25,6 +31,7 @@ namespace UnityEngine.StandIn {
         Timed.Remove(due);
         due.action();
       }
+      Networking?.Invoke();
       foreach (MonoBehaviour behaviour in Behaviours()) {
         if (!behaviour.Started && behaviour.isActiveAndEnabled) {
           behaviour.Started = true;
@@ -46,8 +53,12 @@ namespace UnityEngine.StandIn {
     }
 
     public static void Run(float seconds) {
+      var clock = System.Diagnostics.Stopwatch.StartNew();
+      float start = Time.time;
       for (float end = Time.time + seconds - FrameStep / 2; Time.time < end && !QuitRequested;) {
         Frame();
+        int ahead = (int)((Time.time - start) * 1000 - clock.ElapsedMilliseconds);
+        if (KeepPace && ahead > 0) System.Threading.Thread.Sleep(ahead);
       }
     }
 

@@ -16,7 +16,6 @@ using PrinoNo.EnumLib.Model;
 using PrinoNo.CoreLib.Patterns.Singleton;
 using static PrinoNo.CoreLib.Utils.UnityBased.GameObjectUtil;
 using ExitGames.Client.Photon;
-using PrinoNo.CoreLib.Data.ConditionActions;
 using CyveVik.Libs.SerializationLib.EnumAttributes;
 
 namespace CyveVik.Core.Services.Network

@@ -44,17 +44,17 @@ namespace CyveVik.Core.Services.Network.Components
 
                 for (int j = lastIndex + 1; j < index; j++)
                 {
-                    ChangeStateIfNeed(_gameObjects[j], false);
+                    _gameObjects[j].ChangeStateIfNeed(false);
 				}
 
 				lastIndex = index;
 
-                ChangeStateIfNeed(_gameObjects[index], true);
+                _gameObjects[index].ChangeStateIfNeed(true);
             }
 
             for (int j = lastIndex + 1; j < _gameObjects.Count; j++)
             {
-                ChangeStateIfNeed(_gameObjects[j], false);
+                _gameObjects[j].ChangeStateIfNeed(false);
             }
         }
 
