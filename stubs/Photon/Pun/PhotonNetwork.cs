@@ -1,7 +1,8 @@
-// Stand-in for PUN's PhotonNetwork (and its ServerSettings): the game's client of Photon's cloud (a LoadBalancingClient over the server
-// stand-in) and its networked objects. Instantiate makes the object through the prefab pool on every client in the
-// room, with the same view ids and owner (those who join later get it too); the owner's observed components are
-// written ten times a second and read on the others' copies; leaving the room destroys the networked objects here.
+// Stand-in for PUN's PhotonNetwork (and its ServerSettings): the game's client of Photon's cloud (a
+// LoadBalancingClient over the server stand-in) and its networked objects. Instantiate makes the object through the
+// prefab pool on every client in the room, with the same view ids and owner (those who join later get it too); the
+// owner's observed components are written ten times a second and read on the others' copies (a newcomer gets them
+// all); leaving the room destroys the networked objects here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
