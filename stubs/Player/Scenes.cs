@@ -1,6 +1,7 @@
 // The host's scene building: a scene key names its app (LaunchingApp for the start, "PreparingScene" ->
-// PreparingApp ...); the scene holds the app object with its component, the app's screens as hidden children,
-// and, in the first scene, the BasicPopups object (later scenes are loaded beside it).
+// PreparingApp, "GameScene" -> GameApp ...); the scene holds the app object with its component, the app's screens
+// as hidden children, the popups containers of its screens (GamePopups, VoicePopups in the Game scene) and, in the
+// first scene, the BasicPopups object (later scenes are loaded beside it).
 using System;
 using System.Linq;
 using CyveVik.App.Apps.Launching;
@@ -20,6 +21,9 @@ namespace CyveVik.Player {
         ?? throw new InvalidOperationException($"The scene '{key}' can't be built: there is no app '{appName}'.");
 
       if (Object.FindObjectOfType<BasicPopups>() == null) new GameObject(nameof(BasicPopups)).AddComponent<BasicPopups>();
+      foreach (Type popupsType in ProjectTypes.Where(t => IsPopupsOf(t, appType)).OrderBy(t => t.Name)) {
+        new GameObject(popupsType.Name).AddComponent(popupsType);
+      }
 
       var app = new GameObject(appType.Name);
       app.SetActive(false);
@@ -31,6 +35,13 @@ namespace CyveVik.Player {
         screen.AddComponent(screenType);
       }
       app.SetActive(true);
+    }
+
+    // The popups containers of a scene's screens: CyveVik.App.Screens.<Scene>...*Popups, the scene named as its app.
+    private static bool IsPopupsOf(Type type, Type appType) {
+      string screensNamespace = "CyveVik.App.Screens." + appType.Name.Substring(0, appType.Name.Length - "App".Length) + ".";
+      return !type.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Name.EndsWith("Popups")
+        && (type.Namespace ?? "").StartsWith(screensNamespace);
     }
 
     private static bool IsScreenOf(Type type, Type appType) {

@@ -104,7 +104,7 @@ namespace ServerStandIn {
             _received.Enqueue(message);
           }
         }
-      } catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException || e is JsonException) {
+      } catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException || e is JsonException || e is ArgumentException) {
       }
       IsOpen = false;
       foreach (long id in _waiting.Keys) {

@@ -5,6 +5,7 @@ using CyveVik.App.Apps.Preparing;
 using CyveVik.App.Services.Content;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Modules.Localization;
+using CyveVik.Core.Systems.Communication;
 using CyveVik.Player;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -100,7 +101,10 @@ namespace CyveVik.Tests
             Assert.Equal(3, UsersModel.CurrentAvatar.AvatarIndex);
             Assert.True(BaseRelaunchApp<PreparingApp>.IsFinished);
             Assert.True(Launching.IsShown("BasicPopups/_loadingPopupSubview"));
-            Assert.False(ContentService.IsGameLoaded());
+            Assert.True(ContentService.IsGameLoaded());
+
+            CommunicationSystem.DisconnectAll();
+            play.Play("frames 1");
         }
     }
 }

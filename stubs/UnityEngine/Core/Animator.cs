@@ -1,6 +1,21 @@
-// Stand-in for UnityEngine.Animator: a component that can be enabled and rebound (nothing is animated).
+// Stand-in for UnityEngine.Animator: a component that can be enabled and rebound, holding the parameters that the
+// code sets (nothing is animated).
+using System.Collections.Generic;
+
 namespace UnityEngine {
   public class Animator : Behaviour {
+    private readonly Dictionary<int, int> _integers = new Dictionary<int, int>();
+
+    public static int StringToHash(string name) {
+      unchecked {
+        int hash = (int)2166136261;
+        foreach (char c in name) hash = (hash ^ c) * 16777619;
+        return hash;
+      }
+    }
+
     public void Rebind() { }
+
+    public void SetInteger(int id, int value) => _integers[id] = value;
   }
 }

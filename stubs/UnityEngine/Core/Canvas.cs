@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.Canvas: the root of a UI (nothing is drawn).
 namespace UnityEngine {
-  public class Canvas : Behaviour { }
+  public class Canvas : Behaviour {
+    public Camera worldCamera { get; set; }
+  }
 }

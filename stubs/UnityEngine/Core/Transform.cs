@@ -91,6 +91,8 @@ namespace UnityEngine {
       return _parent is null ? local : _parent.TransformPoint(local);
     }
 
+    public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+
     public Vector3 InverseTransformPoint(Vector3 point) {
       Vector3 local = Quaternion.Inverse(localRotation) * ((_parent is null ? point : _parent.InverseTransformPoint(point)) - localPosition);
       return new Vector3(local.x / localScale.x, local.y / localScale.y, local.z / localScale.z);
@@ -105,7 +107,7 @@ namespace UnityEngine {
       }
     }
 
-    public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) =>
+    public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) =>
       Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
 
     public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);

@@ -8,6 +8,7 @@ namespace UnityEngine.EventSystems {
     public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
     public Vector2 position { get; set; }
+    public Camera pressEventCamera { get; set; }
   }
 
   public interface IEventSystemHandler { }

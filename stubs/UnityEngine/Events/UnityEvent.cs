@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>): the listeners added at run time,
+// Stand-in for UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>, UnityEvent<T0, T1, T2>): the listeners added at run time,
 // called in order on Invoke; a listener whose target is a destroyed UnityEngine.Object is skipped, as in Unity.
 using System;
 using System.Collections.Generic;
@@ -7,6 +7,8 @@ namespace UnityEngine.Events {
   public delegate void UnityAction();
 
   public delegate void UnityAction<T0>(T0 arg0);
+
+  public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
   [Serializable]
   public abstract class UnityEventBase {
@@ -45,6 +47,15 @@ namespace UnityEngine.Events {
 
     public void Invoke(T0 arg0) {
       foreach (UnityAction<T0> call in Calls<UnityAction<T0>>()) call(arg0);
+    }
+  }
+
+  [Serializable]
+  public class UnityEvent<T0, T1, T2> : UnityEventBase {
+    public void AddListener(UnityAction<T0, T1, T2> call) => AddCall(call);
+
+    public void Invoke(T0 arg0, T1 arg1, T2 arg2) {
+      foreach (UnityAction<T0, T1, T2> call in Calls<UnityAction<T0, T1, T2>>()) call(arg0, arg1, arg2);
     }
   }
 }

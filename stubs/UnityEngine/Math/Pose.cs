@@ -11,5 +11,7 @@ namespace UnityEngine {
       this.position = position;
       this.rotation = rotation;
     }
+
+    public static Pose identity => new Pose(Vector3.zero, Quaternion.identity);
   }
 }

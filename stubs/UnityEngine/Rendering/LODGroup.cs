@@ -2,6 +2,7 @@
 namespace UnityEngine {
   public struct LOD {
     public Renderer[] renderers;
+    public float screenRelativeTransitionHeight;
   }
 
   public class LODGroup : Component {

@@ -39,8 +39,10 @@ namespace UnityEngine {
     public void SetFloat(int nameID, float value) => _properties[nameID] = value;
     public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
     public int GetInt(int nameID) => (int)GetFloat(nameID);
+    public int GetInt(string name) => GetInt(Shader.PropertyToID(name));
     public void SetInt(int nameID, int value) => SetFloat(nameID, value);
     public Color GetColor(int nameID) => Get(nameID, Color.white);
+    public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
     public void SetColor(int nameID, Color value) => _properties[nameID] = value;
     public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
     public Color color {
@@ -53,5 +55,25 @@ namespace UnityEngine {
     public void SetVectorArray(int nameID, Vector4[] values) => _properties[nameID] = values.Clone();
     public Texture GetTexture(int nameID) => Get<Texture>(nameID, null);
     public void SetTexture(int nameID, Texture value) => _properties[nameID] = value;
+    public Texture mainTexture {
+      get => GetTexture(Shader.PropertyToID("_MainTex"));
+      set => SetTexture(Shader.PropertyToID("_MainTex"), value);
+    }
+    public Vector2 mainTextureOffset {
+      get => (Vector2)Get(Shader.PropertyToID("_MainTex_Offset"), Vector2.zero);
+      set => _properties[Shader.PropertyToID("_MainTex_Offset")] = value;
+    }
+    public Vector2 mainTextureScale {
+      get => (Vector2)Get(Shader.PropertyToID("_MainTex_Scale"), Vector2.one);
+      set => _properties[Shader.PropertyToID("_MainTex_Scale")] = value;
+    }
+
+    // The float and colour properties of both materials mixed by t (0: start, 1: end), as Unity does.
+    public void Lerp(Material start, Material end, float t) {
+      foreach (int id in start._properties.Keys.Intersect(end._properties.Keys).ToList()) {
+        if (start._properties[id] is float a && end._properties[id] is float b) _properties[id] = a + (b - a) * t;
+        else if (start._properties[id] is Color ca && end._properties[id] is Color cb) _properties[id] = Color.Lerp(ca, cb, t);
+      }
+    }
   }
 }

@@ -3,12 +3,10 @@ using System.Collections;
 using Photon.Pun;
 using UnityEngine;
 using CyveVik.App.Modules.World.Model.Data;
-using CyveVik.App.Modules.World.System;
 using CyveVik.Core.Constants;
 using CyveVik.Core.Model.Activities;
 using CyveVik.Core.Model.Rooms;
 using CyveVik.Core.Model.Rooms.Data;
-using CyveVik.Core.Model.Rooms.Enumerations;
 using CyveVik.Core.Model.Shared;
 using CyveVik.Core.Model.Shared.Data;
 using CyveVik.Core.Model.Users;
@@ -137,11 +135,12 @@ namespace CyveVik.Core.Systems.Communication
 
         #region Send Data
 
-        public static void SendServerShared<T>(T data, Action onSuccess = null, Action<Exception> onFail = null, bool toIncrementVersion = true) where T: ServerSharedData, new()
+        // FILL: forceSend and isForcedWhenSendingDataProcess: see ChatService.SendServerShared
+        public static void SendServerShared<T>(T data, Action onSuccess = null, Action<Exception> onFail = null, bool toIncrementVersion = true, bool forceSend = false, bool isForcedWhenSendingDataProcess = false) where T: ServerSharedData, new()
         {
             IncrementVersionServerSharedIfNeed(data, toIncrementVersion);
 
-            ChatService.SendServerShared(data);
+            ChatService.SendServerShared(data, forceSend, isForcedWhenSendingDataProcess);
             ServerService.UpdateEventSharedData(SharedModel.EventId, data, onSuccess, onFail);
         }
 

@@ -14,6 +14,8 @@ using MathUtil = PrinoNo.CoreLib.Utils.UnityBased.MathUtil;
 
 namespace CyveVik.App.Modules.Character.Components.My.Watching
 {
+    using Input = UnityEngine.Input;
+
     public class Watcher : MonoBehaviour
     {
         private const float CollideOffset = 2f;

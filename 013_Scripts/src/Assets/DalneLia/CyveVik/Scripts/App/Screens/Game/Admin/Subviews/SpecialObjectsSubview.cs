@@ -68,7 +68,7 @@ namespace CyveVik.App.Screens.Game.Admin.Subviews
 
         private void SendClickHandler()
         {
-            var reference = SharedModel.GetOrInitServer<SpecialObjectsData>(ServerSharedAttributes.SpecialObjects);
+            var reference = SharedModel.GetOrInitServer<SpecialObjectsData>(Core.Constants.DataIds.SpecialObjects);
             var itemsToBeSent = _specialObjectItems.FindAll(i => i.IsSelected);
             reference.ActiveIds = itemsToBeSent.ConvertAll(i => i.SpecialObjectId).ToArray();
             SetStateAsSending();

@@ -41,7 +41,7 @@ namespace CyveVik.App.Screens.Game.Admin.Subviews
 
         private void SendClickHandler()
         {
-            var videoStreamsData = SharedModel.GetOrInitServer<VideoStreamsData>(ServerSharedAttributes.VideoStreams);
+            var videoStreamsData = SharedModel.GetOrInitServer<VideoStreamsData>(Core.Constants.DataIds.VideoStreams);
             var videoStreams = videoStreamsData.VideoStreams;
             videoStreams.Clear();
 

@@ -24,7 +24,7 @@ namespace CyveVik.App.Screens.Game.Admin.Subviews
 
         private void SendClickHandler()
         {
-            var weatherData = SharedModel.GetOrInitServer<WeatherData>(ServerSharedAttributes.Weather);
+            var weatherData = SharedModel.GetOrInitServer<WeatherData>(Core.Constants.DataIds.Weather);
             weatherData.ServerTime = ServerService.GetServerTime();
             weatherData.StartHour = float.Parse(_inputFieldStartHour.text);
             weatherData.Speed = float.Parse(_inputFieldSpeed.text);

@@ -1,0 +1,9 @@
+namespace CyveVik.App.Model.GazeTrigger.Enumerations
+{
+    public enum GazeTriggerViewKind
+    {
+        NearFrustum,
+        FacingToCamera,
+        FacingUp
+    }
+}

@@ -1,0 +1,20 @@
+using CyveVik.App.Screens.Game.Connecting;
+using CyveVik.Core.Systems.Communication;
+
+namespace CyveVik.App.Apps.Game
+{
+    public class GameApp : BaseRelaunchApp<GameApp>
+    {
+        protected override void PrepareApp()
+        {
+            SetDebugLevel();
+
+            CommunicationSystem.Init();
+        }
+
+        protected override void LaunchApp()
+        {
+            ScreensManager.Show<ConnectingScreen>();
+        }
+    }
+}
