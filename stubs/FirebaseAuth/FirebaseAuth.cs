@@ -1,18 +1,34 @@
 // Stand-in for Firebase Authentication (Firebase.Auth), a sign-in service: accounts kept in memory for the run
-// (sign up, log in, reset, sign out, profile update); nothing leaves the process.
+// (sign up, log in, reset, sign out, profile update); the signed-in user is kept on the machine until sign-out, in
+// User.json of the host's data folder (UnityEngine.StandIn.Storage), as the real service keeps it.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using UnityEngine.StandIn;
 
 namespace Firebase.Auth {
   public sealed class FirebaseAuth {
+    private const string UserFile = "User.json";
     private readonly Dictionary<string, (FirebaseUser user, string password)> _accounts =
       new Dictionary<string, (FirebaseUser, string)>(StringComparer.OrdinalIgnoreCase);
 
     public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
 
-    public FirebaseUser CurrentUser { get; private set; }
+    private FirebaseUser _currentUser;
+
+    private FirebaseAuth() {
+      Storage.Opened += () => _currentUser = ReadUser();
+      _currentUser = ReadUser();
+    }
+
+    public FirebaseUser CurrentUser {
+      get => _currentUser;
+      private set {
+        _currentUser = value;
+        Keep(value);
+      }
+    }
 
     public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string email, string password) {
       lock (_accounts) {
@@ -59,6 +75,25 @@ namespace Firebase.Auth {
       }
     }
 
+    // Keeps the signed-in user's profile as it changes.
+    internal void Keep(FirebaseUser user) {
+      if (user != _currentUser) return;
+      Storage.Write(UserFile, user is null ? null : new JObject {
+        ["UserId"] = user.UserId, ["Email"] = user.Email, ["DisplayName"] = user.DisplayName,
+        ["PhotoUrl"] = user.PhotoUrl?.ToString(), ["IsEmailVerified"] = user.IsEmailVerified
+      }.ToString());
+    }
+
+    private static FirebaseUser ReadUser() {
+      string text = Storage.Read(UserFile);
+      if (text is null) return null;
+      JObject u = JObject.Parse(text);
+      return new FirebaseUser((string)u["UserId"], (string)u["Email"]) {
+        DisplayName = (string)u["DisplayName"] ?? "", IsEmailVerified = (bool?)u["IsEmailVerified"] ?? false,
+        PhotoUrl = (string)u["PhotoUrl"] is string url ? new Uri(url) : null
+      };
+    }
+
     private static Task<T> Fail<T>(string message) => Task.FromException<T>(new FirebaseException(message));
   }
 
@@ -71,18 +106,20 @@ namespace Firebase.Auth {
     public string UserId { get; }
     public string Email { get; }
     public string DisplayName { get; internal set; } = "";
-    public Uri PhotoUrl { get; private set; }
+    public Uri PhotoUrl { get; internal set; }
     public bool IsEmailVerified { get; internal set; }
 
     public Task UpdateUserProfileAsync(UserProfile profile) {
       DisplayName = profile.DisplayName ?? DisplayName;
       PhotoUrl = profile.PhotoUrl ?? PhotoUrl;
+      FirebaseAuth.DefaultInstance.Keep(this);
       return Task.CompletedTask;
     }
 
     // The stand-in has no mailbox: the link in the verification email counts as followed.
     public Task SendEmailVerificationAsync() {
       IsEmailVerified = true;
+      FirebaseAuth.DefaultInstance.Keep(this);
       return Task.CompletedTask;
     }
 

@@ -1,16 +1,20 @@
 // The host stand-in: plays Unity's part for the client. It loads the starting data from content/, builds the
 // Launching scene, runs frames and takes typed commands, one a line, printing what the user would see.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using CyveVik.Core.Modules.Localization;
 using Facebook;
 using Firebase.Auth;
 using Firebase.Firestore;
+using UnityEngine;
 using UnityEngine.StandIn;
 
 namespace CyveVik.Player {
   public static class Program {
     public static void Main() {
-      Start(FindContent());
+      Start(FindContent(), FindData());
       var commands = new Commands(Console.Out);
       string line;
       while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
@@ -20,8 +24,9 @@ namespace CyveVik.Player {
       }
     }
 
-    // The data and the settings of the stand-ins, then the first scene.
-    public static void Start(string content) {
+    // The data and the settings of the stand-ins, the data folder that they keep the user's data in, then the first scene.
+    public static void Start(string content, string data) {
+      Storage.Open(data);
       FirestoreStandIn.Load(File.ReadAllText(Path.Combine(content, "database.json")));
       FirebaseAuth.LoadAccounts(File.ReadAllText(Path.Combine(content, "accounts.json")));
       Web.Hosts["static-content-cdn.example"] = Path.Combine(content, "cdn");
@@ -30,9 +35,23 @@ namespace CyveVik.Player {
       ContentAssets.Read(Path.Combine(content, "addressables.json"));
       Assets.Loader = ContentAssets.Load;
       Assets.SceneBuilder = Scenes.Build;
+      Scenes.Setups.Clear();
       Scenes.Build("LaunchingScene");
+      HoldBuiltInLocalization(File.ReadAllText(Path.Combine(content, "localization.tsv")));
       Engine.Frame();
     }
+
+    // The Launching scene's LocalizationModule holds the app's built-in localization.
+    private static void HoldBuiltInLocalization(string text) {
+      var module = new GameObject(nameof(LocalizationModule)).AddComponent<LocalizationModule>();
+      typeof(LocalizationModule).GetField("_textAssetsLocalizations", BindingFlags.Instance | BindingFlags.NonPublic)
+        .SetValue(module, new List<TextAsset> { new TextAsset(text) { name = "Localization" } });
+    }
+
+    // The Player's data folder, as Unity's persistent data path: CYVEVIK_DATA points it elsewhere (another user).
+    public static string FindData() =>
+      Environment.GetEnvironmentVariable("CYVEVIK_DATA") ??
+      Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CyveVik");
 
     public static string FindContent() {
       foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {

@@ -1,18 +1,22 @@
 // The host's scene building: a scene key names its app (LaunchingApp for the start, "PreparingScene" ->
 // PreparingApp ...); the scene holds the app object with its component, the app's screens as hidden children,
-// and, in the first scene, the BasicPopups object (later scenes are loaded beside it).
+// and, in the first scene, the BasicPopups object (later scenes are loaded beside it). The lines that set up a scene's
+// objects before it is built (`add`, `set`) run as it is built, before its app starts.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CyveVik.App.Apps.Launching;
 using CyveVik.App.Screens.Common.Popups;
 using PrinoNo.AssFramework.App;
 using PrinoNo.AssFramework.App.Screens;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Object = UnityEngine.Object;
 
 namespace CyveVik.Player {
   public static class Scenes {
     private static readonly Type[] ProjectTypes = typeof(LaunchingApp).Assembly.GetTypes();
+    internal static readonly List<(string app, Action setup)> Setups = new List<(string, Action)>();
 
     public static void Build(string key) {
       string appName = key.EndsWith("Scene") ? key.Substring(0, key.Length - "Scene".Length) + "App" : key;
@@ -30,7 +34,18 @@ namespace CyveVik.Player {
         screen.transform.SetParent(app.transform, false);
         screen.AddComponent(screenType);
       }
+      foreach ((string, Action) setup in Setups.Where(s => s.app == appType.Name).ToList()) {
+        Setups.Remove(setup);
+        setup.Item2();
+      }
       app.SetActive(true);
+    }
+
+    // Keeps the setup of an app whose scene is not built yet for when it is built; false for another object.
+    public static bool Later(string appName, Action setup) {
+      if (Engine.Roots.Any(r => r.name == appName) || !ProjectTypes.Any(t => t.Name == appName && typeof(BaseApp).IsAssignableFrom(t))) return false;
+      Setups.Add((appName, setup));
+      return true;
     }
 
     private static bool IsScreenOf(Type type, Type appType) {

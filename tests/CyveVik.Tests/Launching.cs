@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using CyveVik.Core.Modules.Localization;
-using CyveVik.Core.Services.Auth;
 using CyveVik.Player;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -15,14 +13,16 @@ namespace CyveVik.Tests
         private readonly StringWriter _output = new StringWriter();
         private readonly Commands _commands;
 
-        public Launching()
+        // A new user's first start, or the next start of the user whose data the folder keeps.
+        public Launching(string data = null)
         {
             Engine.Reset();
-            AuthService.SignOut();
-            if (LocalizationModule.Localizations != null) LocalizationModule.ChangeLocalization(0);
-            Program.Start(Program.FindContent());
+            Data = data ?? Directory.CreateTempSubdirectory().FullName;
+            Program.Start(Program.FindContent(), Data);
             _commands = new Commands(_output);
         }
+
+        public string Data { get; }
 
         public string Output => _output.ToString();
 

@@ -21,7 +21,7 @@ namespace CyveVik.Tests
         {
             var play = new Launching();
             Assert.True(Launching.IsShown(App + "StartScreen"));
-            Assert.True(Launching.IsShown(Popups + "_loadingPopupSubview"));
+            Assert.Contains("\"Loading...\"", play.Show(Popups + "_loadingPopupSubview"));
 
             play.Play("wait 1");
 
@@ -40,17 +40,17 @@ namespace CyveVik.Tests
             Web.Hosts["static-content-cdn.example"] = cdn;
 
             play.Play("wait 1");
-            Assert.Contains("Need Update Application", play.Show("BasicPopups"));
+            Assert.Contains("A new version of zMEET is out", play.Show("BasicPopups"));
             Assert.False(LauncherModule.IsAppActual);
 
             play = new Launching();
             Web.Hosts.Remove("static-content-cdn.example");
             play.Play("wait 1");
-            Assert.Contains("Network error", play.Show("BasicPopups"));
+            Assert.Contains("No network connection", play.Show("BasicPopups"));
         }
 
         [Fact]
-        public void LanguageIsPickedThenGuestsGoToWelcome()
+        public void LanguageIsPickedThenGuestsGoToWelcomeAndTheNextStartSpeaksIt()
         {
             var play = new Launching().Play($@"wait 1
                 add LocalizationDropdownHelper {App}SelectLanguageScreen
@@ -60,6 +60,11 @@ namespace CyveVik.Tests
 
             Assert.Equal(1, LocalizationModule.CurrentLocalizationId);
             Assert.True(Launching.IsShown(App + "WelcomeScreen"));
+
+            play = new Launching(play.Data);
+            Assert.Contains("\"Завантаження...\"", play.Show(Popups + "_loadingPopupSubview"));
+            play.Play($"wait 1\nclick {App}SelectLanguageScreen/_buttonNext\nclick {App}WelcomeScreen/_buttonLogIn\nclick {App}LogInScreen/_buttonNext");
+            Assert.Contains("\"Будь ласка, введіть електронну пошту.\"", play.Show("BasicPopups"));
         }
 
         [Fact]
@@ -118,6 +123,21 @@ namespace CyveVik.Tests
         }
 
         [Fact]
+        public void TheSignedInUserIsFoundAtTheNextStartAndGoesOnToEvents()
+        {
+            var play = ToWelcome().Play($@"click {App}WelcomeScreen/_buttonLogIn
+                type {App}LogInScreen/_inputFieldEmail admin@zmeet.example
+                type {App}LogInScreen/_inputFieldPass admin-pass
+                click {App}LogInScreen/_buttonNext
+                wait 1");
+
+            new Launching(play.Data).Play($"wait 1\nclick {App}SelectLanguageScreen/_buttonNext");
+
+            Assert.Equal("admin@zmeet.example", AuthService.User.Email);
+            Assert.True(Launching.IsShown(App + "EventsScreen"));
+        }
+
+        [Fact]
         public void ProfilePhotoComesFromFacebookAndBackSignsOut()
         {
             var play = ToWelcome().Play($@"click {App}WelcomeScreen/_buttonLogIn
@@ -133,6 +153,9 @@ namespace CyveVik.Tests
 
             play.Play($"click {App}ProfilePhotoScreen/_buttonBack");
             Assert.True(AuthService.User.IsGuestUser);
+            Assert.True(Launching.IsShown(App + "WelcomeScreen"));
+
+            new Launching(play.Data).Play($"wait 1\nclick {App}SelectLanguageScreen/_buttonNext");
             Assert.True(Launching.IsShown(App + "WelcomeScreen"));
         }
 

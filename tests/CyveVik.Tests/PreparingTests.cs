@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using CyveVik.App.Apps;
 using CyveVik.App.Apps.Preparing;
 using CyveVik.App.Services.Content;
@@ -23,9 +24,15 @@ namespace CyveVik.Tests
             click LaunchingApp/WelcomeScreen/_buttonAsGuest
             wait 0.5");
 
-        private static Launching ToDressingRoom() => GoAsGuest().Play($@"click {Item}_buttonGo
+        // The dressing room as the scene holds it: two category toggles in a group, the avatars' toggles in another.
+        private static Launching ToDressingRoom() => GoAsGuest().Play($@"set {Room.TrimEnd('/')} _togglesCategories 2
+            add ToggleGroup {Room.TrimEnd('/')}
+            set {Room}_togglesCategories[0] m_Group {Room}ToggleGroup
+            set {Room}_togglesCategories[1] m_Group {Room}ToggleGroup
+            add ToggleGroup {Room}_scrollRect
+            set {Room}_avatarItemPrefab/_toggle m_Group {Room}_scrollRect/ToggleGroup
+            click {Item}_buttonGo
             wait 10
-            set {Room.TrimEnd('/')} _togglesCategories 2
             type {Badge}_inputName Guest Smith
             toggle {Badge}_togglePolicy on
             click {Badge}_buttonNext
@@ -42,7 +49,7 @@ namespace CyveVik.Tests
             Assert.True(ContentService.IsPreparingLoaded());
             Assert.False(Launching.IsShown("BasicPopups/_loadingPopupSubview"));
             Assert.True(Launching.IsShown(Badge.TrimEnd('/')));
-            Assert.Equal("Loading...", LocalizationModule.GetLocalizationFor("Loading"));
+            Assert.Equal("Do you want to leave the event?", LocalizationModule.GetLocalizationFor("SureExit"));
             Assert.Equal(6, ContentService.CharacterAssetsObject._items.Count);
         }
 
@@ -83,18 +90,19 @@ namespace CyveVik.Tests
         }
 
         [Fact]
-        public void TheDressingRoomListsTheAllowedAvatarsAndTheChoiceFinishesTheApp()
+        public void TurningACategoryOnListsItsAllowedAvatarsOnlyAndTheChoiceFinishesTheApp()
         {
-            var play = ToDressingRoom().Play($@"toggle {Room}_togglesCategories[0] off
-                toggle {Room}_togglesCategories[1] on
-                wait 2");
+            var play = ToDressingRoom().Play($"toggle {Room}_togglesCategories[1] on\nwait 2");
 
             string items = play.Show(Room + "_transformItemsContainer");
+            Assert.DoesNotContain("Avatar1Sprite", items);
             Assert.Contains("Avatar3Sprite", items);
             Assert.Contains("Avatar4Sprite", items);
             Assert.DoesNotContain("Avatar5Sprite", items);
 
-            play.Play($"click {Room}_buttonRight\nclick {Room}_buttonNext\nwait 1");
+            play.Play($"click {Room}_buttonRight");
+            Assert.Single(Regex.Matches(play.Show(Room + "_transformItemsContainer"), @"\[x\] toggle"));
+            play.Play($"click {Room}_buttonNext\nwait 1");
 
             Assert.Equal(3, PlayerPrefs.GetInt("PlayerAvatarIndex"));
             Assert.Equal(3, UsersModel.CurrentAvatar.AvatarIndex);

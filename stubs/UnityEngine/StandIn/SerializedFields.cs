@@ -45,6 +45,8 @@ namespace UnityEngine.StandIn {
         Type type = field.FieldType;
         object value = null;
         if (typeof(Object).IsAssignableFrom(type)) {
+          // Unity's own controls point at no other control until the scene sets one (a toggle's group).
+          if (field.DeclaringType.Assembly == typeof(Object).Assembly && typeof(Behaviour).IsAssignableFrom(type)) continue;
           value = Blank(type, field.Name.Replace("k__BackingField", "").Trim('<', '>'), owner);
         } else if (type.IsArray) {
           value = Array.CreateInstance(type.GetElementType(), 0);

@@ -15,6 +15,7 @@ namespace CyveVik.App.Apps.Launching
     {
       ServerService.Init();
       ServerService.RequestServerTimeSync();
+      LocalizationModule.Init();
 
       SetDebugLevel();
 
