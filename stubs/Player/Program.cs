@@ -1,13 +1,14 @@
-// The host stand-in: plays Unity's part for the client. It loads the starting data from content/, builds the
-// Launching scene, runs frames and takes typed commands, one a line, printing what the user would see.
+// The host stand-in: plays Unity's part for the client. It starts the server stand-in (stubs/Server, loaded from
+// content/) unless one answers already, builds the Launching scene, runs frames and takes typed commands, one a line,
+// printing what the user would see.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.Sockets;
 using System.Reflection;
 using CyveVik.Core.Modules.Localization;
 using Facebook;
-using Firebase.Auth;
-using Firebase.Firestore;
+using ServerStandIn;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -15,6 +16,8 @@ namespace CyveVik.Player {
   public static class Program {
     public static void Main() {
       Start(FindContent(), FindData());
+      // Other users' Players share this world: the frames keep pace with the clock.
+      Engine.KeepPace = true;
       var commands = new Commands(Console.Out);
       string line;
       while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
@@ -24,11 +27,10 @@ namespace CyveVik.Player {
       }
     }
 
-    // The data and the settings of the stand-ins, the data folder that they keep the user's data in, then the first scene.
+    // The server, the settings of the stand-ins, the data folder that they keep the user's data in, then the first scene.
     public static void Start(string content, string data) {
+      StartServer(content);
       Storage.Open(data);
-      FirestoreStandIn.Load(File.ReadAllText(Path.Combine(content, "database.json")));
-      FirebaseAuth.LoadAccounts(File.ReadAllText(Path.Combine(content, "accounts.json")));
       Web.Hosts["static-content-cdn.example"] = Path.Combine(content, "cdn");
       Web.Hosts["graph.facebook.example"] = Path.Combine(content, "facebook");
       Web.Pages["fb-avatar.zmeet.example"] = FacebookAvatarPage.Open;
@@ -46,6 +48,18 @@ namespace CyveVik.Player {
       var module = new GameObject(nameof(LocalizationModule)).AddComponent<LocalizationModule>();
       typeof(LocalizationModule).GetField("_textAssetsLocalizations", BindingFlags.Instance | BindingFlags.NonPublic)
         .SetValue(module, new List<TextAsset> { new TextAsset(text) { name = "Localization" } });
+    }
+
+    // The servers' stand-in, in this process, when none answers at its address (Connection.Address): the Players
+    // started meanwhile use it.
+    public static void StartServer(string content) {
+      if (Connection.Answers()) return;
+      try {
+        Server.Start(Connection.Address, File.ReadAllText(Path.Combine(content, "database.json")),
+          File.ReadAllText(Path.Combine(content, "accounts.json")));
+      } catch (SocketException) {
+        // Another Player started it at the same moment.
+      }
     }
 
     // The Player's data folder, as Unity's persistent data path: CYVEVIK_DATA points it elsewhere (another user).

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using CyveVik.Player;
+using Firebase.Firestore;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -18,6 +19,7 @@ namespace CyveVik.Tests
         {
             Engine.Reset();
             Data = data ?? Directory.CreateTempSubdirectory().FullName;
+            FirestoreStandIn.Load(File.ReadAllText(Path.Combine(Program.FindContent(), "database.json")));
             Program.Start(Program.FindContent(), Data);
             _commands = new Commands(_output);
         }
