@@ -1,19 +1,36 @@
 // Stand-in for Firebase Authentication (Firebase.Auth), a sign-in service: the accounts are kept by the server
-// stand-in (stubs/Server) for every client (sign up, log in, reset, sign out, profile update).
+// stand-in (stubs/Server) for every client (sign up, log in, reset, sign out, profile update); the signed-in user is
+// kept on the machine until sign-out, in User.json of the host's data folder (UnityEngine.StandIn.Storage), as the real
+// service keeps it.
 using System;
 using System.IO;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using ServerStandIn;
+using UnityEngine.StandIn;
 
 namespace Firebase.Auth {
   public sealed class FirebaseAuth {
+    private const string UserFile = "User.json";
     private readonly object _gate = new object();
     private Connection _server;
 
     public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
 
-    public FirebaseUser CurrentUser { get; private set; }
+    private FirebaseUser _currentUser;
+
+    private FirebaseAuth() {
+      Storage.Opened += () => _currentUser = ReadUser();
+      _currentUser = ReadUser();
+    }
+
+    public FirebaseUser CurrentUser {
+      get => _currentUser;
+      private set {
+        _currentUser = value;
+        Keep(value);
+      }
+    }
 
     public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string email, string password) => SignIn("auth.signUp", email, password);
 
@@ -34,9 +51,30 @@ namespace Firebase.Auth {
 
     internal Task UpdatePassword(FirebaseUser user, string password) => Run(() => Ask("auth.password", user.Email, password));
 
-    internal Task UpdateProfile(FirebaseUser user) => Run(() => Ask("auth.profile", user.Email, null, new JObject {
+    internal Task UpdateProfile(FirebaseUser user) {
+      Keep(user);
+      return Run(() => Ask("auth.profile", user.Email, null, Profile(user)));
+    }
+
+    private static JObject Profile(FirebaseUser user) => new JObject {
       ["DisplayName"] = user.DisplayName, ["PhotoUrl"] = user.PhotoUrl?.ToString(), ["IsEmailVerified"] = user.IsEmailVerified
-    }));
+    };
+
+    // Keeps the signed-in user's profile as it changes.
+    private void Keep(FirebaseUser user) {
+      if (user != _currentUser) return;
+      JObject kept = user is null ? null : Profile(user);
+      if (kept != null) {
+        kept["UserId"] = user.UserId;
+        kept["Email"] = user.Email;
+      }
+      Storage.Write(UserFile, kept?.ToString());
+    }
+
+    private static FirebaseUser ReadUser() {
+      string text = Storage.Read(UserFile);
+      return text is null ? null : FirebaseUser.From(JObject.Parse(text));
+    }
 
     private static Task Run(Action ask) {
       try {

@@ -16,6 +16,7 @@ namespace ServerStandIn {
 
     private readonly TcpClient _tcp;
     private readonly StreamWriter _writer;
+    private readonly StreamReader _reader;
     private readonly ConcurrentQueue<JObject> _received = new ConcurrentQueue<JObject>();
     private readonly ConcurrentDictionary<long, TaskCompletionSource<JObject>> _waiting = new ConcurrentDictionary<long, TaskCompletionSource<JObject>>();
     private long _lastId;
@@ -23,6 +24,7 @@ namespace ServerStandIn {
     private Connection(TcpClient tcp) {
       _tcp = tcp;
       _writer = new StreamWriter(tcp.GetStream(), new UTF8Encoding(false)) { AutoFlush = true };
+      _reader = new StreamReader(tcp.GetStream(), Encoding.UTF8);
       new Thread(Read) { IsBackground = true, Name = "Server connection" }.Start();
     }
 
@@ -95,8 +97,7 @@ namespace ServerStandIn {
 
     private void Read() {
       try {
-        var reader = new StreamReader(_tcp.GetStream(), Encoding.UTF8);
-        for (string line; (line = reader.ReadLine()) != null;) {
+        for (string line; (line = _reader.ReadLine()) != null;) {
           JObject message = Parse(line);
           if (message["re"] != null && _waiting.TryRemove((long)message["re"], out TaskCompletionSource<JObject> reply)) {
             reply.SetResult(message);
@@ -104,7 +105,7 @@ namespace ServerStandIn {
             _received.Enqueue(message);
           }
         }
-      } catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException || e is JsonException || e is ArgumentException) {
+      } catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException || e is JsonException) {
       }
       IsOpen = false;
       foreach (long id in _waiting.Keys) {

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using CyveVik.Core.Modules.Localization;
-using CyveVik.Core.Services.Auth;
 using CyveVik.Player;
 using Firebase.Firestore;
 using UnityEngine;
@@ -16,15 +14,17 @@ namespace CyveVik.Tests
         private readonly StringWriter _output = new StringWriter();
         private readonly Commands _commands;
 
-        public Launching()
+        // A new user's first start, or the next start of the user whose data the folder keeps.
+        public Launching(string data = null)
         {
             Engine.Reset();
-            AuthService.SignOut();
-            if (LocalizationModule.Localizations != null) LocalizationModule.ChangeLocalization(0);
+            Data = data ?? Directory.CreateTempSubdirectory().FullName;
             FirestoreStandIn.Load(File.ReadAllText(Path.Combine(Program.FindContent(), "database.json")));
-            Program.Start(Program.FindContent());
+            Program.Start(Program.FindContent(), Data);
             _commands = new Commands(_output);
         }
+
+        public string Data { get; }
 
         public string Output => _output.ToString();
 
