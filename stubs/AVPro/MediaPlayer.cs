@@ -69,7 +69,7 @@ namespace RenderHeads.Media.AVProVideo {
     private string _path;
     private bool _isPlaying;
 
-    public bool OpenMedia(MediaPathType pathType, string path, bool autoPlay) {
+    public bool OpenMedia(MediaPathType pathType, string path, bool autoPlay = true) {
       _path = path;
       return !string.IsNullOrEmpty(path);
     }

@@ -1,17 +1,29 @@
 // Stand-in for DOTween (DG.Tweening): a small tween runner driven by the engine's frame loop; the calls made here
-// (a float tween from a getter to an end value over a duration, its target, loops, and killing a target's tweens).
+// (a float tween from a getter to an end value over a duration, a transform's local move, a text typed in over a
+// duration, its target, ease, loops and completion callback, and killing a target's tweens).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 namespace DG.Tweening {
   public delegate T DOGetter<out T>();
 
   public delegate void DOSetter<in T>(T newValue);
 
+  public delegate void TweenCallback();
+
   public enum LoopType {
     Restart,
     Yoyo
+  }
+
+  public enum Ease {
+    Linear
+  }
+
+  public enum ScrambleMode {
+    None
   }
 
   public class Tween {
@@ -27,6 +39,8 @@ namespace DG.Tweening {
     internal object Target { get; set; }
     internal int Loops { get; set; } = 1;
     internal LoopType LoopType { get; set; }
+    internal Ease Ease { get; set; } = Ease.Linear;
+    internal TweenCallback OnCompleteCallback { get; set; }
     internal bool IsKilled { get; private set; }
 
     internal Tween(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) {
@@ -52,7 +66,9 @@ namespace DG.Tweening {
       if (t < 1f) return true;
       _loopsDone++;
       _elapsed = 0f;
-      return Loops < 0 || _loopsDone < Loops;
+      if (Loops < 0 || _loopsDone < Loops) return true;
+      OnCompleteCallback?.Invoke();
+      return false;
     }
   }
 
@@ -90,9 +106,39 @@ namespace DG.Tweening {
       tween.LoopType = loopType;
       return tween;
     }
+
+    public static T SetEase<T>(this T tween, Ease ease) where T : Tween {
+      tween.Ease = ease;
+      return tween;
+    }
+
+    public static T OnComplete<T>(this T tween, TweenCallback action) where T : Tween {
+      tween.OnCompleteCallback = action;
+      return tween;
+    }
   }
 
   public static class ShortcutExtensions {
     public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
+
+    // Moves the transform's local position from where it is when the tween starts to the end value.
+    public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration) {
+      Vector3? start = null;
+      return DOTween.To(() => 0f, t => {
+        start ??= target.localPosition;
+        target.localPosition = start.Value + (endValue - start.Value) * t;
+      }, 1f, duration).SetTarget(target);
+    }
+
+    // Types the end value in over the duration: its first characters, then what is left of the text it started from.
+    public static Tween DOText(this Text target, string endValue, float duration, bool richTextEnabled = true,
+      ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null) {
+      string start = null;
+      return DOTween.To(() => 0f, t => {
+        start ??= target.text ?? "";
+        int shown = Mathf.RoundToInt(t * endValue.Length);
+        target.text = endValue.Substring(0, shown) + (start.Length > shown ? start.Substring(shown) : "");
+      }, 1f, duration).SetTarget(target);
+    }
   }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Animator: a component that can be enabled and rebound, holding the parameters that the
-// code sets (nothing is animated).
+// code sets and its controller (nothing is animated); a humanoid bone is the child transform named after it.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -14,8 +14,22 @@ namespace UnityEngine {
       }
     }
 
+    public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
     public void Rebind() { }
 
+    public Transform GetBoneTransform(HumanBodyBones humanBoneId) => FindBone(transform, humanBoneId.ToString());
+
     public void SetInteger(int id, int value) => _integers[id] = value;
+
+    private static Transform FindBone(Transform parent, string boneName) {
+      for (int i = 0; i < parent.childCount; i++) {
+        Transform child = parent.GetChild(i);
+        if (child.name.EndsWith(boneName)) return child;
+        Transform found = FindBone(child, boneName);
+        if (found != null) return found;
+      }
+      return null;
+    }
   }
 }

@@ -6,6 +6,7 @@ namespace UnityEngine {
   public struct RaycastHit {
     public Collider collider { get; set; }
     public Vector3 point { get; set; }
+    public Vector3 normal { get; set; }
   }
 
   public struct LayerMask {

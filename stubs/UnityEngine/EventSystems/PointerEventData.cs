@@ -21,6 +21,10 @@ namespace UnityEngine.EventSystems {
     void OnPointerUp(PointerEventData eventData);
   }
 
+  public interface IPointerExitHandler : IEventSystemHandler {
+    void OnPointerExit(PointerEventData eventData);
+  }
+
   public interface IPointerClickHandler : IEventSystemHandler {
     void OnPointerClick(PointerEventData eventData);
   }

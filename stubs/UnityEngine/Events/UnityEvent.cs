@@ -54,6 +54,8 @@ namespace UnityEngine.Events {
   public class UnityEvent<T0, T1, T2> : UnityEventBase {
     public void AddListener(UnityAction<T0, T1, T2> call) => AddCall(call);
 
+    public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveCall(call);
+
     public void Invoke(T0 arg0, T1 arg1, T2 arg2) {
       foreach (UnityAction<T0, T1, T2> call in Calls<UnityAction<T0, T1, T2>>()) call(arg0, arg1, arg2);
     }

@@ -8,7 +8,6 @@ namespace PrinoNo.DebugLib.Model.Enumerations
         High,
         Uttermost,
         Error = Low,
-        Verbose = Uttermost,
-        FENSANIX = Uttermost
+        Verbose = Uttermost
     }
 }

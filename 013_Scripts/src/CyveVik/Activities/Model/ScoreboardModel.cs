@@ -7,7 +7,6 @@ using CyveVik.Activities.Model.Utils;
 using CyveVik.Core.Model.Activities;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.EnumAttributes;
-using CyveVik.Core.Utils;
 using PrinoNo.CoreLib.Utils.DotnetOnlyBased;
 using PrinoNo.EnumLib.Model;
 

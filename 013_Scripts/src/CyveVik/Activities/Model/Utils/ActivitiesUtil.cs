@@ -1,5 +1,6 @@
 using CyveVik.Activities.Model.Data.Activities;
 using CyveVik.Activities.Model.Enumerations;
+using CyveVik.Activities.Model.Interfaces;
 using CyveVik.Core.Model.Shared;
 
 namespace CyveVik.Activities.Model.Utils

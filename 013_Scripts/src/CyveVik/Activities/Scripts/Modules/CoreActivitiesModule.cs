@@ -71,7 +71,7 @@ namespace CyveVik.Activities.Modules
     private static void HandleGamesStates(ActivitiesData data = null)
     {
       if (data == null)
-        data = SharedModel.GetOrInitServer<ActivitiesData>(SharedId.Activities);
+        data = SharedModel.GetOrInitServer<ActivitiesData>(Core.Constants.DataIds.Activities);
 
       ActivitiesStatesModel.HandleActivitiesStates(data);
     }
@@ -80,12 +80,12 @@ namespace CyveVik.Activities.Modules
     #region request
     private static void RequestActivitiesData()
     {
-      CommunicationSystem.RequestSharedUntilSuccess<ActivitiesData>(SharedId.Activities);
+      CommunicationSystem.RequestSharedUntilSuccess<ActivitiesData>(Core.Constants.DataIds.Activities);
     }
 
     private static void RequestUniversalUserData()
     {
-      CommunicationSystem.RequestUserUntilSuccess<UniversalServerUserData>(UsersModel.CurrentUserId, UserDataId.Server);
+      CommunicationSystem.RequestUserUntilSuccess<UniversalServerUserData>(UsersModel.CurrentUserId, Core.Constants.DataIds.Universal);
     }
 
     private static void StartRequestActivitiesData()
@@ -105,7 +105,7 @@ namespace CyveVik.Activities.Modules
       {
         yield return new WaitForSeconds(EventSettings.RequestServerDataInterval);
 
-        ServerService.RequestEventSharedData<ActivitiesData>(SharedModel.EventId, SharedId.Activities,
+        ServerService.RequestEventSharedData<ActivitiesData>(SharedModel.EventId, Core.Constants.DataIds.Activities,
           SharedModel.Handle);
       }
     }

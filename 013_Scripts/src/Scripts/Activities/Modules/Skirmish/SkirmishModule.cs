@@ -1,4 +1,3 @@
-using CyveVik.Core.Systems.Modules;
 
 namespace CyveVik.Activities.Modules.Skirmish
 {

@@ -2,7 +2,6 @@ using System;
 using TMPro;
 using CyveVik.Activities.Modules.Gathering.Model.Data;
 using CyveVik.Activities.Screens.Subviews.Activities.Items;
-using CyveVik.Activities.Screens.Subviews.ActivitiesSettings;
 using CyveVik.Core.Constants;
 using CyveVik.Core.Systems.Communication;
 using UnityEngine;

@@ -27,7 +27,7 @@ namespace CyveVik.App.Screens.Common.Popups.Message
 			}
 		}
 
-		public void Show(string messageId, string buttonId, Action<bool> onHide = null, params object[] forFormat)
+		public void Show(string messageId, string buttonId = "Ok", Action<bool> onHide = null, params object[] forFormat)
 		{
 			_textContent.ChangeId(messageId, forFormat);
 			_textButton.ChangeId(buttonId);

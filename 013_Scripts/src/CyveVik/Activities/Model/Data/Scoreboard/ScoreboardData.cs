@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Firebase.Firestore;
-using CyveVik.Libs.SerializationLib.Reflection;
 using CyveVik.Libs.SerializationLib.Data.Stored.Activity;
 
 namespace CyveVik.Activities.Model.Data.Scoreboard

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CyveVik.Core.Infrastructure.SceneMVC;
 using PrinoNo.CoreLib.Components.Conditions;
 using PrinoNo.EnumLib.Model.Interfaces;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CyveVik.Core.Infrastructure.SceneMVC;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.Data;
 using PrinoNo.CoreLib.Components.Conditions;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Serialization;
 using CyveVik.Activities.Model.EnumAttributes;
-using CyveVik.Core.Infrastructure.SceneMVC;
 using PrinoNo.CoreLib.Components.Conditions;
 using PrinoNo.EnumLib.Model.Interfaces;
 

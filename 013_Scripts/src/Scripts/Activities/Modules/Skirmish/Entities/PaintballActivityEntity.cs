@@ -28,7 +28,7 @@ namespace CyveVik.Activities.Modules.Skirmish.Entities
         protected override void StartActivityRunning()
         {
             base.StartActivityRunning();
-            Debugger.Log(_materialsShaderVariantsForPainting.Count.ToString()  ,DebugLevel.FENSANIX);
+            Debugger.Log(_materialsShaderVariantsForPainting.Count.ToString()  ,DebugLevel.Verbose);
             GazeTriggeringSystem.DisableRayTriggers<FloorGazeTrigger>();
             GazeTriggeringSystem.DisableRayTriggers<PlayerTargetGazeTrigger>();
             InputModule.ChangeCanRotateWithoutClick(true);

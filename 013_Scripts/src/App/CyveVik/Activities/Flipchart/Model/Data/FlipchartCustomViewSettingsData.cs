@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Firebase.Firestore;
-using CyveVik.Activities.Modules.Flipchart.Components.FlipchartCard;
+using static CyveVik.Activities.Modules.Flipchart.Components.FlipchartCard;
 using UnityEngine;
 
 namespace CyveVik.Activities.Modules.Flipchart.Model.Data

@@ -1,6 +1,5 @@
 using CyveVik.App.Screens.Game.Gameplay.Subviews.OtherUser;
 using CyveVik.Core.Components.Items;
-using CyveVik.Core.Systems.Constants;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -13,7 +13,7 @@ namespace CyveVik.Activities.Components.Providers
 
     public abstract class ActivityIdProvider<T> : ActivityIdProvider where T : class, IActivityEntity, new()
     {
-        public override int ActivityId => _activityId ??= ActivitiesUtil.FindActivityId<T>(_activityState);
+        public override int ActivityId => (_activityId ??= ActivitiesUtil.FindActivityId<T>(_activityState)) ?? -1;
 
         [SerializeField]
         protected ActivityState _activityState = ActivityState.Running;

@@ -95,7 +95,7 @@ namespace CyveVik.Activities.Entities.Activity
 
         protected virtual void RequestActivityDataFromServer()
         {
-            CommunicationSystem.RequestActivityUntilSuccess<UniversalServerActivityData>(ActivityId);
+            CommunicationSystem.RequestActivityUntilSuccess<UniversalServerActivityData>(ActivityId, Core.Constants.DataIds.Universal);
         }
 
         private void ResetActivityData()

@@ -8,6 +8,7 @@ using CyveVik.Activities.Model;
 using CyveVik.Activities.Modules.Flipchart.Model.Data;
 using CyveVik.Activities.Screens.Subviews.Activities.Items;
 using CyveVik.App.Screens.Game.Admin.Components;
+using CyveVik.Core.Systems.Communication;
 
 namespace CyveVik.Activities.Modules.Flipchart.Components
 {
@@ -149,6 +150,24 @@ namespace CyveVik.Activities.Modules.Flipchart.Components
         private void OnSelectedCardPositionChanged()
         {
             _selectedCard.Position = _dropdownInitialPosition.value == 0 ? FlipchartCard.Position.Left : FlipchartCard.Position.Right;
+        }
+
+        protected override void Send(Action onSuccess)
+        {
+            _cards = _cards.Where(c => !string.IsNullOrEmpty(c.Content)).ToList();
+            UpdateListOfCardDropdown();
+
+            var data = new FlipchartCustomViewSettingsData
+            {
+                ActivityId = ActivityId,
+                DataId = Core.Constants.DataIds.ActivitySettings,
+                CustomQuestionLocalizationKey = _textOptionalQuestion.text,
+                CardsLocalizationIds = _cards.Select(c => c.Content).ToList(),
+                CardsColorsParsed = _cards.Select(c => c.Color).ToList(),
+                InitialPositions = _cards.Select(c => c.Position).ToList()
+            };
+
+            CommunicationSystem.SendServerActivity(data, onSuccess, Debug.LogException);
         }
     }
 }

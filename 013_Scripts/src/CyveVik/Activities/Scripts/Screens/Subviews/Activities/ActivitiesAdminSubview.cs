@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CyveVik.Activities.Model;
 using CyveVik.Activities.Model.Data.Activities;
-using CyveVik.Activities.Model.Data.Base;
 using CyveVik.Activities.Model.Enumerations;
 using CyveVik.Activities.Screens.Subviews.Activities.Items;
 using CyveVik.App.Screens.Game.Admin.Subviews;
@@ -128,7 +127,7 @@ namespace CyveVik.Activities.Screens.Subviews.Activities
     #region actions
     private void UpdateStateAndSend(int id, bool isNonSleeping)
     {
-      var activitiesData = SharedModel.GetOrInitServer<ActivitiesData>(SharedId.Activities);
+      var activitiesData = SharedModel.GetOrInitServer<ActivitiesData>(Core.Constants.DataIds.Activities);
 
       var activity = activitiesData.FindNonSleepingActivity(id);
       if (isNonSleeping && activity == null)

@@ -93,7 +93,7 @@ namespace CyveVik.Activities.Modules.Skirmish.Components.Performers
         {
             if (IsSuitableForSpawn(data, isDataFromModel))
             {
-                var character = data.OtherId == UsersModel.CurrentUserId
+                BaseLocalCharacterEntity character = data.OtherId == UsersModel.CurrentUserId
                     ? CharacterModule.GetMyLocalCharacter()
                     : CharacterModule.GetOtherLocalCharacter(data.OtherId);
 

@@ -109,9 +109,9 @@ namespace CyveVik.Activities.Screens.Subviews.Activities.Items
         return;
       }
 
-      Data.DataId = DataId.BaseSettings;
+      Data.DataId = Core.Constants.DataIds.ActivitySettings;
       Data.ActivityId = ActivityId;
-      CommunicationSystem.RequestActivityUntilSuccess<T>(ActivityId, DataId.BaseSettings);
+      CommunicationSystem.RequestActivityUntilSuccess<T>(ActivityId, Core.Constants.DataIds.ActivitySettings);
     }
 
     private void HandleData(T data)

@@ -1,9 +1,6 @@
 using CyveVik.Core.Systems.Communication.Model.Data;
 using Firebase.Firestore;
-using CyveVik.Libs.SerializationLib.Attributes;
 using CyveVik.Core.Systems.Communication.Model.Enumerations;
-using CyveVik.Core.Systems.Communication.Model.Interfaces;
-using CyveVik.Libs.SerializationLib.Data.Observable;
 
 namespace CyveVik.Activities.Modules.Contacts.Model.Data
 {

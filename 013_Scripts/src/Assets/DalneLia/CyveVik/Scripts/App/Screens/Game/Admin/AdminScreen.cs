@@ -1,4 +1,5 @@
 using UnityEngine;
+using CyveVik.Activities.Screens.Subviews.Activities;
 using CyveVik.App.Screens.Game.Admin.Subviews;
 
 namespace CyveVik.App.Screens.Game.Admin
@@ -12,6 +13,7 @@ namespace CyveVik.App.Screens.Game.Admin
         [SerializeField] private SpecialObjectsSubview _specialObjectsSubview;
         [SerializeField] private VideoStreamsSubview _videoStreamsSubview;
         [SerializeField] private WeatherSubview _weatherSubview;
+        [SerializeField] private ActivitiesAdminSubview _activitiesAdminSubview;
 
         protected void OnEnable()
         {

@@ -2,8 +2,6 @@ using UnityEngine;
 using CyveVik.Activities.Modules.Polls.Model.Data.Common;
 using CyveVik.App.Screens.Common;
 using CyveVik.Core.Modules.Localization.Components.Localizers;
-using CyveVik.Core.Systems.UIChange;
-using CyveVik.Libs.UILib.ScreenNavigation.Screens;
 
 namespace CyveVik.Activities.Modules.Polls.Subviews
 {

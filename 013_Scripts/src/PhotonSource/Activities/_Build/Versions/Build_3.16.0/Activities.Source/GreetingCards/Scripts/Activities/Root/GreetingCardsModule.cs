@@ -1,6 +1,3 @@
-using CyveVik.App.Scopes;
-using CyveVik.Core.Services.Photon;
-using CyveVik.Core.Systems.Executing.Runtime;
 
 using static CyveVik.Libs.SerializationLib.Enumerations.VolatileLevel;
 

@@ -13,7 +13,6 @@ using CyveVik.Libs.SerializationLib.Enumerations;
 using PrinoNo.CoreLib.Utils.DotnetOnlyBased;
 using PrinoNo.CoreLib.Utils.UnityBased;
 
-using static CyveVik.Core.Constants.Texts;
 
 namespace CyveVik.Activities.Modules.Lottery.Entities
 {

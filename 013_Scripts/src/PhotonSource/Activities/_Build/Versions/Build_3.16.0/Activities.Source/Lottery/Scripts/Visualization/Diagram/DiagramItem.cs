@@ -3,11 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using PrinoNo.CoreLib.Attributes;
 using PrinoNo.CoreLib.Patterns.Pool;
-using PrinoNo.CoreLib.Utils.ObjectUtils;
 using CyveVik.Core.Constants;
-using CyveVik.Core.Patterns.FluentInit;
 
-using static CyveVik.Core.Constants.Enumerations.PlayerRoleEnum;
 
 namespace CyveVik.Activities.Modules.Polls.Components.Items.Diagram
 {

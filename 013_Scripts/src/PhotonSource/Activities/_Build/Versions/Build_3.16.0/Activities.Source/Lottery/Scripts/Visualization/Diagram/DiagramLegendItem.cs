@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using TMPro;
 using CyveVik.Core.Constants;
 using CyveVik.Core.Modules.Localization.Components.Localizers;
-using CyveVik.Core.Patterns.FluentInit;
 
 namespace CyveVik.Activities.Modules.Polls.Components.Items.Diagram
 {

@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using PrinoNo.CoreLib.Attributes;
 using PrinoNo.CoreLib.Patterns.Pool;
-using PrinoNo.CoreLib.Utils.ObjectUtils;
 using CyveVik.Activities.Modules.Polls.Entities;
 using CyveVik.Activities.Modules.Polls.Model.Data.Settings;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.EnumAttributes;
 using CyveVik.Core.Modules.Localization.Components.Localizers;
-using CyveVik.Core.Patterns.FluentInit;
 using CyveVik.Libs.SerializationLib.Data.Stored.User;
 
-using static CyveVik.Core.Constants.Enumerations.PlayerRoleEnum;
 
 namespace CyveVik.Activities.Modules.Polls.Components.Items.Diagram
 {

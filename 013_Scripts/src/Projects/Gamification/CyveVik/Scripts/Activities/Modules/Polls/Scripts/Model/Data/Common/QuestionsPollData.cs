@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CyveVik.Libs.SerializationLib.Enumerations;
-using PrinoNo.CoreLib.Patterns.Mvvm;
 
 namespace CyveVik.Activities.Modules.Polls.Model.Data.Common
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Firebase.Firestore;
 using CyveVik.Activities.Modules.Polls.Model.Data.Common;
-using CyveVik.Core.Systems.Volatile;
 using CyveVik.Libs.SerializationLib.Data.Volatile;
 
 namespace CyveVik.Activities.Modules.Polls.Model.Data.Volatile
