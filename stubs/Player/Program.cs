@@ -35,6 +35,7 @@ namespace CyveVik.Player {
       Web.Hosts["graph.facebook.example"] = Path.Combine(content, "facebook");
       Web.Pages["fb-avatar.zmeet.example"] = FacebookAvatarPage.Open;
       ContentAssets.Read(Path.Combine(content, "addressables.json"));
+      World.Read(Path.Combine(content, "world.json"));
       Assets.Loader = ContentAssets.Load;
       Assets.SceneBuilder = Scenes.Build;
       Scenes.Setups.Clear();

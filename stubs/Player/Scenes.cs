@@ -1,8 +1,9 @@
 // The host's scene building: a scene key names its app (LaunchingApp for the start, "PreparingScene" ->
 // PreparingApp, "GameScene" -> GameApp ...); the scene holds the app object with its component, the app's screens
 // as hidden children, the popups containers of its screens (GamePopups, VoicePopups in the Game scene) and, in the
-// first scene, the BasicPopups object (later scenes are loaded beside it). The lines that set up a scene's objects
-// before it is built (`add`, `set`) run as it is built, before its app starts.
+// first scene, the BasicPopups object (later scenes are loaded beside it), and the objects that hold its world's data
+// (World). The lines that set up a scene's objects before it is built (`add`, `set`) run as it is built, before its
+// app starts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +17,7 @@ using Object = UnityEngine.Object;
 
 namespace CyveVik.Player {
   public static class Scenes {
-    private static readonly Type[] ProjectTypes = typeof(LaunchingApp).Assembly.GetTypes();
+    internal static readonly Type[] ProjectTypes = typeof(LaunchingApp).Assembly.GetTypes();
     internal static readonly List<(string app, Action setup)> Setups = new List<(string, Action)>();
 
     public static void Build(string key) {
@@ -28,6 +29,8 @@ namespace CyveVik.Player {
       foreach (Type popupsType in ProjectTypes.Where(t => IsPopupsOf(t, appType)).OrderBy(t => t.Name)) {
         new GameObject(popupsType.Name).AddComponent(popupsType);
       }
+
+      World.Hold(key);
 
       var app = new GameObject(appType.Name);
       app.SetActive(false);

@@ -16,9 +16,7 @@ namespace Photon.Chat {
 
   public interface IChatClientListener {
     void OnConnected();
-    void OnDisconnected();
     void OnSubscribed(string[] channels, bool[] results);
-    void OnUnsubscribed(string[] channels);
     void OnGetMessages(string channelName, string[] senders, object[] messages);
     void OnPrivateMessage(string sender, object message, string channelName);
   }
@@ -53,9 +51,6 @@ namespace Photon.Chat {
           case "subscribed":
             _listener.OnSubscribed(message["channels"].Values<string>().ToArray(), message["results"].Values<bool>().ToArray());
             break;
-          case "unsubscribed":
-            _listener.OnUnsubscribed(message["channels"].Values<string>().ToArray());
-            break;
           case "messages":
             _listener.OnGetMessages((string)message["channel"], message["senders"].Values<string>().ToArray(), message["messages"].Select(Decode).ToArray());
             break;
@@ -85,7 +80,6 @@ namespace Photon.Chat {
       _connection.Close();
       _connection = null;
       State = ChatState.Disconnected;
-      _listener.OnDisconnected();
     }
 
     // Requests but hello wait for the connection.

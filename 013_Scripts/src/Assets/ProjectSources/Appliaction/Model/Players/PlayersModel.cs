@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using CyveVik.Core.Model.Shared;
+using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.Data;
 using CyveVik.Core.Systems.Communication.Model.Data;
 
@@ -10,63 +14,123 @@ namespace CyveVik.App.Model.Players
     /// </summary>
     public static class PlayersModel
     {
+        private const float NumPingIntervalsBeforeTimeout = 2;
+
         public static event Action<int> OnOtherObservedAdded = userId => { };
         public static event Action<int> OnOtherObservedRemoved = userId => { };
 
         private static readonly List<int> ObservedPlayers = new List<int>();
+        private static readonly List<int> RoomPlayers = new List<int>();
+        private static readonly List<int> RoomsToObserve = new List<int>();
+        private static readonly Dictionary<int, float> LastPingTimes = new Dictionary<int, float>();
+
+        private static float PingTimeout => NumPingIntervalsBeforeTimeout * SharedModel.EventSettings.UserPingDataInterval;
 
         public static IEnumerable<int> GetAllObservedPlayers()
         {
-            // FILL: all observed players, me included
-            return ObservedPlayers;
+            return ObservedPlayers.Prepend(UsersModel.CurrentUserId);
         }
 
         public static IEnumerable<int> GetOtherObservedPlayers()
         {
-            // FILL: the observed players other than me
             return ObservedPlayers;
         }
 
         public static void HandleUserPing(UserPingData data)
         {
-            // FILL: the pinging user (data.SenderUserId) is observed while its room (data.RoomArea) is one I observe:
-            // store its ping data in UsersModel, remember the ping's time, add it (OnOtherObservedAdded) if new
+            if (UsersModel.IsSenderCurrentUser(data)) return;
+
+            LastPingTimes[data.SenderUserId] = Time.realtimeSinceStartup;
+            Update(data.SenderUserId);
         }
 
         public static void HandleExitGame(ExitGameData data)
         {
-            // FILL: the user who exits (data.SenderUserId) is no longer observed (OnOtherObservedRemoved)
+            if (UsersModel.IsSenderCurrentUser(data)) return;
+
+            LastPingTimes.Remove(data.SenderUserId);
+            RoomPlayers.Remove(data.SenderUserId);
+            Update(data.SenderUserId);
         }
 
         public static void HandleOtherPlayerAdded(int userId)
         {
-            // FILL: a player that joined my Photon room is observed (OnOtherObservedAdded)
+            RoomPlayers.Add(userId);
+            Update(userId);
         }
 
         public static void HandleOtherPlayerRemoved(int userId)
         {
-            // FILL: a player that left my Photon room is no longer observed unless its room is still observed
+            RoomPlayers.Remove(userId);
+            Update(userId);
         }
 
         public static void HandleRoomJoined(int roomId, List<int> roomPlayers)
         {
-            // FILL: the players of the joined Photon room are observed
+            RoomPlayers.Clear();
+            RoomPlayers.AddRange(roomPlayers.Where(id => id != UsersModel.CurrentUserId));
+            UpdateAll();
         }
 
         public static void HandleRoomArea(RoomAreaData data)
         {
-            // FILL: keep the user's room; a user whose room is not observed any more is removed
+            if (data.UserId != UsersModel.CurrentUserId)
+            {
+                Update(data.UserId);
+            }
         }
 
         public static void HandleNavigationRoom(List<int> roomsToObserve)
         {
-            // FILL: the rooms that I observe changed (NavigationSystem.RoomsToObserve): remove the players of the others
+            RoomsToObserve.Clear();
+            RoomsToObserve.AddRange(roomsToObserve);
+            UpdateAll();
         }
 
         public static void RemoveObservedWithoutRoom()
         {
-            // FILL: remove the observed players whose pings stopped (older than the event's ping timeout) and who are
-            // not in my Photon room
+            foreach (var userId in ObservedPlayers.Where(id => !IsObserved(id)).ToList())
+            {
+                Remove(userId);
+            }
+        }
+
+        private static void UpdateAll()
+        {
+            foreach (var userId in ObservedPlayers.Union(RoomPlayers).Union(LastPingTimes.Keys).ToList())
+            {
+                Update(userId);
+            }
+        }
+
+        private static void Update(int userId)
+        {
+            var isObserved = IsObserved(userId);
+
+            if (isObserved && !ObservedPlayers.Contains(userId))
+            {
+                ObservedPlayers.Add(userId);
+                OnOtherObservedAdded.Invoke(userId);
+            }
+            else if (!isObserved && ObservedPlayers.Contains(userId))
+            {
+                Remove(userId);
+            }
+        }
+
+        private static void Remove(int userId)
+        {
+            ObservedPlayers.Remove(userId);
+            OnOtherObservedRemoved.Invoke(userId);
+        }
+
+        // In my Photon room, or pinging in time from a room that I observe
+        private static bool IsObserved(int userId)
+        {
+            return RoomPlayers.Contains(userId)
+                || LastPingTimes.TryGetValue(userId, out var pingTime)
+                && Time.realtimeSinceStartup - pingTime <= PingTimeout
+                && RoomsToObserve.Contains(UsersModel.GetRoomAreaData(userId).RoomId);
         }
     }
 }

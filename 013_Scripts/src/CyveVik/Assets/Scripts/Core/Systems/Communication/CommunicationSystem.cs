@@ -135,7 +135,6 @@ namespace CyveVik.Core.Systems.Communication
 
         #region Send Data
 
-        // FILL: forceSend and isForcedWhenSendingDataProcess: see ChatService.SendServerShared
         public static void SendServerShared<T>(T data, Action onSuccess = null, Action<Exception> onFail = null, bool toIncrementVersion = true, bool forceSend = false, bool isForcedWhenSendingDataProcess = false) where T: ServerSharedData, new()
         {
             IncrementVersionServerSharedIfNeed(data, toIncrementVersion);

@@ -1,11 +1,11 @@
 using System;
 using UnityEngine;
-using PrinoNo.CoreLib.Utils.UnityBased;
 
 namespace CyveVik.Core.Systems.Navigation.Model.Data
 {
     /// <summary>
-    /// A place of the world that characters are put at (start, teleport, map)
+    /// A place of the world that characters are put at (start, teleport, map): its transform is the spawn area
+    /// (a unit square on its x and z, scaled), the characters facing its forward
     /// </summary>
     [Serializable]
     public class LocationData
@@ -16,13 +16,17 @@ namespace CyveVik.Core.Systems.Navigation.Model.Data
 
         public Pose GetRandomPose()
         {
-            // FILL: a random spawn pose of the location (its spawn poses or area, from the world's data)
-            return _transformLocation != null ? _transformLocation.GetPose() : Pose.identity;
+            if (_transformLocation == null)
+            {
+                return Pose.identity;
+            }
+
+            var localPosition = new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 0, UnityEngine.Random.Range(-0.5f, 0.5f));
+            return new Pose(_transformLocation.TransformPoint(localPosition), _transformLocation.rotation);
         }
 
         public Vector3 GetCenter()
         {
-            // FILL: the location's center (its area's center, from the world's data), as the map places it
             return _transformLocation != null ? _transformLocation.position : Vector3.zero;
         }
     }
