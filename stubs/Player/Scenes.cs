@@ -1,8 +1,9 @@
 // The host's scene building: a scene key names its app (LaunchingApp for the start, "PreparingScene" ->
 // PreparingApp, "GameScene" -> GameApp ...); the scene holds the app object with its component, the app's screens
-// as hidden children, the popups containers of its screens (GamePopups, VoicePopups in the Game scene) and, in the
-// first scene, the BasicPopups object (later scenes are loaded beside it). The lines that set up a scene's objects
-// before it is built (`add`, `set`) run as it is built, before its app starts.
+// as hidden children, the popups containers of its screens (GamePopups, VoicePopups in the Game scene), what the
+// Game scene holds besides (GameScene) and, in the first scene, the BasicPopups object (later scenes are loaded
+// beside it). The lines that set up a scene's objects before it is built (`add`, `set`) run as it is built, before
+// its app starts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,6 +39,7 @@ namespace CyveVik.Player {
         screen.transform.SetParent(app.transform, false);
         screen.AddComponent(screenType);
       }
+      if (appType.Name == "GameApp") GameScene.Hold();
       foreach ((string, Action) setup in Setups.Where(s => s.app == appType.Name).ToList()) {
         Setups.Remove(setup);
         setup.Item2();

@@ -18,7 +18,7 @@ namespace Photon.Pun {
     public byte Group;
 
     internal int ViewID { get; set; }
-    internal Player Owner { get; set; }
+    public Player Owner { get; internal set; }
     internal string LastSent { get; set; }
 
     public bool IsMine { get; internal set; }

@@ -99,7 +99,7 @@ namespace UnityEngine.StandIn {
     }
 
     // A prefab is an asset, not a part of the scene: it gets no messages until the code instantiates it.
-    private static GameObject Asset(string name) {
+    public static GameObject Asset(string name) {
       var asset = new GameObject(name) { IsAsset = true };
       Engine.Objects.Remove(asset);
       return asset;

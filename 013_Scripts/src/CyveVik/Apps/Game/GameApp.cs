@@ -1,4 +1,5 @@
 using CyveVik.App.Screens.Game.Connecting;
+using CyveVik.Core.Services.Network;
 using CyveVik.Core.Systems.Communication;
 
 namespace CyveVik.App.Apps.Game
@@ -10,6 +11,7 @@ namespace CyveVik.App.Apps.Game
             SetDebugLevel();
 
             CommunicationSystem.Init();
+            NetworkService.Init();
         }
 
         protected override void LaunchApp()

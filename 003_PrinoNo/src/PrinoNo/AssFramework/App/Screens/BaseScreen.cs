@@ -5,6 +5,10 @@ namespace PrinoNo.AssFramework.App.Screens {
     public abstract class BaseScreen : MonoBehaviour {
         protected abstract IScreensManager ScreensManager { get; }
 
-        protected void Go<T>() where T : BaseScreen => ScreensManager.Show<T>();
+        // Goes from this screen to another.
+        protected void Go<T>() where T : BaseScreen {
+            gameObject.SetActive(false);
+            ScreensManager.Show<T>();
+        }
     }
 }

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace PrinoNo.AssFramework.App.Screens.ScreensManager {
     /// <summary>
-    /// Shows one screen of an app at a time
+    /// Shows and hides the screens of an app (the Game app shows several at once)
     /// </summary>
     public class AppScreensManager : IScreensManager {
         private readonly List<BaseScreen> _screens;
@@ -11,7 +11,6 @@ namespace PrinoNo.AssFramework.App.Screens.ScreensManager {
         public AppScreensManager(IEnumerable<BaseScreen> screens) => _screens = screens.ToList();
 
         public void Show<TScreen>() where TScreen : BaseScreen {
-            _screens.Where(s => !(s is TScreen)).ToList().ForEach(s => s.gameObject.SetActive(false));
             _screens.OfType<TScreen>().FirstOrDefault()?.gameObject.SetActive(true);
         }
 

@@ -5,6 +5,8 @@ namespace CyveVik.App.Modules.Character.Model.Enumerations
     /// </summary>
     public enum FeatureKind
     {
-        Selfie
+        // The reactions are 0 to 9 (ReactionsHudSubview casts its buttons' index, ten number keys at most): the selfie
+        // comes after them
+        Selfie = 10
     }
 }
