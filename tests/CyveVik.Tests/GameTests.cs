@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using CyveVik.App.Model.Players;
+using CyveVik.App.Modules.World.Model.Data;
+using CyveVik.Core.Constants;
+using CyveVik.Core.Model.Shared;
+using CyveVik.Core.Model.Shared.Data;
+using CyveVik.Core.Model.Users;
+using CyveVik.Core.Model.Users.Data;
+using CyveVik.Core.Services.Chat;
+using CyveVik.Core.Services.Chat.Model.Data;
+using CyveVik.Core.Services.Server;
+using CyveVik.Core.Systems.Communication;
+using CyveVik.Core.Systems.Communication.Model.Data;
+using CyveVik.Core.Systems.Navigation;
+using CyveVik.Libs.SerializationLib.Data;
+using CyveVik.Player;
+using Firebase.Firestore;
+using Photon.Chat;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace CyveVik.Tests
+{
+    // The Game app connected to the server stand-in, with another user's chat client beside its ChatService.
+    public class GameTests : IDisposable
+    {
+        private const int EventId = 1001;
+        private const string Room = "PreparingApp/DressingRoomScreen";
+
+        private OtherChat _other;
+
+        public void Dispose()
+        {
+            CommunicationSystem.DisconnectAll();
+            _other?.Client.Disconnect();
+            Until(() => !PhotonNetwork.IsConnected);
+        }
+
+        // Another user's chat client, as NetworkTests holds another Photon client.
+        private sealed class OtherChat : IChatClientListener
+        {
+            public readonly ChatClient Client;
+            public readonly List<SerializedData> Received = new List<SerializedData>();
+
+            public OtherChat(params string[] channels)
+            {
+                Client = new ChatClient(this);
+                Client.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, "202");
+                Until(() => Client.State == ChatState.ConnectedToFrontEnd);
+                Client.Subscribe(channels, 1);
+            }
+
+            public void Until(Func<bool> done) => GameTests.Until(() => { Client.Service(); return done(); });
+
+            public void Publish(string channel, SerializedData data) => Client.PublishMessage(channel, SerializedData.Serialize(data));
+
+            void IChatClientListener.OnConnected() { }
+            void IChatClientListener.OnSubscribed(string[] channels, bool[] results) { }
+            void IChatClientListener.OnGetMessages(string channel, string[] senders, object[] messages) =>
+                Received.AddRange(messages.Select(SerializedData.Deserialize));
+            void IChatClientListener.OnPrivateMessage(string sender, object message, string channel) =>
+                Received.Add(SerializedData.Deserialize(message));
+        }
+
+        // Frames until the servers' messages have done their part.
+        private static void Until(Func<bool> done)
+        {
+            for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;) Engine.Frame();
+            Assert.True(done());
+        }
+
+        // The Game app's systems as it connects, for the event, as its scene holds the world.
+        private static void Connect()
+        {
+            Engine.Reset();
+            FirestoreStandIn.Load(File.ReadAllText(Path.Combine(Program.FindContent(), "database.json")));
+            ServerService.Init();
+            var start = ScriptableObject.CreateInstance<StartEventObject>();
+            start._eventId = EventId;
+            SharedModel.PrepareEventWith(start);
+            UsersModel.PrepareCurrent(101, 0);
+            World.Read(Path.Combine(Program.FindContent(), "world.json"));
+            World.Hold("GameScene");
+            GameScene.Hold();
+            CommunicationSystem.Init();
+            CommunicationSystem.Connect();
+        }
+
+        private static Launching ToGame() => new Launching().Play($@"wait 1
+            click LaunchingApp/SelectLanguageScreen/_buttonNext
+            click LaunchingApp/WelcomeScreen/_buttonAsGuest
+            wait 0.5
+            click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
+            wait 10
+            type PreparingApp/BadgeScreen/_inputName Guest Smith
+            toggle PreparingApp/BadgeScreen/_togglePolicy on
+            click PreparingApp/BadgeScreen/_buttonNext
+            wait 2
+            click {Room}/_buttonNext
+            wait 1");
+
+        [Fact]
+        public void TheGameSceneConnectsThenShowsGameplayChatAndAdminInTheStartLocationsRoom()
+        {
+            var play = ToGame();
+            Assert.Contains("\"Connecting...\"", play.Show("BasicPopups"));
+            Assert.True(Launching.IsShown("GameApp/ConnectingScreen"));
+
+            play.Play("wait 12");
+            Until(() => PhotonNetwork.InRoom);
+
+            Assert.False(Launching.IsShown("GameApp/ConnectingScreen"));
+            Assert.True(Launching.IsShown("GameApp/GameplayScreen"));
+            Assert.True(Launching.IsShown("GameApp/ChatScreen"));
+            Assert.True(Launching.IsShown("GameApp/AdminScreen"));
+            Assert.False(Launching.IsShown("BasicPopups/_loadingPopupSubview"));
+            Assert.Equal(0, NavigationSystem.RoomId);
+            Assert.Equal("0", PhotonNetwork.CurrentRoom.Name);
+            Assert.Equal("Square", ChatService.GetSelectedChannel().VisibleName);
+        }
+
+        [Fact]
+        public void PingsReachBothWaysAndTheOtherIsObservedUntilItExits()
+        {
+            ToGame().Play("wait 12");
+            Until(() => PhotonNetwork.InRoom);
+            _other = new OtherChat(".hdn.v.nr0");
+            var otherBadge = new BadgeData {UserId = 202, Name = "Bo Lee", Version = 1};
+            var otherRoom = new RoomAreaData {UserId = 202, RoomId = 1, AreaIndex = 1, Version = 1};
+
+            _other.Publish(".hdn.v.nr1", new UserPingData {SenderUserId = 202, Badge = otherBadge, RoomArea = otherRoom});
+            _other.Until(() => PlayersModel.GetOtherObservedPlayers().Contains(202)
+                && _other.Received.OfType<UserPingData>().Any(p => p.SenderUserId == UsersModel.CurrentUserId));
+
+            Assert.Equal("Bo Lee", UsersModel.GetBadge(202).Name);
+            Assert.Equal(new[] {UsersModel.CurrentUserId, 202}, PlayersModel.GetAllObservedPlayers());
+            Assert.Equal("Guest Smith", _other.Received.OfType<UserPingData>().First(p => p.SenderUserId == UsersModel.CurrentUserId).Badge.Name);
+
+            _other.Publish(".hdn.v.nr1", new ExitGameData {SenderUserId = 202});
+            _other.Until(() => !PlayersModel.GetOtherObservedPlayers().Contains(202));
+        }
+
+        [Fact]
+        public void StoredDataForcedWhileTheChatConnectsReachesTheDatabaseAndAnotherClientTheOthersAreLost()
+        {
+            Connect();
+            var weather = SharedModel.GetOrInitServer<WeatherData>(DataIds.Weather);
+            weather.StartHour = 20;
+            CommunicationSystem.SendServerShared(weather, forceSend: true);
+            var sentVersion = weather.Version;
+            var objects = SharedModel.GetOrInitServer<SpecialObjectsData>(DataIds.SpecialObjects);
+            objects.ActiveIds = new[] {3};
+            CommunicationSystem.SendServerShared(objects);
+
+            _other = new OtherChat(".hdn.sr.sh3", ".hdn.sr.sh4");
+            _other.Until(() => _other.Received.OfType<WeatherData>().Any(w => w.StartHour == 20));
+
+            Assert.Equal(sentVersion, _other.Received.OfType<WeatherData>().Single(w => w.StartHour == 20).Version);
+            Assert.DoesNotContain(_other.Received.OfType<SpecialObjectsData>(), o => o.ActiveIds.Contains(3));
+            WeatherData stored = null;
+            ServerService.RequestEventSharedData<WeatherData>(EventId, DataIds.Weather, d => stored = d, e => throw e);
+            Assert.Equal(sentVersion, stored.Version);
+            Assert.Equal(20, stored.StartHour);
+        }
+
+        [Fact]
+        public void AnOlderVersionOfAStoredDataDoesNotOverwriteANewerOne()
+        {
+            Connect();
+            _other = new OtherChat();
+            _other.Until(() => !ChatService.NeedToConnect);
+
+            _other.Publish(".hdn.sr.sh3", new WeatherData {Version = 1000, StartHour = 7});
+            Until(() => SharedModel.GetOrInitServer<WeatherData>(DataIds.Weather).Version == 1000);
+            _other.Publish(".hdn.sr.sh3", new WeatherData {Version = 999, StartHour = 8});
+            _other.Publish(".hdn.sr.sh4", new SpecialObjectsData {Version = 1000, ActiveIds = new[] {5}});
+            Until(() => SharedModel.GetOrInitServer<SpecialObjectsData>(DataIds.SpecialObjects).Version == 1000);
+
+            Assert.Equal(7, SharedModel.GetOrInitServer<WeatherData>(DataIds.Weather).StartHour);
+        }
+
+        [Fact]
+        public void ARoomChangeSubscribesTheRoomsChannelsAndLeavesThoseOfTheRoomLeft()
+        {
+            Connect();
+            _other = new OtherChat();
+            var subscribed = new List<string>();
+            var pings = new List<int>();
+            Action<VisibleChannelData> roomSubscribed = c => subscribed.Add(c.VisibleName);
+            Action<UserPingData> pinged = p => pings.Add(p.SenderUserId);
+            ChatService.OnMessagesRemoved += roomSubscribed;
+            ChatService.DataEvents.AddHandler(pinged);
+
+            NavigationSystem.TrackPositionOnce(new Vector3(25, 0, 25));
+            _other.Until(() => subscribed.Contains("Hall"));
+            _other.Publish(".hdn.v.nr0", new UserPingData {SenderUserId = 202});
+            _other.Until(() => pings.Contains(202));
+
+            Assert.Equal(new[] {1, 0}, NavigationSystem.RoomsToObserve);
+            Assert.Equal("Hall", ChatService.GetRoomChannelIfPresent().VisibleName);
+
+            NavigationSystem.TrackPositionOnce(new Vector3(-30, 0, 20));
+            _other.Until(() => subscribed.Contains("Stage"));
+            ChatService.OnMessagesRemoved -= roomSubscribed;
+            ChatService.DataEvents.RemoveHandler(pinged);
+
+            Assert.Equal(new[] {2}, NavigationSystem.RoomsToObserve);
+            Assert.Equal("Stage", ChatService.GetSelectedChannel().VisibleName);
+            Assert.Single(ChatService.GetVisibleChannels());
+            Assert.False(ChatService.IsSubscribedTo(".hdn.v.nr0"));
+        }
+    }
+}
