@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Animator: a component that can be enabled and rebound, holding the parameters that the
-// code sets (nothing is animated).
+// code sets and reads (nothing is animated).
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -17,5 +17,7 @@ namespace UnityEngine {
     public void Rebind() { }
 
     public void SetInteger(int id, int value) => _integers[id] = value;
+
+    public int GetInteger(int id) => _integers.TryGetValue(id, out int value) ? value : 0;
   }
 }

@@ -1,7 +1,41 @@
-// Stand-in for UnityEngine's physics: colliders, raycast hits, layer masks, gravity and the raycasts that the code
-// makes.
+// Stand-in for UnityEngine's physics: colliders (boxes, in their object's space), raycast hits, layer masks, gravity
+// and the raycasts that the code makes, against the colliders of the shown objects.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.StandIn;
+
 namespace UnityEngine {
-  public class Collider : Component { }
+  public class Collider : Component {
+    // Where the ray first meets the shape, as a distance along it; null when it does not.
+    internal virtual float? Intersect(Ray ray) => null;
+  }
+
+  // A box of its size about its center, both in its object's space (scaled, turned and moved with the object).
+  public class BoxCollider : Collider {
+    public Vector3 center;
+    public Vector3 size = Vector3.one;
+
+    internal override float? Intersect(Ray ray) {
+      Vector3 origin = transform.InverseTransformPoint(ray.origin) - center;
+      Vector3 along = transform.InverseTransformPoint(ray.origin + ray.direction) - center - origin;
+      float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+      for (var axis = 0; axis < 3; axis++) {
+        float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
+        float d = axis == 0 ? along.x : axis == 1 ? along.y : along.z;
+        float half = (axis == 0 ? size.x : axis == 1 ? size.y : size.z) / 2f;
+        if (System.Math.Abs(d) < 1e-9f) {
+          if (o < -half || o > half) return null;
+          continue;
+        }
+        float t1 = (-half - o) / d, t2 = (half - o) / d;
+        enter = System.Math.Max(enter, System.Math.Min(t1, t2));
+        exit = System.Math.Min(exit, System.Math.Max(t1, t2));
+      }
+      if (enter > exit || exit < 0f) return null;
+      // The ray's unit step in the object's space is one world unit: the distance along the ray is the same.
+      return System.Math.Max(enter, 0f);
+    }
+  }
 
   public struct RaycastHit {
     public Collider collider { get; set; }
@@ -20,15 +54,24 @@ namespace UnityEngine {
     public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) {
-      // FILL: the nearest hit along the ray, within maxDistance, on the colliders of the active objects whose layer is
-      // in layerMask (the scene's colliders: their shapes and sizes)
-      hitInfo = default;
-      return false;
+      hitInfo = Hits(new Ray(origin, direction), maxDistance, layerMask).FirstOrDefault();
+      return hitInfo.collider != null;
     }
 
     public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask) {
-      // FILL: the hits along the ray (as Raycast finds them), nearest first, written into results; their count
-      return 0;
+      var count = 0;
+      foreach (RaycastHit hit in Hits(ray, maxDistance, layerMask).Take(results.Length)) results[count++] = hit;
+      return count;
     }
+
+    // The hits on the colliders of the shown objects whose layer is in the mask, nearest first.
+    private static IEnumerable<RaycastHit> Hits(Ray ray, float maxDistance, int layerMask) =>
+      Engine.Objects.ToArray()
+        .Where(go => go && go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0)
+        .SelectMany(go => go.Components.OfType<Collider>())
+        .Select(collider => (collider, distance: collider.Intersect(ray)))
+        .Where(h => h.distance.HasValue && h.distance.Value <= maxDistance)
+        .OrderBy(h => h.distance.Value)
+        .Select(h => new RaycastHit { collider = h.collider, point = ray.GetPoint(h.distance.Value) });
   }
 }

@@ -1,5 +1,6 @@
-// The frame loop of the Unity stand-in: it sends the scripts' messages in Unity's order, runs coroutines,
-// destroys objects at the end of the frame and advances time by a fixed step. The host (stubs/Player, tests) drives it.
+// The frame loop of the Unity stand-in: it sends the scripts' messages in Unity's order (FixedUpdate once a frame, the
+// frame step being the physics step), moves the bodies and agents, runs coroutines, destroys objects at the end of the
+// frame and advances time by a fixed step. The host (stubs/Player, tests) drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,6 +20,11 @@ namespace UnityEngine.StandIn {
     // Set by the host: Run's frames keep pace with the clock (a run of two seconds lasts two seconds).
     public static bool KeepPace { get; set; }
 
+    // The engine's own components that move their objects each frame (bodies, navigation agents).
+    internal interface ISimulated {
+      void Step(float time);
+    }
+
     // The network clients' work each frame: what the servers sent reaches the callback targets here.
     internal static event Action Networking;
 
@@ -37,6 +43,12 @@ namespace UnityEngine.StandIn {
           behaviour.Started = true;
           if (Send(behaviour, "Start") is IEnumerator routine) behaviour.StartCoroutine(routine);
         }
+      }
+      foreach (MonoBehaviour behaviour in Behaviours()) {
+        if (behaviour.Started && behaviour.isActiveAndEnabled) Send(behaviour, "FixedUpdate");
+      }
+      foreach (GameObject go in Objects.ToArray().Where(go => go && go.activeInHierarchy)) {
+        foreach (ISimulated simulated in go.Components.OfType<ISimulated>().ToList()) simulated.Step(FrameStep);
       }
       foreach (MonoBehaviour behaviour in Behaviours()) {
         if (behaviour.Started && behaviour.isActiveAndEnabled) Send(behaviour, "Update");
@@ -65,7 +77,13 @@ namespace UnityEngine.StandIn {
     // Work that an asynchronous operation finishes in a later frame, as Unity's player loop does.
     internal static void Later(Action action, float delay = 0f) => Timed.Add((Time.time + delay, action));
 
-    public static void PressKey(KeyCode key) => Input.Press(key);
+    // A key pressed in the next frame and let go after that frame or, held, after the seconds given.
+    public static void PressKey(KeyCode key, float seconds = 0f) => Input.Press(key, seconds);
+
+    // The pointer moved to a point of the screen (pixels from its bottom left corner), the scroll wheel turned.
+    public static void PointAt(float x, float y) => Input.mousePosition = new Vector3(x, y, 0f);
+
+    public static void Scroll(float delta) => Input.Scroll(delta);
 
     public static void Reset() {
       foreach (GameObject root in Roots) DestroyNow(root);

@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
+using CyveVik.App.Model.InputControl;
 using PrinoNo.AssFramework.Core.Modules;
+using PrinoNo.CoreLib.Utils.UnityBased;
 
 namespace CyveVik.App.Modules.Input
 {
@@ -9,6 +11,8 @@ namespace CyveVik.App.Modules.Input
     /// </summary>
     public class InputModule : BaseModule<InputModule>
     {
+        private const float MaxClickDrag = 10f;
+
         public static event Action OnGazeClick = () => { };
 
         public static bool CanGaze { get; private set; }
@@ -18,15 +22,38 @@ namespace CyveVik.App.Modules.Input
         public static bool IsRunningMoveSpeed { get; private set; }
 
         private static bool _canRotateWithoutClick;
+        private static Vector3 _pressPosition;
 
         public static void ChangeCanRotateWithoutClick(bool canRotateWithoutClick)
         {
             _canRotateWithoutClick = canRotateWithoutClick;
         }
 
-        // FILL: each frame, from the stand-in's Input and InputControlModel's modes: CanGaze while the HUD (or middle)
-        // mode lets the world take the pointer, LastGazePosition from the pointer, OnGazeClick on a click (a press and
-        // release without drag, or any press while _canRotateWithoutClick), DeltaZoom from the scroll, IsSpeedBoost
-        // and IsRunningMoveSpeed while the run key (Shift) is held
+        private void Update()
+        {
+            CanGaze = InputControlModel.IsHudOrMiddleUiMode;
+            LastGazePosition = UnityEngine.Input.mousePosition;
+            DeltaZoom = CanGaze ? UnityEngine.Input.mouseScrollDelta.y : 0f;
+            IsSpeedBoost = IsRunningMoveSpeed = InputUtil.IsAnyKey(KeyCode.LeftShift, KeyCode.RightShift);
+
+            ProcessGazeClick();
+        }
+
+        private static void ProcessGazeClick()
+        {
+            if (UnityEngine.Input.GetMouseButtonDown(0))
+            {
+                _pressPosition = LastGazePosition;
+            }
+
+            var isClick = _canRotateWithoutClick
+                ? UnityEngine.Input.GetMouseButtonDown(0)
+                : UnityEngine.Input.GetMouseButtonUp(0) && (LastGazePosition - _pressPosition).magnitude <= MaxClickDrag;
+
+            if (CanGaze && isClick)
+            {
+                OnGazeClick.Invoke();
+            }
+        }
     }
 }

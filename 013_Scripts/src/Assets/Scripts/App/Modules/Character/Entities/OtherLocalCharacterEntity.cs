@@ -9,7 +9,14 @@ namespace CyveVik.App.Modules.Character.Entities
     {
         public void HandleSit(SitData data)
         {
-            // FILL: take the seat at data.SitPose (ApplyTakeSeat) while data.IsSit, else free it (ApplyFreeSeat)
+            if (data.IsSit)
+            {
+                ApplyTakeSeat(data.SitPose);
+            }
+            else
+            {
+                ApplyFreeSeat();
+            }
         }
 
         public void UpdateInterestRelated()

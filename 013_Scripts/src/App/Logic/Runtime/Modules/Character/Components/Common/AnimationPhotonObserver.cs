@@ -1,5 +1,6 @@
 using Photon.Pun;
 using UnityEngine;
+using CyveVik.App.Constants;
 using CyveVik.Core.Services.Network.Components;
 
 namespace CyveVik.App.Modules.Character.Components.Common
@@ -11,18 +12,30 @@ namespace CyveVik.App.Modules.Character.Components.Common
     {
         public Animator _animator;
 
+        private bool _wasReceived;
+        private int _playerState;
+        private int _actionState;
+
         protected override void ProcessSend(PhotonStream stream, PhotonMessageInfo info)
         {
-            // FILL: send the animator's state parameters (AnimationParameters.PlayerStateId, ActionStateId)
+            stream.SendNext(_animator != null ? _animator.GetInteger(AnimationParameters.PlayerStateId) : 0);
+            stream.SendNext(_animator != null ? _animator.GetInteger(AnimationParameters.ActionStateId) : 0);
         }
 
         protected override void ProcessReceive(PhotonStream stream, PhotonMessageInfo info)
         {
-            // FILL: set the received state parameters on the animator, once the avatar is loaded (_animator set)
+            _playerState = (int) stream.ReceiveNext();
+            _actionState = (int) stream.ReceiveNext();
+            _wasReceived = true;
         }
 
         protected override void ProcessFrame()
         {
+            if (IsPhotonViewBind && !IsMine && _wasReceived && _animator != null)
+            {
+                _animator.SetInteger(AnimationParameters.PlayerStateId, _playerState);
+                _animator.SetInteger(AnimationParameters.ActionStateId, _actionState);
+            }
         }
     }
 }

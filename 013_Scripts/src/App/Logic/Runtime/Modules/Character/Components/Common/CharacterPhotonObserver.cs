@@ -1,4 +1,5 @@
 using Photon.Pun;
+using UnityEngine;
 using CyveVik.Core.Services.Network.Components;
 
 namespace CyveVik.App.Modules.Character.Components.Common
@@ -9,25 +10,44 @@ namespace CyveVik.App.Modules.Character.Components.Common
     /// </summary>
     public class CharacterPhotonObserver : BasePhotonObserver
     {
+        private const float SmoothingTime = 0.1f;
+
+        private bool _wasReceived;
+        private Vector3 _position;
+        private Quaternion _rotation;
+        private float _distance;
+
         public void ResetReceivingStarted()
         {
-            // FILL: forget what was received before, so that the next pose received is applied at once (no smoothing
-            // from the pose of the character's previous binding)
+            _wasReceived = false;
         }
 
         protected override void ProcessSend(PhotonStream stream, PhotonMessageInfo info)
         {
-            // FILL: send my character's position and rotation
+            stream.SendNext(transform.position);
+            stream.SendNext(transform.eulerAngles);
         }
 
         protected override void ProcessReceive(PhotonStream stream, PhotonMessageInfo info)
         {
-            // FILL: receive the other character's position and rotation as the target pose
+            _position = (Vector3) stream.ReceiveNext();
+            _rotation = Quaternion.Euler((Vector3) stream.ReceiveNext());
+            _distance = Vector3.Distance(transform.position, _position);
+
+            if (!_wasReceived)
+            {
+                _wasReceived = true;
+                transform.SetPositionAndRotation(_position, _rotation);
+            }
         }
 
         protected override void ProcessFrame()
         {
-            // FILL: on the others' copies, move the character toward the target pose received
+            if (IsPhotonViewBind && !IsMine && _wasReceived)
+            {
+                transform.position = Vector3.MoveTowards(transform.position, _position, _distance * Time.deltaTime / SmoothingTime);
+                transform.rotation = _rotation;
+            }
         }
     }
 }

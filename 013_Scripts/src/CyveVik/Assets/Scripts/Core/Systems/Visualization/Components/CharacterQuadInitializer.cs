@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using CyveVik.App.Modules.Character.Model.Enumerations;
 
@@ -8,9 +9,15 @@ namespace CyveVik.Core.Systems.Visualization.Components
     /// </summary>
     public class CharacterQuadInitializer : MonoBehaviour
     {
+        // The quad's picture of each state: 0 standing, 1 sitting
+        [SerializeField] private List<GameObject> _gameObjectsStates = new List<GameObject>();
+
         public void SetState(int state)
         {
-            // FILL: show the quad's picture of the state (0 standing, 1 sitting)
+            for (var i = 0; i < _gameObjectsStates.Count; i++)
+            {
+                _gameObjectsStates[i].SetActive(i == state);
+            }
         }
 
         public void SetState(CharacterState state)

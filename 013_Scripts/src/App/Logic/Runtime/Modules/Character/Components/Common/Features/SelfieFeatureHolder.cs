@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using CyveVik.Core.Model.Cameras;
 
 namespace CyveVik.App.Modules.Character.Components.Common.Features
 {
@@ -35,6 +36,9 @@ namespace CyveVik.App.Modules.Character.Components.Common.Features
 
         public event Action<RenderTexture> OnRenderTextureChanged = renderTexture => { };
 
+        private const int TextureLongSide = 1280;
+        private const int TextureShortSide = 720;
+
         [SerializeField] private Camera _camera;
 
         public CameraOrientation CurrentCameraOrientation { get; private set; }
@@ -50,15 +54,48 @@ namespace CyveVik.App.Modules.Character.Components.Common.Features
         {
             CurrentCameraOrientation = cameraOrientation;
 
-            // FILL: turn the camera to film the character (Front) or away from it (Rear)
+            _camera.transform.localRotation = Quaternion.Euler(0f, cameraOrientation == CameraOrientation.Front ? 180f : 0f, 0f);
         }
 
         public void Change(DeviceOrientation deviceOrientation)
         {
             CurrentDeviceOrientation = deviceOrientation;
 
-            // FILL: render into a texture of the orientation's proportions (landscape or portrait) and tell
-            // OnRenderTextureChanged
+            var isLandscape = deviceOrientation == DeviceOrientation.Landscape;
+
+            _camera.targetTexture = new RenderTexture(
+                isLandscape ? TextureLongSide : TextureShortSide,
+                isLandscape ? TextureShortSide : TextureLongSide,
+                24);
+
+            OnRenderTextureChanged.Invoke(_camera.targetTexture);
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+
+            Change(CurrentDeviceOrientation);
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+
+            if (_isMine)
+            {
+                CamerasModel.RegisterSelfieCamera(_camera.transform);
+            }
+        }
+
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+
+            if (_isMine)
+            {
+                CamerasModel.UnregisterSelfieCamera();
+            }
         }
     }
 }

@@ -1,6 +1,10 @@
 using System;
 using UnityEngine;
+using CyveVik.App.Model.InputControl;
 using CyveVik.App.Model.InputControl.Enumerations;
+using CyveVik.App.Modules.Character.Entities;
+using CyveVik.App.Modules.Input;
+using PrinoNo.CoreLib.Utils.UnityBased;
 
 namespace CyveVik.App.Modules.Character.Components.My.Spin
 {
@@ -9,7 +13,14 @@ namespace CyveVik.App.Modules.Character.Components.My.Spin
     /// </summary>
     public abstract class BaseSpinner : MonoBehaviour
     {
+        private const float DegreesPerPixel = 0.2f;
+        private const float MaxSpinX = 75f;
+
+        [SerializeField] private Transform _transformSpinX;
+        [SerializeField] private Transform _transformSpinY;
+
         private Func<bool> _canRotateCharacter = () => true;
+        private Vector3 _lastPointerPosition;
 
         protected abstract SpinMode TargetSpinMode { get; }
         protected abstract bool ToRotateCharacter { get; }
@@ -19,7 +30,30 @@ namespace CyveVik.App.Modules.Character.Components.My.Spin
             _canRotateCharacter = canRotateCharacter;
         }
 
-        // FILL: each frame while InputControlModel.SpinMode is TargetSpinMode, turn the spun part by the pointer's
-        // move (InputModule), and the character itself when ToRotateCharacter and _canRotateCharacter() allow it
+        private void Update()
+        {
+            var pointerPosition = InputModule.LastGazePosition;
+            var delta = pointerPosition - _lastPointerPosition;
+
+            _lastPointerPosition = pointerPosition;
+
+            if (InputControlModel.SpinMode != TargetSpinMode || !InputUtil.IsTouch || InputUtil.IsTouchBegan)
+            {
+                return;
+            }
+
+            var angleX = MathUtil.ClampEulerAngle180(_transformSpinX.localEulerAngles.x) - delta.y * DegreesPerPixel;
+
+            _transformSpinX.localEulerAngles = new Vector3(Mathf.Clamp(angleX, -MaxSpinX, MaxSpinX), 0f, 0f);
+
+            if (ToRotateCharacter && _canRotateCharacter())
+            {
+                GetComponentInParent<BaseLocalCharacterEntity>().transform.Rotate(0f, delta.x * DegreesPerPixel, 0f);
+            }
+            else
+            {
+                _transformSpinY.Rotate(0f, delta.x * DegreesPerPixel, 0f);
+            }
+        }
     }
 }
