@@ -51,7 +51,7 @@ namespace CyveVik.Tests
             public OtherChat(params string[] channels)
             {
                 Client = new ChatClient(this);
-                Client.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, "202");
+                Client.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, "303");
                 Until(() => Client.State == ChatState.ConnectedToFrontEnd);
                 Client.Subscribe(channels, 1);
             }
@@ -131,19 +131,19 @@ namespace CyveVik.Tests
             ToGame().Play("wait 12");
             Until(() => PhotonNetwork.InRoom);
             _other = new OtherChat(".hdn.v.nr0");
-            var otherBadge = new BadgeData {UserId = 202, Name = "Bo Lee", Version = 1};
-            var otherRoom = new RoomAreaData {UserId = 202, RoomId = 1, AreaIndex = 1, Version = 1};
+            var otherBadge = new BadgeData {UserId = 303, Name = "Bo Lee", Version = 1};
+            var otherRoom = new RoomAreaData {UserId = 303, RoomId = 1, AreaIndex = 1, Version = 1};
 
-            _other.Publish(".hdn.v.nr1", new UserPingData {SenderUserId = 202, Badge = otherBadge, RoomArea = otherRoom});
-            _other.Until(() => PlayersModel.GetOtherObservedPlayers().Contains(202)
+            _other.Publish(".hdn.v.nr1", new UserPingData {SenderUserId = 303, Badge = otherBadge, RoomArea = otherRoom});
+            _other.Until(() => PlayersModel.GetOtherObservedPlayers().Contains(303)
                 && _other.Received.OfType<UserPingData>().Any(p => p.SenderUserId == UsersModel.CurrentUserId));
 
-            Assert.Equal("Bo Lee", UsersModel.GetBadge(202).Name);
-            Assert.Equal(new[] {UsersModel.CurrentUserId, 202}, PlayersModel.GetAllObservedPlayers());
+            Assert.Equal("Bo Lee", UsersModel.GetBadge(303).Name);
+            Assert.Equal(new[] {UsersModel.CurrentUserId, 303}, PlayersModel.GetAllObservedPlayers());
             Assert.Equal("Guest Smith", _other.Received.OfType<UserPingData>().First(p => p.SenderUserId == UsersModel.CurrentUserId).Badge.Name);
 
-            _other.Publish(".hdn.v.nr1", new ExitGameData {SenderUserId = 202});
-            _other.Until(() => !PlayersModel.GetOtherObservedPlayers().Contains(202));
+            _other.Publish(".hdn.v.nr1", new ExitGameData {SenderUserId = 303});
+            _other.Until(() => !PlayersModel.GetOtherObservedPlayers().Contains(303));
         }
 
         [Fact]
@@ -199,8 +199,8 @@ namespace CyveVik.Tests
 
             NavigationSystem.TrackPositionOnce(new Vector3(25, 0, 25));
             _other.Until(() => subscribed.Contains("Hall"));
-            _other.Publish(".hdn.v.nr0", new UserPingData {SenderUserId = 202});
-            _other.Until(() => pings.Contains(202));
+            _other.Publish(".hdn.v.nr0", new UserPingData {SenderUserId = 303});
+            _other.Until(() => pings.Contains(303));
 
             Assert.Equal(new[] {1, 0}, NavigationSystem.RoomsToObserve);
             Assert.Equal("Hall", ChatService.GetRoomChannelIfPresent().VisibleName);
