@@ -451,13 +451,10 @@ namespace CyveVik.Core.Services.Chat
         {
             if (!PrivateChannels.TryGetValue(userId, out var channel))
             {
-                PrivateChannels[userId] = channel = new VisibleChannelData
-                {
-                    ChannelName = userId.ToString(),
-                    VisibleName = UsersModel.GetBadge(userId).Name ?? string.Empty
-                };
+                PrivateChannels[userId] = channel = new VisibleChannelData {ChannelName = userId.ToString()};
             }
 
+            channel.VisibleName = UsersModel.GetBadge(userId).Name ?? string.Empty;
             return channel;
         }
 
