@@ -27,7 +27,15 @@ namespace RenderHeads.Media.AVProVideo {
     bool RequiresVerticalFlip();
   }
 
+  // The path of the media opened.
+  public class MediaPath {
+    public MediaPath(string path) => Path = path;
+
+    public string Path { get; }
+  }
+
   public interface IMediaControl {
+    bool IsPlaying();
     void SetLooping(bool looping);
     void SeekFast(float timeSeconds);
     void SetVolume(float volume);
@@ -61,6 +69,7 @@ namespace RenderHeads.Media.AVProVideo {
     public IMediaControl Control => this;
     public IMediaInfo Info => this;
     public ITextureProducer TextureProducer => null;
+    public MediaPath MediaPath => new MediaPath(_path);
 
     public bool AutoOpen { get; set; }
     public bool AutoStart { get; set; }
@@ -90,6 +99,8 @@ namespace RenderHeads.Media.AVProVideo {
       _isPlaying = false;
       _path = null;
     }
+
+    bool IMediaControl.IsPlaying() => _isPlaying;
 
     void IMediaControl.SetLooping(bool looping) { }
 

@@ -1,32 +1,111 @@
 using UnityEngine;
+using CyveVik.App.Modules.World.Model;
+using CyveVik.App.Modules.World.Model.Data;
 using CyveVik.App.Modules.World.Model.EnumAttributes;
 using CyveVik.App.Modules.World.Model.VideoPlayer;
+using CyveVik.Core.Model.Rooms.EnumAttributes;
+using CyveVik.Core.Services.Server;
+using CyveVik.Core.Systems.Navigation;
 using PrinoNo.CoreLib.Patterns.Listing;
 
 namespace CyveVik.App.Modules.World.Components
 {
     /// <summary>
-    /// A screen of the world that plays the video stream of its id through an IVideoPlayer
+    /// A screen of the world that plays the video stream of its id through an IVideoPlayer, while my character is in
+    /// the screen's room
     /// </summary>
     public class VideoStreamPerformer : ListedMonoBehaviour<VideoStreamPerformer>
     {
         [VideoStreamEnum]
         [SerializeField] private int _videoId;
+        [RoomEnum]
+        [SerializeField] private int _roomId;
         [SerializeField] private Material _materialUnlitShared;
         [SerializeField] private Material _materialChromakeyShared;
 
         private IVideoPlayer _videoPlayer;
+        private string _playingUrl;
+        private float _playingVolume;
 
         public void Disable()
         {
-            // FILL: stop the stream (IVideoPlayer.Stop, VideoStreamsModel.HandleVideoStopOrPause) and hide the screen
+            if (_playingUrl != null)
+            {
+                _videoPlayer.Stop();
+                _playingUrl = null;
+                VideoStreamsModel.HandleVideoStopOrPause(gameObject);
+            }
         }
 
         public void UpdateEnablingStateByRoom()
         {
-            // FILL: play the stream of _videoId (WorldModule.VideoStreams; the alternative url when
-            // VideoStreamsModel.UseAlternative) through VideoPlayerFactory.GetVideoPlayer while my character is in the
-            // screen's room, at WorldModule.VideoStreamsVolume (VideoStreamsModel.HandleVideoStart); stop it otherwise
+            var data = WorldModule.VideoStreams.VideoStreams.Find(s => s.VideoId == _videoId);
+            var url = data == null ? null
+                : VideoStreamsModel.UseAlternative && data.HasAlternative ? data.DirectUrlAlternative : data.DirectUrl;
+
+            if (string.IsNullOrEmpty(url) || NavigationSystem.RoomId != _roomId)
+            {
+                Disable();
+                return;
+            }
+
+            if (url != _playingUrl)
+            {
+                Play(url, data);
+            }
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+
+            WorldModule.OnVideoStreamsUpdated += UpdateEnablingStateByRoom;
+            NavigationSystem.OnRoomChanged += UpdateEnablingStateByRoom;
+            VideoStreamsModel.OnAlternativeModeChanged += UpdateEnablingStateByRoom;
+
+            UpdateEnablingStateByRoom();
+        }
+
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+
+            WorldModule.OnVideoStreamsUpdated -= UpdateEnablingStateByRoom;
+            NavigationSystem.OnRoomChanged -= UpdateEnablingStateByRoom;
+            VideoStreamsModel.OnAlternativeModeChanged -= UpdateEnablingStateByRoom;
+
+            Disable();
+        }
+
+        private void Update()
+        {
+            if (_playingUrl != null && _playingVolume != WorldModule.VideoStreamsVolume)
+            {
+                _playingVolume = WorldModule.VideoStreamsVolume;
+                _videoPlayer.SetVolume(_playingVolume);
+            }
+        }
+
+        private void Play(string url, VideoStreamData data)
+        {
+            _videoPlayer ??= VideoPlayerFactory.GetVideoPlayer(transform, _materialUnlitShared, _materialChromakeyShared);
+
+            _playingUrl = url;
+            _playingVolume = WorldModule.VideoStreamsVolume;
+
+            _videoPlayer.Play(url, data.IsLoop);
+            _videoPlayer.SetVolume(_playingVolume);
+
+            if (data.StartServerTime > 0)
+            {
+                _videoPlayer.SetTimeMs(data.Time + ServerService.GetDeltaFromServerTime(data.StartServerTime) * 1000f);
+            }
+            else if (data.Time > 0)
+            {
+                _videoPlayer.SetTimeMs(data.Time);
+            }
+
+            VideoStreamsModel.HandleVideoStart(gameObject, data);
         }
     }
 }

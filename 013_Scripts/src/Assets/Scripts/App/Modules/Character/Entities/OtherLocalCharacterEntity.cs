@@ -1,3 +1,4 @@
+using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.Data;
 
 namespace CyveVik.App.Modules.Character.Entities
@@ -19,10 +20,19 @@ namespace CyveVik.App.Modules.Character.Entities
             }
         }
 
+        // Shown while in my room (Photon's room, whose areas near mine bring its moves) or when one of us sees all
         public void UpdateInterestRelated()
         {
-            // FILL: show the character while it is of interest to me: in my room's nearby areas (RoomAreaData of both),
-            // or when one of us has the global network role; hide it (and its features) otherwise
+            var isOfInterest = UsersModel.HasCurrentGlobalNetworkRole
+                || UsersModel.HasGlobalNetworkRole(UserId)
+                || UsersModel.GetRoomAreaData(UserId).RoomId == UsersModel.CurrentRoomArea.RoomId;
+
+            if (!isOfInterest)
+            {
+                HideFeatures();
+            }
+
+            gameObject.SetActive(isOfInterest);
         }
     }
 }
