@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Animator: a component that can be enabled and rebound, holding the parameters that the
-// code sets and its controller (nothing is animated); a humanoid bone is the child transform named after it.
+// code sets and reads, and its controller (nothing is animated); a humanoid bone is the child transform named after it.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -21,6 +21,8 @@ namespace UnityEngine {
     public Transform GetBoneTransform(HumanBodyBones humanBoneId) => FindBone(transform, humanBoneId.ToString());
 
     public void SetInteger(int id, int value) => _integers[id] = value;
+
+    public int GetInteger(int id) => _integers.TryGetValue(id, out int value) ? value : 0;
 
     private static Transform FindBone(Transform parent, string boneName) {
       for (int i = 0; i < parent.childCount; i++) {
