@@ -159,14 +159,15 @@ namespace CyveVik.Tests
         {
             var play = ToGame();
 
-            SharedModel.Handle(new WeatherData {StartHour = 6, Speed = 2, ServerTime = ServerService.GetServerTime() - 1800, Version = 100});
+            int version = SharedModel.GetOrInitServer<WeatherData>(3).Version;
+            SharedModel.Handle(new WeatherData {StartHour = 6, Speed = 2, ServerTime = ServerService.GetServerTime() - 1800, Version = version + 1});
             play.Play("frames 2");
 
             var sun = Launching.Find("DayNightPerformer/_transformSun").transform;
             Assert.Equal(-15f, Mathf.DeltaAngle(0f, sun.localEulerAngles.x), 1);
             Assert.False(sun.GetComponentInChildren<Light>().enabled);
 
-            SharedModel.Handle(new WeatherData {StartHour = 12, Speed = 0, ServerTime = ServerService.GetServerTime(), Version = 101});
+            SharedModel.Handle(new WeatherData {StartHour = 12, Speed = 0, ServerTime = ServerService.GetServerTime(), Version = version + 2});
             play.Play("frames 2");
             Assert.Equal(60f, Mathf.DeltaAngle(0f, sun.localEulerAngles.x), 1);
             Assert.True(sun.GetComponentInChildren<Light>().enabled);
@@ -180,7 +181,7 @@ namespace CyveVik.Tests
 
             SharedModel.Handle(new VideoStreamsData
             {
-                Version = 100, VideoStreams =
+                Version = SharedModel.GetOrInitServer<VideoStreamsData>(2).Version + 1, VideoStreams =
                 {
                     new VideoStreamData {VideoId = 1, DirectUrl = "https://cdn.example/stage.m3u8"},
                     new VideoStreamData {VideoId = 2, DirectUrl = "https://cdn.example/hall.m3u8"}
