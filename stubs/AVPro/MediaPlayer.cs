@@ -45,7 +45,7 @@ namespace RenderHeads.Media.AVProVideo {
     double GetDuration();
   }
 
-  public class MediaPlayer : MonoBehaviour, IMediaControl, IMediaInfo {
+  public class MediaPlayer : MonoBehaviour, IMediaControl, IMediaInfo, ITextureProducer {
     public class OptionsApple {
       public enum AudioMode {
         Unity
@@ -68,7 +68,7 @@ namespace RenderHeads.Media.AVProVideo {
     public OptionsWindows PlatformOptionsWindows { get; } = new OptionsWindows();
     public IMediaControl Control => this;
     public IMediaInfo Info => this;
-    public ITextureProducer TextureProducer => null;
+    public ITextureProducer TextureProducer => this;
     public MediaPath MediaPath => new MediaPath(_path);
 
     public bool AutoOpen { get; set; }
@@ -110,6 +110,11 @@ namespace RenderHeads.Media.AVProVideo {
 
     // Nothing is decoded: the length of the media is not known.
     double IMediaInfo.GetDuration() => 0d;
+
+    // Nor is a frame: there is no texture to give.
+    Texture ITextureProducer.GetTexture() => null;
+
+    bool ITextureProducer.RequiresVerticalFlip() => false;
   }
 }
 

@@ -43,7 +43,7 @@ namespace CyveVik.Tests
         }
 
         // Another user's chat client, as NetworkTests holds another Photon client.
-        private sealed class OtherChat : IChatClientListener
+        internal sealed class OtherChat : IChatClientListener
         {
             public readonly ChatClient Client;
             public readonly List<SerializedData> Received = new List<SerializedData>();
@@ -69,14 +69,14 @@ namespace CyveVik.Tests
         }
 
         // Frames until the servers' messages have done their part.
-        private static void Until(Func<bool> done)
+        internal static void Until(Func<bool> done)
         {
             for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;) Engine.Frame();
             Assert.True(done());
         }
 
         // The Game app's systems as it connects, for the event, as its scene holds the world.
-        private static void Connect()
+        internal static void Connect()
         {
             Engine.Reset();
             FirestoreStandIn.Load(File.ReadAllText(Path.Combine(Program.FindContent(), "database.json")));
@@ -92,7 +92,7 @@ namespace CyveVik.Tests
             CommunicationSystem.Connect();
         }
 
-        private static Launching ToGame() => new Launching().Play($@"wait 1
+        internal static Launching ToGame() => new Launching().Play($@"wait 1
             click LaunchingApp/SelectLanguageScreen/_buttonNext
             click LaunchingApp/WelcomeScreen/_buttonAsGuest
             wait 0.5

@@ -8,7 +8,8 @@ using CyveVik.Activities.Model;
 using CyveVik.Activities.Modules.Flipchart.Model.Data;
 using CyveVik.Activities.Screens.Subviews.Activities.Items;
 using CyveVik.App.Screens.Game.Admin.Components;
-using CyveVik.Core.Systems.Communication;
+using CyveVik.Core.Model.Shared;
+using CyveVik.Core.Services.Server;
 
 namespace CyveVik.Activities.Modules.Flipchart.Components
 {
@@ -157,17 +158,25 @@ namespace CyveVik.Activities.Modules.Flipchart.Components
             _cards = _cards.Where(c => !string.IsNullOrEmpty(c.Content)).ToList();
             UpdateListOfCardDropdown();
 
+            var received = ActivitiesSettingsModel.HasReceivedSettings(ActivityId)
+                ? ActivitiesSettingsModel.GetSettings<FlipchartCustomViewSettingsData>(ActivityId)
+                : new FlipchartCustomViewSettingsData();
+
             var data = new FlipchartCustomViewSettingsData
             {
                 ActivityId = ActivityId,
                 DataId = Core.Constants.DataIds.ActivitySettings,
+                Version = received.Version + 1,
+                LeaderRoleId = received.LeaderRoleId,
+                NeedToCountResults = received.NeedToCountResults,
                 CustomQuestionLocalizationKey = _textOptionalQuestion.text,
                 CardsLocalizationIds = _cards.Select(c => c.Content).ToList(),
                 CardsColorsParsed = _cards.Select(c => c.Color).ToList(),
                 InitialPositions = _cards.Select(c => c.Position).ToList()
             };
 
-            CommunicationSystem.SendServerActivity(data, onSuccess, Debug.LogException);
+            // Stored only, as the flipchart's results are: the chat carries no list of card positions
+            ServerService.UpdateEventActivityData(SharedModel.EventId, data, onSuccess, Debug.LogException);
         }
     }
 }

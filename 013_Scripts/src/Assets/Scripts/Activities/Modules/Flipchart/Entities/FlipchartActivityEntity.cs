@@ -8,7 +8,7 @@ using PrinoNo.CoreLib.Utils.DotnetOnlyBased;
 namespace CyveVik.Activities.Modules.Flipchart.Entities
 {
     public class FlipchartActivityEntity
-        : ActivityEntityWithSettings<FlipchartBaseSettingsData>
+        : ActivityEntityWithSettings<FlipchartCustomViewSettingsData>
     {
         private static readonly Dictionary<int, long> ActivityStartIdByActivityId = new Dictionary<int, long>();
 

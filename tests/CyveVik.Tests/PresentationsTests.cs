@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CyveVik.Activities.Model;
+using CyveVik.Activities.Model.Data;
+using CyveVik.Activities.Model.Data.Activities;
+using CyveVik.Activities.Model.Utils;
+using CyveVik.Activities.Modules.Flipchart.Components;
+using CyveVik.Activities.Modules.Flipchart.Model;
+using CyveVik.Activities.Modules.Flipchart.Model.Data;
+using CyveVik.Activities.Modules.Presentations;
+using CyveVik.Activities.Modules.Presentations.Model.Data;
+using CyveVik.Core.Constants;
+using CyveVik.Core.Model.Shared;
+using CyveVik.Core.Model.Users;
+using CyveVik.Core.Model.Users.Data;
+using CyveVik.Core.Services.Server;
+using CyveVik.Core.Systems.Communication;
+using CyveVik.Core.Systems.Communication.Model.Data;
+using CyveVik.Libs.SerializationLib.Data.Stored.Activity;
+using Photon.Pun;
+using PrinoNo.CoreLib.Utils.DotnetOnlyBased;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace CyveVik.Tests
+{
+    // Presentations, Flipchart, Gathering and GreetingCards: activity 0 in the Game scene of a guest, with another user
+    // (303, in the Square) beside it through its chat client.
+    public class PresentationsTests : IDisposable
+    {
+        private const string Cdn = "https://static-content-cdn.example/Presentations/Welcome/";
+
+        private Launching _play;
+        private GameTests.OtherChat _other;
+
+        // The admin puts every activity back asleep (the static models cleared, the server's state for the next test),
+        // then the user leaves.
+        public void Dispose()
+        {
+            var asleep = new ActivitiesData { Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1 };
+            var stored = false;
+            ServerService.UpdateEventSharedData(SharedModel.EventId, asleep, () => stored = true, e => throw e);
+            SharedModel.Handle(asleep);
+            GameTests.Until(() => stored);
+            CommunicationSystem.DisconnectAll();
+            _other?.Client.Disconnect();
+            GameTests.Until(() => !PhotonNetwork.IsConnected);
+        }
+
+        // The guest in the Square, the activity's scene objects put in, the other user observed.
+        private void Start(params string[] sceneLines)
+        {
+            _play = GameTests.ToGame().Play("wait 12");
+            GameTests.Until(() => PhotonNetwork.InRoom);
+            _play.Play(string.Join("\n", sceneLines.Prepend("add CoreActivitiesModule GameApp")));
+            _other = new GameTests.OtherChat(".hdn.sr.a0.0", ".hdn.sr.a0.2", ".hdn.ss.r0.0");
+            _other.Publish(".hdn.v.nr0", new UserPingData
+            {
+                SenderUserId = 303, Badge = new BadgeData { UserId = 303, Name = "Bo Lee", Version = 1 },
+                RoomArea = new RoomAreaData { UserId = 303, RoomId = 0, AreaIndex = 1, Version = 1 }
+            });
+        }
+
+        // The admin stores the settings of activity 0, then wakes it for a run of its own (apart from the other tests'
+        // runs): every client takes it from the shared data, then the settings from the server.
+        private void Wake<T>(T settings) where T : BaseSettingsData, new()
+        {
+            settings.ActivityId = 0;
+            settings.DataId = 1;
+            ServerService.UpdateEventActivityData(SharedModel.EventId, settings, null, e => throw e);
+            var activities = new ActivitiesData { Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1 };
+            activities.NonSleepingActivities.Add(new ActivityData { ActivityId = 0, StartServerTime = DateTime.UtcNow.Ticks / 10000 });
+            CommunicationSystem.SendServerShared(activities);
+        }
+
+        private static Texture SlideShown(string path) =>
+            Launching.Find(path)?.GetComponentsInChildren<RawImage>().FirstOrDefault(i => i.texture != null)?.texture;
+
+        private static string Text(string path) => Launching.Find(path).GetComponent<TMP_Text>().text;
+
+        [Fact]
+        public void ThePresentersNextSlideReachesTheOthersWithItsImage()
+        {
+            const string visualizer = "GameApp/PresentationLoadedCondition/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
+            Start("add PresentationActivityEntity GameApp",
+                "add PresentationLoadedCondition GameApp",
+                "add ConditionGameObjectsActivator GameApp/PresentationLoadedCondition",
+                "set GameApp/PresentationLoadedCondition/ConditionGameObjectsActivator _gameObjectsToActivate 1",
+                $"set {visualizer} active off",
+                "add PresentationVisualizerItem " + visualizer);
+            Wake(new PresentationSettingsData { SlidesUrl = Cdn + "slides.txt" });
+            _other.Until(() => SlideShown(visualizer)?.width == 16);
+
+            var slide = new UniversalServerActivityData { ActivityId = 0, Version = 5 };
+            slide.Data.ActivityStartId = ActivitiesUtil.GetActivityStartId(0);
+            slide.Data.IntArray = new[] { 1 };
+            slide.Data.StringArray = new[] { string.Empty };
+            _other.Publish(".hdn.sr.a0.0", slide);
+            _other.Until(() => SlideShown(visualizer)?.width == 32);
+        }
+
+        [Fact]
+        public void ThePresenterPagesForTheOthersAndSeesWhoWantsToAsk()
+        {
+            const string top = "GameApp/GameplayScreen/PresentationsHudSubview/_presentationsTopSubview";
+            Start("add PresentationActivityEntity GameApp",
+                $"set GameApp/PresentationActivityEntity _playerRoleForControl {PlayerRoleIds.Speaker}",
+                "add PresentationsHudSubview GameApp/GameplayScreen",
+                "add PresentationButtonItem GameApp/GameplayScreen/PresentationsHudSubview");
+            UsersModel.CurrentPlayerRole.Mask = BitMaskUtil.Add(0, PlayerRoleIds.Speaker);
+            Wake(new PresentationSettingsData { SlidesUrl = Cdn + "slides.txt" });
+            _other.Until(() => PresentationsModule.HasCanControlPresentation());
+
+            _play.Play($"click GameApp/GameplayScreen/PresentationsHudSubview/PresentationButtonItem/_button\nclick {top}/_buttonNext");
+            _other.Until(() => _other.Received.OfType<UniversalServerActivityData>().Any(d => d.Data.ActivityStartId == ActivitiesUtil.GetActivityStartId(0) && d.Data.IntArray[0] == 1)
+                && Text(top + "/_textSlideIndex") == "2 / 3");
+
+            _other.Publish(".hdn.v.nr0", new PlayerRoleData { UserId = 303, Mask = BitMaskUtil.Add(0, PlayerRoleIds.WantsAsk), Version = 1 });
+            _other.Until(() => Launching.IsShown(top + "/_itemsContainer/_askItemPrefab(Clone)"));
+            Assert.Equal("Bo Lee", Text(top + "/_itemsContainer/_askItemPrefab(Clone)/_textName"));
+        }
+
+        [Fact]
+        public void AFlipchartCardMovedByOneIsInTheResultsAndTheOthersMoveIsShown()
+        {
+            const string shown = "GameApp/FlipchartActivityEntity/ActivityStateCondition/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
+            const string popup = "GameApp/GameplayScreen/FlipchartEditingHudSubview/_popupSubview";
+            Start("add FlipchartActivityEntity GameApp",
+                "add FlipchartEditingHudSubview GameApp/GameplayScreen",
+                "add ActivityStateCondition GameApp/FlipchartActivityEntity",
+                "add ConditionGameObjectsActivator GameApp/FlipchartActivityEntity/ActivityStateCondition",
+                "set GameApp/FlipchartActivityEntity/ActivityStateCondition/ConditionGameObjectsActivator _gameObjectsToActivate 1",
+                $"set {shown} active off",
+                "add FlipchartEditingActivator " + shown);
+            Wake(new FlipchartCustomViewSettingsData
+            {
+                NeedToCountResults = true, CustomQuestionLocalizationKey = "Which first?",
+                CardsLocalizationIds = new List<string> { "Coffee", "Tea" },
+                CardsColorsParsed = new List<Color> { Color.white, Color.white },
+                InitialPositions = new List<FlipchartCard.Position> { FlipchartCard.Position.Left, FlipchartCard.Position.Left }
+            });
+            _other.Until(() => Launching.IsShown(popup) && Launching.Find(popup + "/_transformLeftZone").transform.childCount == 2);
+            Assert.Equal("Which first?", Text(popup + "/_textQuestion"));
+
+            _play.Play($"click {popup}/_transformLeftZone/_cardPrefab(Clone)");
+            FlipchartResultsData results = null;
+            _other.Until(() =>
+            {
+                FlipchartResultsModel.GetResults(0, r => results = r);
+                return results?.CardsResults.SequenceEqual(new[] { true, false }) == true;
+            });
+            var status = _other.Received.OfType<FlipchartRealtimeCardsStatusData>().Last();
+            Assert.Equal(new[] { 1, 0 }, status.CardZonePosition);
+
+            status.CardZonePosition = new[] { 1, 1 };
+            status.Version++;
+            _other.Publish(".hdn.ss.r0.0", status);
+            _other.Until(() => Launching.Find(popup + "/_transformRightZone").transform.childCount == 2);
+        }
+    }
+}
