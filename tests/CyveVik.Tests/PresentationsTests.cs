@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using CyveVik.Activities.Model;
 using CyveVik.Activities.Model.Data;
@@ -8,15 +9,22 @@ using CyveVik.Activities.Model.Utils;
 using CyveVik.Activities.Modules.Flipchart.Components;
 using CyveVik.Activities.Modules.Flipchart.Model;
 using CyveVik.Activities.Modules.Flipchart.Model.Data;
+using CyveVik.Activities.Modules.GreetingCards.Model;
+using CyveVik.Activities.Modules.GreetingCards.Model.Data;
 using CyveVik.Activities.Modules.Presentations;
+using CyveVik.App.Model.Players;
+using CyveVik.App.Screens.Game.Gameplay.Subviews.OtherUser;
 using CyveVik.Activities.Modules.Presentations.Model.Data;
 using CyveVik.Core.Constants;
 using CyveVik.Core.Model.Shared;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.Data;
+using CyveVik.Core.Modules.PhotoRecording;
+using CyveVik.Core.Services.Chat;
 using CyveVik.Core.Services.Server;
 using CyveVik.Core.Systems.Communication;
 using CyveVik.Core.Systems.Communication.Model.Data;
+using CyveVik.Libs.SerializationLib.Data;
 using CyveVik.Libs.SerializationLib.Data.Stored.Activity;
 using Photon.Pun;
 using PrinoNo.CoreLib.Utils.DotnetOnlyBased;
@@ -36,10 +44,12 @@ namespace CyveVik.Tests
         private Launching _play;
         private GameTests.OtherChat _other;
 
-        // The admin puts every activity back asleep (the static models cleared, the server's state for the next test),
-        // then the user leaves.
+        // The other user leaves, the admin puts every activity back asleep (the static models cleared, the server's state
+        // for the next test), then the user leaves.
         public void Dispose()
         {
+            _other.Publish(".hdn.v.nr0", new ExitGameData { SenderUserId = 303 });
+            _other.Until(() => !PlayersModel.GetOtherObservedPlayers().Contains(303));
             var asleep = new ActivitiesData { Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1 };
             var stored = false;
             ServerService.UpdateEventSharedData(SharedModel.EventId, asleep, () => stored = true, e => throw e);
@@ -64,13 +74,16 @@ namespace CyveVik.Tests
             });
         }
 
-        // The admin stores the settings of activity 0, then wakes it for a run of its own (apart from the other tests'
+        // The admin stores the settings of activity 0 (if it has some), then wakes it for a run of its own (apart from the other tests'
         // runs): every client takes it from the shared data, then the settings from the server.
-        private void Wake<T>(T settings) where T : BaseSettingsData, new()
+        private void Wake(BaseSettingsData settings = null)
         {
-            settings.ActivityId = 0;
-            settings.DataId = 1;
-            ServerService.UpdateEventActivityData(SharedModel.EventId, settings, null, e => throw e);
+            if (settings != null)
+            {
+                settings.ActivityId = 0;
+                settings.DataId = 1;
+                ServerService.UpdateEventActivityData(SharedModel.EventId, settings, null, e => throw e);
+            }
             var activities = new ActivitiesData { Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1 };
             activities.NonSleepingActivities.Add(new ActivityData { ActivityId = 0, StartServerTime = DateTime.UtcNow.Ticks / 10000 });
             CommunicationSystem.SendServerShared(activities);
@@ -100,6 +113,12 @@ namespace CyveVik.Tests
             slide.Data.StringArray = new[] { string.Empty };
             _other.Publish(".hdn.sr.a0.0", slide);
             _other.Until(() => SlideShown(visualizer)?.width == 32);
+
+            slide.Data.StringArray = new[] { "What comes next?" };
+            slide.Version++;
+            _other.Publish(".hdn.sr.a0.0", slide);
+            _other.Until(() => Text(visualizer + "/PresentationVisualizerItem/_slideItem/_textOnSlide") == "What comes next?"
+                && !Launching.IsShown(visualizer + "/PresentationVisualizerItem/_slideItem/_loadingHelper/_gameObjectPhoto"));
         }
 
         [Fact]
@@ -160,5 +179,65 @@ namespace CyveVik.Tests
             _other.Publish(".hdn.ss.r0.0", status);
             _other.Until(() => Launching.Find(popup + "/_transformRightZone").transform.childCount == 2);
         }
+
+        [Fact]
+        public void AGreetingCardSentToAnotherUserReachesItButNotTheSender()
+        {
+            const string top = "GameApp/GameplayScreen/GreetingCardsHudSubview/_greetingCardsTopSubview";
+            Start(GreetingCardsScene);
+            Wake();
+            _other.Until(() => GreetingCardsModel.CurrentProvider != null);
+            Launching.Find("GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview").GetComponent<OtherUserTopSubview>().Show(303);
+
+            var ownCopies = 0;
+            Action<GreetingCardData> ownCopy = c => ownCopies++;
+            ChatService.DataEvents.AddHandler(ownCopy);
+            _play.Play($@"click GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview/GreetingCardsButtonItem/_button
+                type {top}/_inputFieldFirst Happy holidays
+                click {top}/_buttonSend");
+            _other.Until(() => _other.Received.OfType<GreetingCardData>().Any() && ownCopies == 1);
+            ChatService.DataEvents.RemoveHandler(ownCopy);
+
+            var card = _other.Received.OfType<GreetingCardData>().Single();
+            Assert.Equal(("Happy holidays", "Guest Smith"), (card.FirstText, card.SecondText));
+            Assert.Equal(UsersModel.CurrentUserId, card.SenderUserId);
+            Assert.False(Launching.IsShown("GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview"));
+            Assert.Contains("GreetingCardSent", _play.Show("BasicPopups/_messagePopupSubview"));
+            Assert.False(Launching.IsShown("BasicPopups/_confirmPopupSubview"));
+        }
+
+        [Fact]
+        public void AGreetingCardReceivedIsSavedAsAPictureWhenAccepted()
+        {
+            Start(GreetingCardsScene);
+            Wake();
+            _other.Until(() => GreetingCardsModel.CurrentProvider != null);
+
+            var card = new GreetingCardData { SenderUserId = 303, SenderName = "Bo Lee", CardIndex = 1, FirstText = "Hi", SecondText = "Bo" };
+            _other.Client.SendPrivateMessage(UsersModel.CurrentUserIdAsString, SerializedData.Serialize(card));
+            _other.Until(() => Launching.IsShown("BasicPopups/_confirmPopupSubview"));
+            var saved = PhotoRecordingModule.LastSavedPath;
+            _play.Play("click BasicPopups/_confirmPopupSubview/_buttonYes\nwait 0.5");
+
+            Assert.NotEqual(saved, PhotoRecordingModule.LastSavedPath);
+            Assert.Equal(Paths.CyveVikGreetingCardsPath, Path.GetDirectoryName(PhotoRecordingModule.LastSavedPath));
+            Assert.True(File.Exists(PhotoRecordingModule.LastSavedPath));
+            File.Delete(PhotoRecordingModule.LastSavedPath);
+            Assert.Contains("GreetingCardSaved", _play.Show("BasicPopups/_messagePopupSubview"));
+        }
+
+        // The greeting cards' entity with two cards (UI objects), its HUD subview, and the cards' button on the other user's
+        // card.
+        private static readonly string[] GreetingCardsScene =
+        {
+            "add GreetingCardsActivityEntity GameApp",
+            "set GameApp/GreetingCardsActivityEntity _greetingCardItemPrefabs 2",
+            "add RectTransform GameApp/GreetingCardsActivityEntity/_greetingCardItemPrefabs[0]",
+            "add RectTransform GameApp/GreetingCardsActivityEntity/_greetingCardItemPrefabs[1]",
+            "add GreetingCardsHudSubview GameApp/GameplayScreen",
+            "add RectTransform GameApp/GameplayScreen/GreetingCardsHudSubview/_greetingCardsTopSubview/_transformCardContainer",
+            "add OtherUserHudSubview GameApp/GameplayScreen",
+            "add GreetingCardsButtonItem GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview"
+        };
     }
 }
