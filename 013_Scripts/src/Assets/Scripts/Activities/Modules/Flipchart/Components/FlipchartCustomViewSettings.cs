@@ -8,6 +8,7 @@ using CyveVik.Activities.Model;
 using CyveVik.Activities.Modules.Flipchart.Model.Data;
 using CyveVik.Activities.Screens.Subviews.Activities.Items;
 using CyveVik.App.Screens.Game.Admin.Components;
+using CyveVik.Core.Model.Activities;
 using CyveVik.Core.Model.Shared;
 using CyveVik.Core.Services.Server;
 
@@ -175,8 +176,12 @@ namespace CyveVik.Activities.Modules.Flipchart.Components
                 InitialPositions = _cards.Select(c => c.Position).ToList()
             };
 
-            // Stored only, as the flipchart's results are: the chat carries no list of card positions
-            ServerService.UpdateEventActivityData(SharedModel.EventId, data, onSuccess, Debug.LogException);
+            // Stored only, as the flipchart's results are (the chat carries no list of card positions), and held here
+            ServerService.UpdateEventActivityData(SharedModel.EventId, data, () =>
+            {
+                ActivitiesModel.Handle(data);
+                onSuccess();
+            }, Debug.LogException);
         }
     }
 }
