@@ -7,6 +7,7 @@ using CyveVik.Activities.Model.Data;
 using CyveVik.Activities.Model.Data.Activities;
 using CyveVik.Activities.Model.Utils;
 using CyveVik.Activities.Modules.Flipchart.Components;
+using CyveVik.Activities.Modules.Flipchart.Entities;
 using CyveVik.Activities.Modules.Flipchart.Model;
 using CyveVik.Activities.Modules.Flipchart.Model.Data;
 using CyveVik.Activities.Modules.GreetingCards.Model;
@@ -142,11 +143,12 @@ namespace CyveVik.Tests
             Assert.Equal("Bo Lee", Text(top + "/_itemsContainer/_askItemPrefab(Clone)/_textName"));
         }
 
-        [Fact]
-        public void AFlipchartCardMovedByOneIsInTheResultsAndTheOthersMoveIsShown()
+        private const string Popup = "GameApp/GameplayScreen/FlipchartEditingHudSubview/_popupSubview";
+
+        // The flipchart's entity, its HUD subview, and its editing shown while it runs; the admin's cards, both on the left.
+        private void StartFlipchart(int leaderRoleId)
         {
             const string shown = "GameApp/FlipchartActivityEntity/ActivityStateCondition/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
-            const string popup = "GameApp/GameplayScreen/FlipchartEditingHudSubview/_popupSubview";
             Start("add FlipchartActivityEntity GameApp",
                 "add FlipchartEditingHudSubview GameApp/GameplayScreen",
                 "add ActivityStateCondition GameApp/FlipchartActivityEntity",
@@ -156,12 +158,23 @@ namespace CyveVik.Tests
                 "add FlipchartEditingActivator " + shown);
             Wake(new FlipchartCustomViewSettingsData
             {
-                NeedToCountResults = true, CustomQuestionLocalizationKey = "Which first?",
+                LeaderRoleId = leaderRoleId, NeedToCountResults = true, CustomQuestionLocalizationKey = "Which first?",
                 CardsLocalizationIds = new List<string> { "Coffee", "Tea" },
                 CardsColorsParsed = new List<Color> { Color.white, Color.white },
                 InitialPositions = new List<FlipchartCard.Position> { FlipchartCard.Position.Left, FlipchartCard.Position.Left }
             });
-            _other.Until(() => Launching.IsShown(popup) && Launching.Find(popup + "/_transformLeftZone").transform.childCount == 2);
+            _other.Until(() => Launching.IsShown(Popup) && Launching.Find(Popup + "/_transformLeftZone").transform.childCount == 2);
+        }
+
+        // The room's card statuses that the other user received for this run (a channel gives its last one on subscribing).
+        private IEnumerable<FlipchartRealtimeCardsStatusData> StatusesOfThisRun() => _other.Received.OfType<FlipchartRealtimeCardsStatusData>()
+            .Where(s => s.ActivityStartId == FlipchartActivityEntity.GetActivityStartId(0));
+
+        [Fact]
+        public void AFlipchartCardMovedByOneIsInTheResultsAndTheOthersMoveIsShown()
+        {
+            const string popup = Popup;
+            StartFlipchart(0);
             Assert.Equal("Which first?", Text(popup + "/_textQuestion"));
 
             _play.Play($"click {popup}/_transformLeftZone/_cardPrefab(Clone)");
@@ -171,13 +184,27 @@ namespace CyveVik.Tests
                 FlipchartResultsModel.GetResults(0, r => results = r);
                 return results?.CardsResults.SequenceEqual(new[] { true, false }) == true;
             });
-            var status = _other.Received.OfType<FlipchartRealtimeCardsStatusData>().Last();
+            var status = StatusesOfThisRun().Last();
             Assert.Equal(new[] { 1, 0 }, status.CardZonePosition);
 
             status.CardZonePosition = new[] { 1, 1 };
             status.Version++;
             _other.Publish(".hdn.ss.r0.0", status);
             _other.Until(() => Launching.Find(popup + "/_transformRightZone").transform.childCount == 2);
+        }
+
+        [Fact]
+        public void OnlyTheTeamsLeaderMovesTheCards()
+        {
+            StartFlipchart(PlayerRoleIds.Speaker);
+
+            _play.Play($"click {Popup}/_transformLeftZone/_cardPrefab(Clone)\nwait 1");
+            Assert.Equal(2, Launching.Find(Popup + "/_transformLeftZone").transform.childCount);
+            Assert.Empty(StatusesOfThisRun());
+
+            UsersModel.CurrentPlayerRole.Mask = BitMaskUtil.Add(0, PlayerRoleIds.Speaker);
+            _play.Play($"click {Popup}/_transformLeftZone/_cardPrefab(Clone)");
+            _other.Until(() => StatusesOfThisRun().Any(s => s.CardZonePosition.SequenceEqual(new[] { 1, 0 })));
         }
 
         [Fact]
