@@ -3,12 +3,13 @@ using UnityEngine.UI;
 using CyveVik.App.Modules.Character;
 using CyveVik.App.Screens.Common;
 using CyveVik.Core.Model.Settings;
+using CyveVik.Core.Services.Voice;
 
 namespace CyveVik.App.Screens.Game.Gameplay.Subviews.GameSettings
 {
     /// <summary>
-    /// The game's settings, opened from the HUD's settings button (G): badges, chat notifications, hot keys and the
-    /// third person view
+    /// The game's settings, opened from the HUD's settings button (G): badges, chat notifications, hot keys, the
+    /// third person view and push-to-talk
     /// </summary>
     public class GameSettingsTopSubview : BaseTopSubview
     {
@@ -16,6 +17,7 @@ namespace CyveVik.App.Screens.Game.Gameplay.Subviews.GameSettings
         [SerializeField] private Toggle _toggleChatNotifications;
         [SerializeField] private Toggle _toggleHotKeys;
         [SerializeField] private Toggle _toggleThirdPersonPov;
+        [SerializeField] private Toggle _togglePushToTalk;
 
         protected override void Awake()
         {
@@ -25,6 +27,7 @@ namespace CyveVik.App.Screens.Game.Gameplay.Subviews.GameSettings
             _toggleChatNotifications.onValueChanged.AddListener(SettingsModel.ChangeChatNotifications);
             _toggleHotKeys.onValueChanged.AddListener(SettingsModel.ChangeHotKeys);
             _toggleThirdPersonPov.onValueChanged.AddListener(CharacterModule.ChangeIsThirdPersonPovEnabled);
+            _togglePushToTalk.onValueChanged.AddListener(VoiceService.ChangePushToTalkState);
         }
 
         protected override void OnEnable()
@@ -35,6 +38,7 @@ namespace CyveVik.App.Screens.Game.Gameplay.Subviews.GameSettings
             _toggleChatNotifications.isOn = SettingsModel.ShowChatNotifications;
             _toggleHotKeys.isOn = SettingsModel.ShowHotKeys;
             _toggleThirdPersonPov.isOn = CharacterModule.IsThirdPersonPov;
+            _togglePushToTalk.isOn = VoiceService.IsPushToTalkEnabled;
         }
     }
 }
