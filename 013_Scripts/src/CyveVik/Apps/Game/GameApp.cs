@@ -1,5 +1,6 @@
 using CyveVik.App.Screens.Game.Connecting;
 using CyveVik.Core.Services.Network;
+using CyveVik.Core.Services.Voice;
 using CyveVik.Core.Systems.Communication;
 
 namespace CyveVik.App.Apps.Game
@@ -12,6 +13,7 @@ namespace CyveVik.App.Apps.Game
 
             CommunicationSystem.Init();
             NetworkService.Init();
+            VoiceService.Init();
         }
 
         protected override void LaunchApp()
