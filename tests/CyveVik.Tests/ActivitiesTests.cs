@@ -13,13 +13,14 @@ using CyveVik.Core.Model.Shared;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Services.Server;
 using CyveVik.Core.Systems.Communication;
+using Photon.Pun;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
 namespace CyveVik.Tests
 {
-    public class ActivitiesTests
+    public class ActivitiesTests : System.IDisposable
     {
         private const string Condition = "GameApp/GameplayScreen/TimerActivityStateCondition";
         private const string Shown = Condition + "/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
@@ -66,9 +67,19 @@ namespace CyveVik.Tests
                 click PreparingApp/BadgeScreen/_buttonNext
                 wait 2
                 click PreparingApp/DressingRoomScreen/_buttonNext
-                wait 25");
+                wait 16");
             Assert.True(Launching.IsShown("GameApp/GameplayScreen"));
             return play;
+        }
+
+        // The Game app leaves the servers before the next test.
+        public void Dispose()
+        {
+            CommunicationSystem.DisconnectAll();
+            for (var clock = System.Diagnostics.Stopwatch.StartNew(); PhotonNetwork.IsConnected && clock.ElapsedMilliseconds < 5000;)
+            {
+                Engine.Frame();
+            }
         }
 
         // The game's own frames keep pace with the clock for a while (the server's time is the clock's).
@@ -104,12 +115,12 @@ namespace CyveVik.Tests
             Assert.Empty(states);
             Assert.False(Launching.IsShown(Shown));
 
-            play.Play("wait 20");
+            // CoreActivitiesModule polls the stored data 20 seconds after the Game scene is built, then every 20.
+            play.Play("wait 5");
             WaitInPace(play, 0.5f);
             Assert.Equal(new[] { ActivityState.Waking, ActivityState.PreparingToRun, ActivityState.Running }, states);
             Assert.Matches("_textTime  \"00:(30|29)\"", play.Show(Shown));
             ActivitiesStatesModel.OnActivityStateChanged -= record;
-            CommunicationSystem.DisconnectAll();
         }
 
         [Fact]
@@ -135,7 +146,6 @@ namespace CyveVik.Tests
             WaitInPace(play, 0.5f);
             Assert.False(Launching.IsShown(Shown));
             Assert.Equal(ActivityState.Sleeping, ActivitiesStatesModel.GetActivityState(0));
-            CommunicationSystem.DisconnectAll();
         }
 
         [Fact]
@@ -155,7 +165,6 @@ namespace CyveVik.Tests
 
             Vector3 hall = Launching.Find("World/LocationHall").transform.position;
             Assert.True((CharacterModule.GetMyLocalCharacter().transform.position - hall).magnitude < 4.5f);
-            CommunicationSystem.DisconnectAll();
         }
         // The client in an event, every activity asleep.
         private static Launching Start()
