@@ -33,6 +33,7 @@ namespace CyveVik.Player {
       Storage.Open(data);
       Web.Hosts["static-content-cdn.example"] = Path.Combine(content, "cdn");
       Web.Hosts["graph.facebook.example"] = Path.Combine(content, "facebook");
+      Web.Hosts["www.youtube.com"] = Path.Combine(content, "youtube");
       Web.Pages["fb-avatar.zmeet.example"] = FacebookAvatarPage.Open;
       ContentAssets.Read(Path.Combine(content, "addressables.json"));
       Assets.Loader = ContentAssets.Load;

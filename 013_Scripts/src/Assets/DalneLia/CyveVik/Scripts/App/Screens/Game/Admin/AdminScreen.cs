@@ -1,6 +1,9 @@
 using UnityEngine;
 using CyveVik.Activities.Screens.Subviews.Activities;
 using CyveVik.App.Screens.Game.Admin.Subviews;
+using CyveVik.Core.Constants;
+using CyveVik.Core.Model.Users;
+using CyveVik.Core.Model.Users.Data;
 
 namespace CyveVik.App.Screens.Game.Admin
 {
@@ -17,10 +20,45 @@ namespace CyveVik.App.Screens.Game.Admin
 
         protected void OnEnable()
         {
-            // FILL: open the subviews that the current user's player roles allow (Admin: all; PlayerRolesAdmin:
-            // _playersRolesSubview; SpecialObjectsAdmin: _specialObjectsSubview; VideoStreamsAdmin:
-            // _videoStreamsSubview; WeatherAdmin: _weatherSubview; GameAdmin: the activities' subview), and follow the
-            // role changes (UsersModel.DataEvents of PlayerRoleData); a user without an admin role gets none
+            UpdateSubviews();
+
+            UsersModel.DataEvents.AddHandler<PlayerRoleData>(PlayerRoleDataHandler);
+        }
+
+        protected void OnDisable()
+        {
+            UsersModel.DataEvents.RemoveHandler<PlayerRoleData>(PlayerRoleDataHandler);
+        }
+
+        private void PlayerRoleDataHandler(PlayerRoleData data)
+        {
+            if (data.UserId == UsersModel.CurrentUserId)
+            {
+                UpdateSubviews();
+            }
+        }
+
+        private void UpdateSubviews()
+        {
+            OpenIfAllowed(_playersRolesSubview, PlayerRoleIds.PlayerRolesAdmin);
+            OpenIfAllowed(_specialObjectsSubview, PlayerRoleIds.SpecialObjectsAdmin);
+            OpenIfAllowed(_videoStreamsSubview, PlayerRoleIds.VideoStreamsAdmin);
+            OpenIfAllowed(_weatherSubview, PlayerRoleIds.WeatherAdmin);
+            OpenIfAllowed(_activitiesAdminSubview, PlayerRoleIds.GameAdmin);
+        }
+
+        private static void OpenIfAllowed(BaseAdminSubview subview, int playerRoleId)
+        {
+            var isAllowed = UsersModel.HasCurrentPlayerRole(PlayerRoleIds.Admin) || UsersModel.HasCurrentPlayerRole(playerRoleId);
+
+            if (isAllowed && !subview.gameObject.activeSelf)
+            {
+                subview.Show();
+            }
+            else if (!isAllowed && subview.gameObject.activeSelf)
+            {
+                subview.Hide();
+            }
         }
     }
 }
