@@ -36,6 +36,7 @@ namespace CyveVik.Player {
       Web.Hosts["www.youtube.com"] = Path.Combine(content, "youtube");
       Web.Pages["fb-avatar.zmeet.example"] = FacebookAvatarPage.Open;
       ContentAssets.Read(Path.Combine(content, "addressables.json"));
+      World.Read(Path.Combine(content, "world.json"));
       Assets.Loader = ContentAssets.Load;
       Assets.SceneBuilder = Scenes.Build;
       Scenes.Setups.Clear();
