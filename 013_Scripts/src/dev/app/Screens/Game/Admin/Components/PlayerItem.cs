@@ -45,7 +45,7 @@ namespace CyveVik.App.Screens.Game.Admin.Components
         {
             StringBuilder currentRoles = new StringBuilder("Roles: ");
             bool hasRoles = false;
-            for (int i = 0; i < EnumModel.GetEnumCount<PlayerRoleEnumAttribute>(); i++)
+            for (int i = 1; i < EnumModel.GetEnumCount<PlayerRoleEnumAttribute>(); i++)
             {
                 if (BitMaskUtil.Contains(PlayerRolesMask, i))
                 {
