@@ -86,7 +86,8 @@ namespace UnityEngine.StandIn {
     public static void Scroll(float delta) => Input.Scroll(delta);
 
     public static void Reset() {
-      foreach (GameObject root in Roots) DestroyNow(root);
+      // Objects that the destroyed ones make as they go (a singleton that an OnDisable asks for) go too.
+      for (var roots = Roots.ToList(); roots.Count > 0; roots = Roots.ToList()) roots.ForEach(DestroyNow);
       Objects.Clear();
       Destroys.Clear();
       Timed.Clear();

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using CyveVik.Core.Model.Users;
+using CyveVik.Core.Model.Users.Data;
+using CyveVik.Core.Systems.Communication.Model.Data;
+using CyveVik.Libs.SerializationLib.Data;
+using CyveVik.Libs.SerializationLib.Data.Volatile;
+using Photon.Chat;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace CyveVik.Tests
+{
+    // Another user's chat client beside the Player's game: it keeps what it receives and answers a search by its name
+    // as the game's client does.
+    internal sealed class OtherUser : IChatClientListener
+    {
+        public const int Id = 303;
+        public const string Name = "Bo Lee";
+
+        public readonly ChatClient Client;
+        public readonly List<SerializedData> Received = new List<SerializedData>();
+
+        private readonly BadgeData _badge = new BadgeData {UserId = Id, Name = Name, Version = 1};
+
+        public OtherUser(string appVersion, params string[] channels)
+        {
+            Client = new ChatClient(this);
+            Client.Connect(appVersion, Id.ToString());
+            Until(() => Client.State == ChatState.ConnectedToFrontEnd);
+            Client.Subscribe(channels, 0);
+        }
+
+        // Frames of the game until the servers' messages have done their part.
+        public static void Frames(Func<bool> done)
+        {
+            for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;) Engine.Frame();
+            Assert.True(done());
+        }
+
+        public void Until(Func<bool> done) => Frames(() => Served(done));
+
+        public void Publish(string channel, VolatileSerializedData data)
+        {
+            data.SenderUserId = Id;
+            Client.PublishMessage(channel, SerializedData.Serialize(data));
+        }
+
+        public void SendPrivate(int userId, VolatileSerializedData data)
+        {
+            data.SenderUserId = Id;
+            Client.SendPrivateMessage(userId.ToString(), SerializedData.Serialize(data));
+        }
+
+        // My badge, as my pings give it to the players of the room (the Square's nearby rooms' channel), until the
+        // game knows it (a ping before the game's subscription is lost).
+        public void Ping()
+        {
+            for (var clock = Stopwatch.StartNew(); UsersModel.GetBadge(Id).Name != Name && clock.ElapsedMilliseconds < 5000;)
+            {
+                Publish(".hdn.v.nr0", new UserPingData {Badge = _badge});
+                Thread.Sleep(100);
+                Engine.Frame();
+            }
+            Assert.Equal(Name, UsersModel.GetBadge(Id).Name);
+        }
+
+        private bool Served(Func<bool> done)
+        {
+            Client.Service();
+            return done();
+        }
+
+        void IChatClientListener.OnConnected() { }
+        void IChatClientListener.OnSubscribed(string[] channels, bool[] results) { }
+
+        void IChatClientListener.OnGetMessages(string channel, string[] senders, object[] messages)
+        {
+            foreach (SerializedData data in messages.Select(SerializedData.Deserialize))
+            {
+                Received.Add(data);
+                if (data is SearchRequestData request && Name.StartsWith(request.SearchText ?? "\n"))
+                {
+                    SendPrivate(request.SenderUserId, new SearchResponseData
+                    {
+                        BadgeData = _badge, PlayerRoleData = new PlayerRoleData {UserId = Id, Version = 1}, SearchText = request.SearchText
+                    });
+                }
+            }
+        }
+
+        void IChatClientListener.OnPrivateMessage(string sender, object message, string channel) =>
+            Received.Add(SerializedData.Deserialize(message));
+    }
+}
