@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using CyveVik.Activities.Model;
@@ -31,6 +32,7 @@ using Photon.Pun;
 using PrinoNo.CoreLib.Utils.DotnetOnlyBased;
 using TMPro;
 using UnityEngine;
+using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
@@ -45,38 +47,57 @@ namespace CyveVik.Tests
         private Launching _play;
         private GameTests.OtherChat _other;
 
-        // The other user leaves, the admin puts every activity back asleep (the static models cleared, the server's state
-        // for the next test), then the user leaves.
+        // The other user leaves, every activity goes back asleep, then the user leaves.
         public void Dispose()
         {
             _other.Publish(".hdn.v.nr0", new ExitGameData { SenderUserId = 303 });
             _other.Until(() => !PlayersModel.GetOtherObservedPlayers().Contains(303));
-            var asleep = new ActivitiesData { Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1 };
-            var stored = false;
-            ServerService.UpdateEventSharedData(SharedModel.EventId, asleep, () => stored = true, e => throw e);
-            SharedModel.Handle(asleep);
-            GameTests.Until(() => stored);
+            Asleep();
             CommunicationSystem.DisconnectAll();
             _other?.Client.Disconnect();
             GameTests.Until(() => !PhotonNetwork.IsConnected);
         }
 
-        // The guest in the Square, the activity's scene objects put in, the other user observed.
+        // The admin puts every activity asleep: on the server (for what the next client reads) and here (the activities'
+        // static models cleared, as after a run).
+        private static void Asleep()
+        {
+            var asleep = new ActivitiesData { Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1 };
+            var stored = false;
+            ServerService.UpdateEventSharedData(SharedModel.EventId, asleep, () => stored = true, e => throw e);
+            SharedModel.Handle(asleep);
+            GameTests.Until(() => stored);
+        }
+
+        // The guest in the Square, every activity asleep, the activity's scene objects put in, the other user observed.
         private void Start(params string[] sceneLines)
         {
             _play = GameTests.ToGame().Play("wait 12");
             GameTests.Until(() => PhotonNetwork.InRoom);
+            Asleep();
             _play.Play(string.Join("\n", sceneLines.Prepend("add CoreActivitiesModule GameApp")));
             _other = new GameTests.OtherChat(".hdn.sr.a0.0", ".hdn.sr.a0.2", ".hdn.ss.r0.0");
-            _other.Publish(".hdn.v.nr0", new UserPingData
+            // Bo pings from the Square (its data newer than what the game holds of 303) until the game observes Bo: a ping
+            // before the game's subscription to the room's channel is lost.
+            var ping = new UserPingData
             {
-                SenderUserId = 303, Badge = new BadgeData { UserId = 303, Name = "Bo Lee", Version = 1 },
-                RoomArea = new RoomAreaData { UserId = 303, RoomId = 0, AreaIndex = 1, Version = 1 }
-            });
+                SenderUserId = 303, Badge = new BadgeData { UserId = 303, Name = "Bo Lee", Version = UsersModel.GetBadge(303).Version + 1 },
+                RoomArea = new RoomAreaData { UserId = 303, RoomId = 0, AreaIndex = 1, Version = UsersModel.GetRoomAreaData(303).Version + 1 }
+            };
+            for (var clock = Stopwatch.StartNew(); !PlayersModel.GetOtherObservedPlayers().Contains(303) && clock.ElapsedMilliseconds < 5000;)
+            {
+                _other.Publish(".hdn.v.nr0", ping);
+                for (var frame = 0; frame < 10; frame++)
+                {
+                    _other.Client.Service();
+                    Engine.Frame();
+                }
+            }
+            Assert.Contains(303, PlayersModel.GetOtherObservedPlayers());
         }
 
-        // The admin stores the settings of activity 0 (if it has some), then wakes it for a run of its own (apart from the other tests'
-        // runs): every client takes it from the shared data, then the settings from the server.
+        // The admin stores the settings of activity 0 (if it has some), then wakes it for a run of its own (apart from the other
+        // tests' runs): this client takes the stored wake (as from a poll), then the settings from the server.
         private void Wake(BaseSettingsData settings = null)
         {
             if (settings != null)
@@ -87,7 +108,8 @@ namespace CyveVik.Tests
             }
             var activities = new ActivitiesData { Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1 };
             activities.NonSleepingActivities.Add(new ActivityData { ActivityId = 0, StartServerTime = DateTime.UtcNow.Ticks / 10000 });
-            CommunicationSystem.SendServerShared(activities);
+            ServerService.UpdateEventSharedData(SharedModel.EventId, activities, null, e => throw e);
+            SharedModel.Handle(activities);
         }
 
         private static Texture SlideShown(string path) =>
@@ -138,7 +160,10 @@ namespace CyveVik.Tests
             _other.Until(() => _other.Received.OfType<UniversalServerActivityData>().Any(d => d.Data.ActivityStartId == ActivitiesUtil.GetActivityStartId(0) && d.Data.IntArray[0] == 1)
                 && Text(top + "/_textSlideIndex") == "2 / 3");
 
-            _other.Publish(".hdn.v.nr0", new PlayerRoleData { UserId = 303, Mask = BitMaskUtil.Add(0, PlayerRoleIds.WantsAsk), Version = 1 });
+            _other.Publish(".hdn.v.nr0", new PlayerRoleData
+            {
+                UserId = 303, Mask = BitMaskUtil.Add(0, PlayerRoleIds.WantsAsk), Version = UsersModel.GetPlayerRole(303).Version + 1
+            });
             _other.Until(() => Launching.IsShown(top + "/_itemsContainer/_askItemPrefab(Clone)"));
             Assert.Equal("Bo Lee", Text(top + "/_itemsContainer/_askItemPrefab(Clone)/_textName"));
         }
@@ -173,16 +198,15 @@ namespace CyveVik.Tests
         [Fact]
         public void AFlipchartCardMovedByOneIsInTheResultsAndTheOthersMoveIsShown()
         {
-            const string popup = Popup;
             StartFlipchart(0);
-            Assert.Equal("Which first?", Text(popup + "/_textQuestion"));
+            Assert.Equal("Which first?", Text(Popup + "/_textQuestion"));
 
-            _play.Play($"click {popup}/_transformLeftZone/_cardPrefab(Clone)");
+            _play.Play($"click {Popup}/_transformLeftZone/_cardPrefab(Clone)");
             FlipchartResultsData results = null;
             _other.Until(() =>
             {
                 FlipchartResultsModel.GetResults(0, r => results = r);
-                return results?.CardsResults.SequenceEqual(new[] { true, false }) == true;
+                return results?.CardsResults.SequenceEqual(new[] { true, false }) == true && StatusesOfThisRun().Any();
             });
             var status = StatusesOfThisRun().Last();
             Assert.Equal(new[] { 1, 0 }, status.CardZonePosition);
@@ -190,7 +214,7 @@ namespace CyveVik.Tests
             status.CardZonePosition = new[] { 1, 1 };
             status.Version++;
             _other.Publish(".hdn.ss.r0.0", status);
-            _other.Until(() => Launching.Find(popup + "/_transformRightZone").transform.childCount == 2);
+            _other.Until(() => Launching.Find(Popup + "/_transformRightZone").transform.childCount == 2);
         }
 
         [Fact]
@@ -263,7 +287,6 @@ namespace CyveVik.Tests
             "add RectTransform GameApp/GreetingCardsActivityEntity/_greetingCardItemPrefabs[1]",
             "add GreetingCardsHudSubview GameApp/GameplayScreen",
             "add RectTransform GameApp/GameplayScreen/GreetingCardsHudSubview/_greetingCardsTopSubview/_transformCardContainer",
-            "add OtherUserHudSubview GameApp/GameplayScreen",
             "add GreetingCardsButtonItem GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview"
         };
     }
