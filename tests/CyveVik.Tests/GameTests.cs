@@ -134,9 +134,14 @@ namespace CyveVik.Tests
             var otherBadge = new BadgeData {UserId = 303, Name = "Bo Lee", Version = 1};
             var otherRoom = new RoomAreaData {UserId = 303, RoomId = 1, AreaIndex = 1, Version = 1};
 
-            _other.Publish(".hdn.v.nr1", new UserPingData {SenderUserId = 303, Badge = otherBadge, RoomArea = otherRoom});
-            _other.Until(() => PlayersModel.GetOtherObservedPlayers().Contains(303)
-                && _other.Received.OfType<UserPingData>().Any(p => p.SenderUserId == UsersModel.CurrentUserId));
+            // The other pings again and again, as a client does, until the game has joined the channel and hears it.
+            var frames = 0;
+            _other.Until(() =>
+            {
+                if (frames++ % 30 == 0) _other.Publish(".hdn.v.nr1", new UserPingData {SenderUserId = 303, Badge = otherBadge, RoomArea = otherRoom});
+                return PlayersModel.GetOtherObservedPlayers().Contains(303)
+                    && _other.Received.OfType<UserPingData>().Any(p => p.SenderUserId == UsersModel.CurrentUserId);
+            });
 
             Assert.Equal("Bo Lee", UsersModel.GetBadge(303).Name);
             Assert.Equal(new[] {UsersModel.CurrentUserId, 303}, PlayersModel.GetAllObservedPlayers());
