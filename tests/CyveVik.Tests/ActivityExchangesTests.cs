@@ -1,0 +1,246 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using CyveVik.Activities.Modules.Contacts.Model.Data;
+using CyveVik.Activities.Modules.Lottery.Model.Data;
+using CyveVik.App.Screens.Game.Gameplay.Subviews.OtherUser;
+using CyveVik.Core.Constants;
+using CyveVik.Core.Model.Cameras;
+using CyveVik.Core.Model.Users;
+using CyveVik.Core.Model.Users.Data;
+using CyveVik.Core.Modules.PhotoRecording;
+using CyveVik.Core.Services.Chat;
+using CyveVik.Core.Services.Chat.Model.Data.Messages;
+using CyveVik.Core.Systems.Communication;
+using CyveVik.Core.Systems.Communication.Model.Data;
+using CyveVik.Core.Systems.Navigation;
+using CyveVik.Libs.SerializationLib.Data;
+using TMPro;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace CyveVik.Tests
+{
+    // Contacts, the lottery, special chats and the video helmet in the Game scene, with another user's chat client.
+    public class ActivityExchangesTests : IDisposable
+    {
+        private const string Room = "PreparingApp/DressingRoomScreen/";
+        private const string Confirm = "BasicPopups/_confirmPopupSubview";
+        private const string Message = "BasicPopups/_messagePopupSubview";
+
+        private GameTests.OtherChat _other;
+
+        public void Dispose()
+        {
+            CommunicationSystem.DisconnectAll();
+            _other?.Client.Disconnect();
+            Engine.Frame();
+        }
+
+        // The admin in the private event, the Game scene holding what the lines before Go put in.
+        private static Launching ToGame(string sceneLines) => new Launching().Play($@"wait 1
+            click LaunchingApp/SelectLanguageScreen/_buttonNext
+            click LaunchingApp/WelcomeScreen/_buttonLogIn
+            type LaunchingApp/LogInScreen/_inputFieldEmail admin@zmeet.example
+            type LaunchingApp/LogInScreen/_inputFieldPass admin-pass
+            click LaunchingApp/LogInScreen/_buttonNext
+            wait 1
+            click LaunchingApp/ProfilePhotoScreen/_buttonNext
+            wait 1
+            toggle LaunchingApp/EventsScreen/_toggleEvents on
+            {sceneLines}
+            click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
+            wait 10
+            toggle PreparingApp/BadgeScreen/_togglePolicy on
+            click PreparingApp/BadgeScreen/_buttonNext
+            wait 2
+            click {Room}_buttonNext
+            wait 16");
+
+        private void Until(Func<bool> done)
+        {
+            for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;)
+            {
+                _other?.Client.Service();
+                Engine.Frame();
+            }
+            Assert.True(done());
+        }
+
+        private void SendPrivate(SerializedData data) =>
+            _other.Client.SendPrivateMessage(UsersModel.CurrentUserIdAsString, SerializedData.Serialize(data));
+
+        private static string Text(string path) => Launching.Find(path).GetComponent<TMP_Text>().text;
+
+        [Fact]
+        public void ContactsSentFromAUsersCardReachTheOtherWhoSavesThoseReceivedOnConfirm()
+        {
+            const string card = "GameApp/GameplayScreen/OtherUserTopSubview";
+            var play = ToGame($"add ContactsModule GameApp\nadd OtherUserTopSubview GameApp/GameplayScreen\nadd ContactsButtonItem {card}");
+            _other = new GameTests.OtherChat();
+
+            Launching.Find(card).GetComponent<OtherUserTopSubview>().Show(303);
+            play.Play($"click {card}/ContactsButtonItem/_button");
+            Until(() => _other.Received.OfType<ContactsData>().Any());
+
+            var sent = _other.Received.OfType<ContactsData>().Single();
+            Assert.Equal(UsersModel.CurrentUserId, sent.SenderUserId);
+            Assert.Equal("admin@zmeet.example", sent.Email);
+            Assert.Equal(UsersModel.CurrentBadge.Name, sent.BadgeData.Name);
+            Assert.True(Launching.IsShown(Message));
+
+            var badge = new BadgeData {UserId = 303, Name = "Bo Lee", Position = "Host", Company = "Acme", Version = 1};
+            SendPrivate(new ContactsData {SenderUserId = 303, BadgeData = badge, Email = "bo@example.com", Phone = "+1 555 0100"});
+            Until(() => Launching.IsShown(Confirm));
+            Assert.Contains("Bo Lee sent you their contacts. Save them?", play.Show(Confirm));
+            play.Play($"click {Confirm}/_buttonYes\nwait 3");
+
+            string saved = PhotoRecordingModule.LastSavedPath;
+            try
+            {
+                Assert.Equal(Paths.CyveVikContactsPath, Path.GetDirectoryName(saved));
+                Assert.True(new FileInfo(saved).Length > 0);
+                Assert.Equal("Bo Lee\nHost\nAcme\nbo@example.com\n+1 555 0100", File.ReadAllText(saved.Replace(".png", ".txt")));
+                Assert.Equal("Bo Lee", Text("GameApp/ContactsModule/_contactsVisualizer/_textName"));
+                Assert.Equal("bo@example.com", Text("GameApp/ContactsModule/_contactsVisualizer/_textEmail"));
+                Assert.Contains("The contacts were saved.", play.Show(Message));
+            }
+            finally
+            {
+                File.Delete(saved);
+                File.Delete(saved.Replace(".png", ".txt"));
+            }
+        }
+
+        // The lottery's entity as the scene holds it, shown while its activity runs (here from the start).
+        private const string Lottery = @"add LotteryModule GameApp
+            add LotteryEntity GameApp
+            set GameApp/LotteryEntity active off
+            set GameApp/LotteryEntity _lotteryWinnerRoleId 11
+            set GameApp/LotteryEntity _startRandomRange 1
+            set GameApp/LotteryEntity _requestCandidatesDelay 1
+            set GameApp/LotteryEntity _lotteryVisualizers 1
+            set GameApp/LotteryEntity/_lotteryVisualizers[0] _gameObjectsToShowWhenFinish 1";
+
+        [Fact]
+        public void TheLotteryHolderDrawsItsWinnerAmongTheCandidatesThatTheClientsSentAndShowsIt()
+        {
+            var play = ToGame(Lottery);
+            _other = new GameTests.OtherChat(".hdn.v.sh");
+            Until(() => !ChatService.NeedToConnect);
+
+            play.Play("set GameApp/LotteryEntity active on");
+            Until(() => _other.Received.OfType<RequestCandidatesData>().Any());
+            Assert.Equal(UsersModel.CurrentUserId, _other.Received.OfType<RequestCandidatesData>().First().SenderUserId);
+            SendPrivate(new LotteryCandidateData {SenderUserId = 303, Name = "Bo Lee"});
+            Until(() => _other.Received.OfType<LotteryWinnerData>().Any());
+
+            var winner = _other.Received.OfType<LotteryWinnerData>().Single();
+            Assert.Contains((winner.WinnerUserId, winner.WinnerName), new[] {(303, "Bo Lee"), (UsersModel.CurrentUserId, UsersModel.CurrentBadge.Name)});
+            const string visualizer = "GameApp/LotteryEntity/_lotteryVisualizers[0]";
+            play.Play("wait 5.5");
+            Assert.Equal(winner.WinnerName, Launching.Find(visualizer + "/_text").GetComponent<Text>().text);
+            Assert.True(Launching.IsShown(visualizer + "/_gameObjectsToShowWhenFinish[0]"));
+        }
+
+        [Fact]
+        public void TheWinnerTakesTheWinnersRoleAndIsNoCandidateInTheNextLottery()
+        {
+            var play = ToGame(Lottery);
+            _other = new GameTests.OtherChat(".hdn.v.sh");
+            Until(() => !ChatService.NeedToConnect);
+
+            play.Play("set GameApp/LotteryEntity active on");
+            Until(() => _other.Received.OfType<LotteryWinnerData>().Any());
+            Assert.Equal(UsersModel.CurrentUserId, _other.Received.OfType<LotteryWinnerData>().Single().WinnerUserId);
+            play.Play("wait 5.5");
+            Assert.True(UsersModel.HasCurrentPlayerRole(11));
+            Assert.True(Launching.IsShown(Message));
+
+            _other.Received.Clear();
+            play.Play("set GameApp/LotteryEntity active off\nset GameApp/LotteryEntity active on");
+            Until(() => _other.Received.OfType<RequestCandidatesData>().Count() >= 3);
+            Assert.Empty(_other.Received.OfType<LotteryWinnerData>());
+        }
+
+        [Fact]
+        public void APlayerRoleSpecialChatShowsToThatRoleOnlyAndListsTheMessagesOfItsChannel()
+        {
+            const string condition = "GameApp/ChatScreen/SpecialChatsSubview/PlayerRoleCondition";
+            const string item = condition + "/ConditionGameObjectsActivator/_gameObjectsToActivate[0]/PlayerRoleSpecialChatItem";
+            const string channelName = ".vsb.x9.vn:Speakers";
+            var play = ToGame($@"add SpecialChatsModule GameApp
+                add SpecialChatsSubview GameApp/ChatScreen
+                add PlayerRoleCondition GameApp/ChatScreen/SpecialChatsSubview
+                set {condition} _requestedPlayerRoleId 9
+                add ConditionGameObjectsActivator {condition}
+                set {condition}/ConditionGameObjectsActivator _gameObjectsToActivate 1
+                add PlayerRoleSpecialChatItem {condition}/ConditionGameObjectsActivator/_gameObjectsToActivate[0]
+                set {item} _playerRole 9");
+            var chatItem = Launching.Find(item).GetComponent<CyveVik.Activities.Modules.SpecialChats.Components.PlayerRoleSpecialChatItem>();
+            object meta = typeof(CyveVik.Activities.Modules.SpecialChats.Components.PlayerRoleSpecialChatItem)
+                .GetField("_channel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(chatItem);
+            meta.GetType().GetField("_visibleName", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(meta, "Speakers");
+            _other = new GameTests.OtherChat();
+            Until(() => !ChatService.NeedToConnect);
+            Assert.False(Launching.IsShown(item));
+
+            SendPrivate(new PlayerRoleCommandData {SenderUserId = 303, UserId = UsersModel.CurrentUserId, PlayerRolesMask = UsersModel.CurrentPlayerRoleMask | 1 << 8});
+            Until(() => Launching.IsShown(item));
+            Assert.DoesNotContain(ChatService.GetVisibleChannels(), c => c.ChannelName == channelName);
+            play.Play($"toggle {item}/_toggle on");
+            _other.Publish(channelName, new TextVisibleData {SenderUserId = 303, Text = "Speakers only"});
+            Until(() => ChatService.GetVisibleChannels().Any(c => c.ChannelName == channelName && ChatService.GetNumMessages(c) > 0));
+
+            var channel = ChatService.GetVisibleChannels().Single(c => c.ChannelName == channelName);
+            Assert.Equal("Speakers", channel.VisibleName);
+            Assert.Equal("Speakers only", ChatService.GetMessages(channel).OfType<TextVisibleData>().Single().Text);
+        }
+
+        // The pointer on the screen point that shows a place of the world.
+        private static string PointAt(Vector3 place, float offsetX = 0f)
+        {
+            Vector3 view = CamerasModel.MainCamera.WorldToViewportPoint(place);
+            return FormattableString.Invariant($"pointer {view.x * Screen.width + offsetX} {view.y * Screen.height}");
+        }
+
+        [Fact]
+        public void TheVideoHelmetsViewFollowsTheCameraUntilMyCharacterWalksAwayFromTheHelmet()
+        {
+            const string hud = "GameApp/GameplayScreen/VideoHelmetHudSubview";
+            const string middle = hud + "/VideoHelmetMiddleSubview";
+            var play = ToGame($@"add VideoHelmetModule GameApp
+                add VideoHelmetHudSubview GameApp/GameplayScreen
+                add VideoHelmetMiddleSubview {hud}
+                set {middle} active off
+                set {hud} _gameObjectMiddleSubview {middle}
+                set {middle}/_transformAnchorBottomLeft position -100 -50 0
+                set {middle}/_transformAnchorTopRight position 100 50 0");
+            Transform character = NavigationSystem.TransformCharacter;
+            Vector3 helmet = character.position + character.forward * 4f + Vector3.up * 1.5f;
+            play.Play(FormattableString.Invariant($@"add VideoHelmetEntity
+                set VideoHelmetEntity position {helmet.x} {helmet.y} {helmet.z}
+                add TargetGazeTrigger VideoHelmetEntity
+                set VideoHelmetEntity _gazeTrigger VideoHelmetEntity/TargetGazeTrigger
+                add BoxCollider VideoHelmetEntity/TargetGazeTrigger
+                set VideoHelmetEntity/TargetGazeTrigger/BoxCollider size 3 3 3
+                set VideoHelmetEntity/TargetGazeTrigger/BoxCollider layer 10"));
+            play.Play(PointAt(helmet) + "\nwait 0.5\nkey Mouse0\nwait 0.5");
+            Assert.True(Launching.IsShown(middle));
+
+            Vector3 start = CamerasModel.MainCameraTransform.eulerAngles;
+            play.Play("key Mouse0 1\n" + PointAt(helmet, 150f) + "\nwait 1.5");
+            Vector3 end = CamerasModel.MainCameraTransform.eulerAngles;
+            Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(start.y, end.y)), 20f, 40f);
+            Vector3 video = Launching.Find(middle + "/_transformVideo").transform.position;
+            Assert.Equal(Mathf.Lerp(-100f, 100f, 0.5f - Mathf.DeltaAngle(start.y, end.y) / 120f), video.x, 2);
+            Assert.Equal(Mathf.Lerp(-50f, 50f, Mathf.InverseLerp(-75f, 75f, Mathf.DeltaAngle(0f, end.x))), video.y, 2);
+
+            play.Play("key S 3\nwait 3");
+            Assert.False(Launching.IsShown(middle));
+        }
+    }
+}
