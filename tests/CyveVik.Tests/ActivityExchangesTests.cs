@@ -78,8 +78,8 @@ namespace CyveVik.Tests
         [Fact]
         public void ContactsSentFromAUsersCardReachTheOtherWhoSavesThoseReceivedOnConfirm()
         {
-            const string card = "GameApp/GameplayScreen/OtherUserTopSubview";
-            var play = ToGame($"add ContactsModule GameApp\nadd OtherUserTopSubview GameApp/GameplayScreen\nadd ContactsButtonItem {card}");
+            const string card = "GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview";
+            var play = ToGame($"add ContactsModule GameApp\nadd ContactsButtonItem {card}");
             _other = new GameTests.OtherChat();
 
             Launching.Find(card).GetComponent<OtherUserTopSubview>().Show(303);
@@ -179,11 +179,8 @@ namespace CyveVik.Tests
                 add ConditionGameObjectsActivator {condition}
                 set {condition}/ConditionGameObjectsActivator _gameObjectsToActivate 1
                 add PlayerRoleSpecialChatItem {condition}/ConditionGameObjectsActivator/_gameObjectsToActivate[0]
-                set {item} _playerRole 9");
-            var chatItem = Launching.Find(item).GetComponent<CyveVik.Activities.Modules.SpecialChats.Components.PlayerRoleSpecialChatItem>();
-            object meta = typeof(CyveVik.Activities.Modules.SpecialChats.Components.PlayerRoleSpecialChatItem)
-                .GetField("_channel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(chatItem);
-            meta.GetType().GetField("_visibleName", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(meta, "Speakers");
+                set {item} _playerRole 9
+                set {item} _channel._visibleName Speakers");
             _other = new GameTests.OtherChat();
             Until(() => !ChatService.NeedToConnect);
             Assert.False(Launching.IsShown(item));
