@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using CyveVik.Activities.Modules.Contacts.Model.Data;
@@ -11,11 +10,12 @@ using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.Data;
 using CyveVik.Core.Modules.PhotoRecording;
 using CyveVik.Core.Services.Chat;
+using CyveVik.Core.Services.Chat.Constants;
 using CyveVik.Core.Services.Chat.Model.Data.Messages;
 using CyveVik.Core.Systems.Communication;
 using CyveVik.Core.Systems.Communication.Model.Data;
 using CyveVik.Core.Systems.Navigation;
-using CyveVik.Libs.SerializationLib.Data;
+using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -31,7 +31,7 @@ namespace CyveVik.Tests
         private const string Confirm = "BasicPopups/_confirmPopupSubview";
         private const string Message = "BasicPopups/_messagePopupSubview";
 
-        private GameTests.OtherChat _other;
+        private OtherUser _other;
 
         public void Dispose()
         {
@@ -60,18 +60,11 @@ namespace CyveVik.Tests
             click {Room}_buttonNext
             wait 16");
 
-        private void Until(Func<bool> done)
+        private void Join(params string[] channels)
         {
-            for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;)
-            {
-                _other?.Client.Service();
-                Engine.Frame();
-            }
-            Assert.True(done());
+            _other = new OtherUser(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, channels);
+            _other.Until(() => !ChatService.NeedToConnect);
         }
-
-        private void SendPrivate(SerializedData data) =>
-            _other.Client.SendPrivateMessage(UsersModel.CurrentUserIdAsString, SerializedData.Serialize(data));
 
         private static string Text(string path) => Launching.Find(path).GetComponent<TMP_Text>().text;
 
@@ -80,11 +73,11 @@ namespace CyveVik.Tests
         {
             const string card = "GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview";
             var play = ToGame($"add ContactsModule GameApp\nadd ContactsButtonItem {card}");
-            _other = new GameTests.OtherChat();
+            Join();
 
-            Launching.Find(card).GetComponent<OtherUserTopSubview>().Show(303);
+            Launching.Find(card).GetComponent<OtherUserTopSubview>().Show(OtherUser.Id);
             play.Play($"click {card}/ContactsButtonItem/_button");
-            Until(() => _other.Received.OfType<ContactsData>().Any());
+            _other.Until(() => _other.Received.OfType<ContactsData>().Any());
 
             var sent = _other.Received.OfType<ContactsData>().Single();
             Assert.Equal(UsersModel.CurrentUserId, sent.SenderUserId);
@@ -92,9 +85,9 @@ namespace CyveVik.Tests
             Assert.Equal(UsersModel.CurrentBadge.Name, sent.BadgeData.Name);
             Assert.True(Launching.IsShown(Message));
 
-            var badge = new BadgeData {UserId = 303, Name = "Bo Lee", Position = "Host", Company = "Acme", Version = 1};
-            SendPrivate(new ContactsData {SenderUserId = 303, BadgeData = badge, Email = "bo@example.com", Phone = "+1 555 0100"});
-            Until(() => Launching.IsShown(Confirm));
+            var badge = new BadgeData {UserId = OtherUser.Id, Name = OtherUser.Name, Position = "Host", Company = "Acme", Version = 1};
+            _other.SendPrivate(UsersModel.CurrentUserId, new ContactsData {BadgeData = badge, Email = "bo@example.com", Phone = "+1 555 0100"});
+            _other.Until(() => Launching.IsShown(Confirm));
             Assert.Contains("Bo Lee sent you their contacts. Save them?", play.Show(Confirm));
             play.Play($"click {Confirm}/_buttonYes\nwait 3");
 
@@ -129,17 +122,16 @@ namespace CyveVik.Tests
         public void TheLotteryHolderDrawsItsWinnerAmongTheCandidatesThatTheClientsSentAndShowsIt()
         {
             var play = ToGame(Lottery);
-            _other = new GameTests.OtherChat(".hdn.v.sh");
-            Until(() => !ChatService.NeedToConnect);
+            Join(ChannelNames.VolatileSharedName);
 
             play.Play("set GameApp/LotteryEntity active on");
-            Until(() => _other.Received.OfType<RequestCandidatesData>().Any());
+            _other.Until(() => _other.Received.OfType<RequestCandidatesData>().Any());
             Assert.Equal(UsersModel.CurrentUserId, _other.Received.OfType<RequestCandidatesData>().First().SenderUserId);
-            SendPrivate(new LotteryCandidateData {SenderUserId = 303, Name = "Bo Lee"});
-            Until(() => _other.Received.OfType<LotteryWinnerData>().Any());
+            _other.SendPrivate(UsersModel.CurrentUserId, new LotteryCandidateData {Name = OtherUser.Name});
+            _other.Until(() => _other.Received.OfType<LotteryWinnerData>().Any());
 
             var winner = _other.Received.OfType<LotteryWinnerData>().Single();
-            Assert.Contains((winner.WinnerUserId, winner.WinnerName), new[] {(303, "Bo Lee"), (UsersModel.CurrentUserId, UsersModel.CurrentBadge.Name)});
+            Assert.Contains((winner.WinnerUserId, winner.WinnerName), new[] {(OtherUser.Id, OtherUser.Name), (UsersModel.CurrentUserId, UsersModel.CurrentBadge.Name)});
             const string visualizer = "GameApp/LotteryEntity/_lotteryVisualizers[0]";
             play.Play("wait 5.5");
             Assert.Equal(winner.WinnerName, Launching.Find(visualizer + "/_text").GetComponent<Text>().text);
@@ -150,11 +142,10 @@ namespace CyveVik.Tests
         public void TheWinnerTakesTheWinnersRoleAndIsNoCandidateInTheNextLottery()
         {
             var play = ToGame(Lottery);
-            _other = new GameTests.OtherChat(".hdn.v.sh");
-            Until(() => !ChatService.NeedToConnect);
+            Join(ChannelNames.VolatileSharedName);
 
             play.Play("set GameApp/LotteryEntity active on");
-            Until(() => _other.Received.OfType<LotteryWinnerData>().Any());
+            _other.Until(() => _other.Received.OfType<LotteryWinnerData>().Any());
             Assert.Equal(UsersModel.CurrentUserId, _other.Received.OfType<LotteryWinnerData>().Single().WinnerUserId);
             play.Play("wait 5.5");
             Assert.True(UsersModel.HasCurrentPlayerRole(11));
@@ -162,7 +153,7 @@ namespace CyveVik.Tests
 
             _other.Received.Clear();
             play.Play("set GameApp/LotteryEntity active off\nset GameApp/LotteryEntity active on");
-            Until(() => _other.Received.OfType<RequestCandidatesData>().Count() >= 3);
+            _other.Until(() => _other.Received.OfType<RequestCandidatesData>().Count() >= 3);
             Assert.Empty(_other.Received.OfType<LotteryWinnerData>());
         }
 
@@ -181,16 +172,15 @@ namespace CyveVik.Tests
                 add PlayerRoleSpecialChatItem {condition}/ConditionGameObjectsActivator/_gameObjectsToActivate[0]
                 set {item} _playerRole 9
                 set {item} _channel._visibleName Speakers");
-            _other = new GameTests.OtherChat();
-            Until(() => !ChatService.NeedToConnect);
+            Join();
             Assert.False(Launching.IsShown(item));
 
-            SendPrivate(new PlayerRoleCommandData {SenderUserId = 303, UserId = UsersModel.CurrentUserId, PlayerRolesMask = UsersModel.CurrentPlayerRoleMask | 1 << 8});
-            Until(() => Launching.IsShown(item));
+            _other.SendPrivate(UsersModel.CurrentUserId, new PlayerRoleCommandData {UserId = UsersModel.CurrentUserId, PlayerRolesMask = UsersModel.CurrentPlayerRoleMask | 1 << 8});
+            _other.Until(() => Launching.IsShown(item));
             Assert.DoesNotContain(ChatService.GetVisibleChannels(), c => c.ChannelName == channelName);
             play.Play($"toggle {item}/_toggle on");
-            _other.Publish(channelName, new TextVisibleData {SenderUserId = 303, Text = "Speakers only"});
-            Until(() => ChatService.GetVisibleChannels().Any(c => c.ChannelName == channelName && ChatService.GetNumMessages(c) > 0));
+            _other.Publish(channelName, new TextVisibleData {Text = "Speakers only"});
+            _other.Until(() => ChatService.GetVisibleChannels().Any(c => c.ChannelName == channelName && ChatService.GetNumMessages(c) > 0));
 
             var channel = ChatService.GetVisibleChannels().Single(c => c.ChannelName == channelName);
             Assert.Equal("Speakers", channel.VisibleName);

@@ -43,7 +43,7 @@ namespace CyveVik.Tests
         }
 
         // Another user's chat client, as NetworkTests holds another Photon client.
-        internal sealed class OtherChat : IChatClientListener
+        private sealed class OtherChat : IChatClientListener
         {
             public readonly ChatClient Client;
             public readonly List<SerializedData> Received = new List<SerializedData>();
