@@ -108,7 +108,7 @@ namespace CyveVik.Tests
             }
         }
 
-        // The lottery's entity as the scene holds it, shown while its activity runs (here from the start).
+        // The lottery's entity as the scene holds it, hidden until its activity runs (the test shows it as the activator would).
         private const string Lottery = @"add LotteryModule GameApp
             add LotteryEntity GameApp
             set GameApp/LotteryEntity active off
