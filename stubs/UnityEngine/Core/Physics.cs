@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's physics: colliders (boxes, in their object's space), raycast hits, layer masks, gravity
-// and the raycasts that the code makes, against the colliders of the shown objects.
+// Stand-in for UnityEngine's physics: colliders (boxes, in their object's space), raycast hits (point and normal), layer
+// masks, gravity and the raycasts that the code makes, against the colliders of the shown objects.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.StandIn;
@@ -8,6 +8,9 @@ namespace UnityEngine {
   public class Collider : Component {
     // Where the ray first meets the shape, as a distance along it; null when it does not.
     internal virtual float? Intersect(Ray ray) => null;
+
+    // The outward normal of the shape's surface at a point of it.
+    internal virtual Vector3 Normal(Vector3 point) => Vector3.zero;
   }
 
   // A box of its size about its center, both in its object's space (scaled, turned and moved with the object).
@@ -34,6 +37,15 @@ namespace UnityEngine {
       if (enter > exit || exit < 0f) return null;
       // The ray's unit step in the object's space is one world unit: the distance along the ray is the same.
       return System.Math.Max(enter, 0f);
+    }
+
+    // The normal of the face that the point lies on: the axis along which it is farthest out, for the box's size.
+    internal override Vector3 Normal(Vector3 point) {
+      Vector3 local = transform.InverseTransformPoint(point) - center;
+      var ratios = new[] { local.x / size.x, local.y / size.y, local.z / size.z };
+      int axis = System.Array.IndexOf(ratios, ratios.OrderBy(r => System.Math.Abs(r)).Last());
+      var normal = new Vector3(axis == 0 ? 1f : 0f, axis == 1 ? 1f : 0f, axis == 2 ? 1f : 0f) * System.Math.Sign(ratios[axis]);
+      return transform.rotation * normal;
     }
   }
 
@@ -73,6 +85,6 @@ namespace UnityEngine {
         .Select(collider => (collider, distance: collider.Intersect(ray)))
         .Where(h => h.distance.HasValue && h.distance.Value <= maxDistance)
         .OrderBy(h => h.distance.Value)
-        .Select(h => new RaycastHit { collider = h.collider, point = ray.GetPoint(h.distance.Value) });
+        .Select(h => new RaycastHit { collider = h.collider, point = ray.GetPoint(h.distance.Value), normal = h.collider.Normal(ray.GetPoint(h.distance.Value)) });
   }
 }
