@@ -4,6 +4,7 @@ using CyveVik.Activities.Model;
 using CyveVik.Activities.Model.Data;
 using CyveVik.Activities.Model.Data.Activities;
 using CyveVik.Activities.Model.Enumerations;
+using CyveVik.Activities.Modules.Questions.Model.Data;
 using CyveVik.Activities.Modules.Skirmish.Model.Data;
 using CyveVik.Activities.Modules.Snowballs.Model.Data;
 using CyveVik.App.Modules.Character;
@@ -34,10 +35,11 @@ namespace CyveVik.Tests
 
         public void Dispose()
         {
+            // The activities sleep, the other user leaves, then the Game app leaves the servers.
+            ActivitiesStatesModel.HandleActivitiesStates(new ActivitiesData());
             _chat?.Disconnect();
             if (_other != null)
             {
-                // Its character goes as it leaves, before the next test's world.
                 _other.Disconnect();
                 Until(() => !CharacterModule.GetOtherLocalCharacters().Any());
             }
@@ -45,13 +47,24 @@ namespace CyveVik.Tests
             Engine.Frame();
         }
 
-        // A guest in the Game scene, with the scene's activity lines; another player in the room when asked.
+        // A guest in the Game scene with its activities (ids 0 to 3) and the scene's activity lines; another player in the room when asked.
         private Launching ToGame(string scene, bool withOther = false)
         {
-            var play = new Launching().Play(@"wait 1
+            // Every activity asleep (the last test's world finishing its runs) and its data gone (a late answer of the last
+            // test's too), as in a new event; the scene's lines kept until the Game scene is built.
+            ActivitiesStatesModel.HandleActivitiesStates(new ActivitiesData());
+            var play = new Launching();
+            SharedModel.ResetData();
+            play.Play(@"wait 1
                 click LaunchingApp/SelectLanguageScreen/_buttonNext
                 click LaunchingApp/WelcomeScreen/_buttonAsGuest
                 wait 0.5
+                add CoreActivitiesModule GameApp
+                add ActivityEnumContainer GameApp
+                set GameApp/ActivityEnumContainer _items 1
+                set GameApp/ActivityEnumContainer _items[0]._name Games
+                set GameApp/ActivityEnumContainer _items[0]._count 4
+                " + scene + @"
                 click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
                 wait 10
                 type PreparingApp/BadgeScreen/_inputName Guest Smith
@@ -60,10 +73,7 @@ namespace CyveVik.Tests
                 wait 2
                 click PreparingApp/DressingRoomScreen/_buttonNext
                 wait 16");
-            // Every activity asleep, its data gone, as in a new event.
-            Store();
             ActivitiesModel.ResetData();
-            play.Play("add CoreActivitiesModule GameApp\n" + scene);
             if (withOther)
             {
                 _other = new LoadBalancingClient {UserId = "303"};
@@ -78,24 +88,18 @@ namespace CyveVik.Tests
             return play;
         }
 
-        // Activity 0 woken by the admin (the activities' stored states, shared data 5) with its settings: it runs.
-        private static void Run<T>(T settings) where T : BaseSettingsData, new()
+        // The activity woken by the admin with its settings, as the admin's client stores them on the server (the
+        // activities' states, shared data 5): the activities' next poll runs it.
+        private static void Run<T>(int id, T settings) where T : BaseSettingsData, new()
         {
-            var activities = SharedModel.GetOrInitServer<ActivitiesData>(5);
-            activities.NonSleepingActivities.Add(new ActivityData {ActivityId = 0, StartServerTime = ServerService.GetServerTime()});
-            CommunicationSystem.SendServerShared(activities);
-            settings.ActivityId = 0;
+            settings.ActivityId = id;
             settings.DataId = 1;
-            CommunicationSystem.SendServerActivity(settings);
-            Until(() => ActivitiesStatesModel.GetActivityState(0) == ActivityState.Running);
-        }
-
-        // The activities' states as the admin stores them (shared data 5).
-        private static void Store(params ActivityData[] nonSleeping)
-        {
-            var data = new ActivitiesData {Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1};
-            data.NonSleepingActivities.AddRange(nonSleeping);
-            SharedModel.Handle(data);
+            settings.Version = 1;
+            ServerService.UpdateEventActivityData(SharedModel.EventId, settings, null, null);
+            var activities = new ActivitiesData {Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1};
+            activities.NonSleepingActivities.Add(new ActivityData {ActivityId = id, StartServerTime = ServerService.GetServerTime()});
+            ServerService.UpdateEventSharedData(SharedModel.EventId, activities, null, null);
+            Until(() => ActivitiesStatesModel.GetActivityState(id) == ActivityState.Running);
         }
 
         // The other player's character where my character looks, that far ahead.
@@ -109,14 +113,15 @@ namespace CyveVik.Tests
         public void ASnowballThatHitsAnotherPlayerScoresForTheThrower()
         {
             var play = ToGame(@"add SnowballsActivityEntity GameApp
+                set GameApp/SnowballsActivityEntity _activityId 1
                 add SnowballLauncher GameApp/GameplayScreen", withOther: true);
-            Run(new SnowballsSettingsData());
+            Run(1, new SnowballsSettingsData());
             PutOtherAhead(7f);
 
             play.Play("press GameApp/GameplayScreen/SnowballLauncher\nwait 2\nrelease GameApp/GameplayScreen/SnowballLauncher\nwait 2");
 
-            Assert.Equal(1, ScoreboardModel.GetOwnVisualScore(0));
-            var row = ScoreboardModel.GetScoreboard(0).Rows.Single();
+            Assert.Equal(1, ScoreboardModel.GetOwnVisualScore(1));
+            var row = ScoreboardModel.GetScoreboard(1).Rows.Single();
             Assert.Equal((UsersModel.CurrentUserId, 17f), (row.OwnerId, row.TotalScore));
         }
 
@@ -125,6 +130,7 @@ namespace CyveVik.Tests
         {
             const string Provider = "GameApp/PaintballActivityIdProvider";
             var play = ToGame($@"add PaintballActivityEntity GameApp
+                set GameApp/PaintballActivityEntity _activityId 2
                 add PaintballActivityIdProvider GameApp
                 add BulletsSpawningPerformer GameApp
                 set GameApp/BulletsSpawningPerformer _activityIdProvider {Provider}
@@ -139,7 +145,7 @@ namespace CyveVik.Tests
             var skin = new Material();
             skin.SetTexture(ShadersProperties.IdDetailMask, new Texture2D(2, 2));
             body.sharedMaterials = new[] {skin};
-            Run(new PaintballSettingsData());
+            Run(2, new PaintballSettingsData());
 
             // The rifle, once made, strikes where I look, at the other player.
             var sight = CamerasModel.MainCameraTransform;
@@ -147,7 +153,7 @@ namespace CyveVik.Tests
             CharacterModule.GetOtherLocalCharacter(303).transform.position = new Vector3(aim.x, 0f, aim.z);
             play.Play("wait 2.5\nclick GameApp/GameplayScreen/InventoryItem/_buttonApply");
             // The bullet flies in the servers' time.
-            Until(() => ScoreboardModel.GetOwnVisualScore(0) == 1);
+            Until(() => ScoreboardModel.GetOwnVisualScore(2) == 1);
 
             // The other player's strike on me: my count of strikes taken rises, and my character takes that level's paint.
             _chat = new ChatClient(new NoListener());
@@ -157,12 +163,72 @@ namespace CyveVik.Tests
                 _chat.Service();
                 return _chat.State == ChatState.ConnectedToFrontEnd;
             });
-            _chat.PublishMessage(ChannelNames.VolatileActivityPrefix + 0, SerializedData.Serialize(new BulletOtherPlayerVolatileData
+            _chat.PublishMessage(ChannelNames.VolatileActivityPrefix + 2, SerializedData.Serialize(new BulletOtherPlayerVolatileData
             {
-                ActivityId = 0, SenderUserId = 303, OtherId = UsersModel.CurrentUserId, PositionRelativeToPlayer = Vector3.up
+                ActivityId = 2, SenderUserId = 303, OtherId = UsersModel.CurrentUserId, PositionRelativeToPlayer = Vector3.up
             }));
             Until(() => body.sharedMaterials[0].GetTexture(ShadersProperties.IdDetailMask).name == "PaintingMask1");
             Assert.Equal(1, UsersModel.CurrentUniversalSession.Data.Int);
+        }
+
+        // The contest as its scene holds it: scored and timed (the time counts against the score), two questions, a
+        // right answer worth 2 and one worth 1, their page's prefabs, and the HUD with the activator shown while it runs.
+        private const string Contest = @"add ContestActivityEntity GameApp
+            set GameApp/ContestActivityEntity _activityId 3
+            set GameApp/ContestActivityEntity _numScores 2
+            set GameApp/ContestActivityEntity _scoreKinds 2
+            set GameApp/ContestActivityEntity _scoreKinds[1] Time
+            set GameApp/ContestActivityEntity _visual2ScoreMultipliers 2
+            set GameApp/ContestActivityEntity _visual2ScoreMultipliers[0] 17
+            set GameApp/ContestActivityEntity _visual2ScoreMultipliers[1] -1
+            add Canvas GameApp/ContestActivityEntity
+            set GameApp/ContestActivityEntity/Canvas active off
+            add ContentItem GameApp/ContestActivityEntity/Canvas
+            add Image GameApp/ContestActivityEntity/Canvas
+            add AnswerContentItem GameApp/ContestActivityEntity/Canvas
+            add CyveVik.Activities.Modules.Questions.Components.QuestionHolder GameApp/ContestActivityEntity/_questionsContainer
+            add CyveVik.Activities.Modules.Questions.Components.QuestionHolder GameApp/ContestActivityEntity/_questionsContainer/QuestionHolder
+            add ContestActivityStateCondition GameApp/GameplayScreen
+            add ContestActivityIdProvider GameApp/GameplayScreen/ContestActivityStateCondition
+            add ConditionGameObjectsActivator GameApp/GameplayScreen/ContestActivityStateCondition
+            set GameApp/GameplayScreen/ContestActivityStateCondition/ConditionGameObjectsActivator _gameObjectsToActivate 1
+            add QuestionsHudSubview " + Shown + @"
+            set " + Shown + @"/QuestionsHudSubview/_contestSubview _activityIdProvider GameApp/GameplayScreen/ContestActivityStateCondition/ContestActivityIdProvider
+            add ContestActivator " + Shown + @"
+            set " + Shown + @"/ContestActivator _activityIdProvider GameApp/GameplayScreen/ContestActivityStateCondition/ContestActivityIdProvider";
+
+        private const string Shown = "GameApp/GameplayScreen/ContestActivityStateCondition/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
+        private const string Page = Shown + "/QuestionsHudSubview/_contestSubview/_pageContainer";
+
+        private static string Question(string holder, string text, int rightIndex, int score) => $@"
+            set {holder} _holderTarget._question._textId {text}
+            set {holder} _holderTarget._answers 3
+            set {holder} _holderTarget._rightIndex {rightIndex}
+            set {holder} _holderTarget._score {score}
+            set {holder} _holderTarget._questionPrefab GameApp/ContestActivityEntity/Canvas/ContentItem
+            set {holder} _holderTarget._answersContainerPrefab GameApp/ContestActivityEntity/Canvas/Image
+            set {holder} _holderTarget._answerPrefab GameApp/ContestActivityEntity/Canvas/AnswerContentItem";
+
+        [Fact]
+        public void AContestScoresTheRightAnswersAsItsQuestionsSayAndTimesThem()
+        {
+            const string First = "GameApp/ContestActivityEntity/_questionsContainer/QuestionHolder";
+            var play = ToGame(Contest + Question(First, "Legs of a spider?", 1, 2) + Question(First + "/QuestionHolder", "Legs of an ant?", 0, 1));
+            Run(3, new ContestSettingsData());
+            play.Play("wait 1");
+            Assert.Contains("\"Legs of a spider?\"", play.Show(Page));
+
+            play.Play($"wait 3\nclick \"{Page}/Image(Clone)/AnswerContentItem(Clone)#2/_button\"");
+            Assert.Contains("\"Legs of an ant?\"", play.Show(Page));
+            play.Play($"wait 2.5\nclick \"{Page}/Image(Clone)/AnswerContentItem(Clone)#2/_button\"");
+
+            // The right answer's 2, the wrong one's nothing, in the 6 and a half seconds taken: the result and my row of the
+            // board, where the time counts against the score.
+            string result = play.Show(Shown + "/QuestionsHudSubview/_contestSubview");
+            Assert.Contains("\"2\"", result);
+            Assert.Contains("\"00:06\"", result);
+            var row = ScoreboardModel.GetScoreboard(3).Rows.Single();
+            Assert.InRange(row.TotalScore, 2 * 17 - 7, 2 * 17 - 6);
         }
 
         // The other user's chat client, which only sends.
