@@ -113,15 +113,15 @@ namespace CyveVik.Tests
         public void ASnowballThatHitsAnotherPlayerScoresForTheThrower()
         {
             var play = ToGame(@"add SnowballsActivityEntity GameApp
-                set GameApp/SnowballsActivityEntity _activityId 1
+                set GameApp/SnowballsActivityEntity _activityId 3
                 add SnowballLauncher GameApp/GameplayScreen", withOther: true);
-            Run(1, new SnowballsSettingsData());
+            Run(3, new SnowballsSettingsData());
             PutOtherAhead(7f);
 
             play.Play("press GameApp/GameplayScreen/SnowballLauncher\nwait 2\nrelease GameApp/GameplayScreen/SnowballLauncher\nwait 2");
 
-            Assert.Equal(1, ScoreboardModel.GetOwnVisualScore(1));
-            var row = ScoreboardModel.GetScoreboard(1).Rows.Single();
+            Assert.Equal(1, ScoreboardModel.GetOwnVisualScore(3));
+            var row = ScoreboardModel.GetScoreboard(3).Rows.Single();
             Assert.Equal((UsersModel.CurrentUserId, 17f), (row.OwnerId, row.TotalScore));
         }
 
@@ -130,7 +130,7 @@ namespace CyveVik.Tests
         {
             const string Provider = "GameApp/PaintballActivityIdProvider";
             var play = ToGame($@"add PaintballActivityEntity GameApp
-                set GameApp/PaintballActivityEntity _activityId 2
+                set GameApp/PaintballActivityEntity _activityId 1
                 add PaintballActivityIdProvider GameApp
                 add BulletsSpawningPerformer GameApp
                 set GameApp/BulletsSpawningPerformer _activityIdProvider {Provider}
@@ -145,7 +145,7 @@ namespace CyveVik.Tests
             var skin = new Material();
             skin.SetTexture(ShadersProperties.IdDetailMask, new Texture2D(2, 2));
             body.sharedMaterials = new[] {skin};
-            Run(2, new PaintballSettingsData());
+            Run(1, new PaintballSettingsData());
 
             // The rifle, once made, strikes where I look, at the other player.
             var sight = CamerasModel.MainCameraTransform;
@@ -153,7 +153,7 @@ namespace CyveVik.Tests
             CharacterModule.GetOtherLocalCharacter(303).transform.position = new Vector3(aim.x, 0f, aim.z);
             play.Play("wait 2.5\nclick GameApp/GameplayScreen/InventoryItem/_buttonApply");
             // The bullet flies in the servers' time.
-            Until(() => ScoreboardModel.GetOwnVisualScore(2) == 1);
+            Until(() => ScoreboardModel.GetOwnVisualScore(1) == 1);
 
             // The other player's strike on me: my count of strikes taken rises, and my character takes that level's paint.
             _chat = new ChatClient(new NoListener());
@@ -163,9 +163,9 @@ namespace CyveVik.Tests
                 _chat.Service();
                 return _chat.State == ChatState.ConnectedToFrontEnd;
             });
-            _chat.PublishMessage(ChannelNames.VolatileActivityPrefix + 2, SerializedData.Serialize(new BulletOtherPlayerVolatileData
+            _chat.PublishMessage(ChannelNames.VolatileActivityPrefix + 1, SerializedData.Serialize(new BulletOtherPlayerVolatileData
             {
-                ActivityId = 2, SenderUserId = 303, OtherId = UsersModel.CurrentUserId, PositionRelativeToPlayer = Vector3.up
+                ActivityId = 1, SenderUserId = 303, OtherId = UsersModel.CurrentUserId, PositionRelativeToPlayer = Vector3.up
             }));
             Until(() => body.sharedMaterials[0].GetTexture(ShadersProperties.IdDetailMask).name == "PaintingMask1");
             Assert.Equal(1, UsersModel.CurrentUniversalSession.Data.Int);
@@ -174,12 +174,12 @@ namespace CyveVik.Tests
         // The contest as its scene holds it: scored and timed (the time counts against the score), two questions, a
         // right answer worth 2 and one worth 1, their page's prefabs, and the HUD with the activator shown while it runs.
         private const string Contest = @"add ContestActivityEntity GameApp
-            set GameApp/ContestActivityEntity _activityId 3
+            set GameApp/ContestActivityEntity _activityId 2
             set GameApp/ContestActivityEntity _numScores 2
             set GameApp/ContestActivityEntity _scoreKinds 2
             set GameApp/ContestActivityEntity _scoreKinds[1] Time
             set GameApp/ContestActivityEntity _visual2ScoreMultipliers 2
-            set GameApp/ContestActivityEntity _visual2ScoreMultipliers[0] 17
+            set GameApp/ContestActivityEntity _visual2ScoreMultipliers[0] 100
             set GameApp/ContestActivityEntity _visual2ScoreMultipliers[1] -1
             add Canvas GameApp/ContestActivityEntity
             set GameApp/ContestActivityEntity/Canvas active off
@@ -214,7 +214,7 @@ namespace CyveVik.Tests
         {
             const string First = "GameApp/ContestActivityEntity/_questionsContainer/QuestionHolder";
             var play = ToGame(Contest + Question(First, "Legs of a spider?", 1, 2) + Question(First + "/QuestionHolder", "Legs of an ant?", 0, 1));
-            Run(3, new ContestSettingsData());
+            Run(2, new ContestSettingsData());
             play.Play("wait 1");
             Assert.Contains("\"Legs of a spider?\"", play.Show(Page));
 
@@ -227,8 +227,8 @@ namespace CyveVik.Tests
             string result = play.Show(Shown + "/QuestionsHudSubview/_contestSubview");
             Assert.Contains("\"2\"", result);
             Assert.Contains("\"00:06\"", result);
-            var row = ScoreboardModel.GetScoreboard(3).Rows.Single();
-            Assert.InRange(row.TotalScore, 2 * 17 - 7, 2 * 17 - 6);
+            var row = ScoreboardModel.GetScoreboard(2).Rows.Single();
+            Assert.InRange(row.TotalScore, 2 * 100 - 7, 2 * 100 - 6);
         }
 
         // The other user's chat client, which only sends.
