@@ -47,7 +47,8 @@ namespace CyveVik.Tests
             Engine.Frame();
         }
 
-        // A guest in the Game scene with its activities (ids 0 to 3) and the scene's activity lines; another player in the room when asked.
+        // A guest in the Game scene with its activities (ids 0 to 3) and the scene's activity lines; another player in
+        // the room when asked.
         private Launching ToGame(string scene, bool withOther = false)
         {
             // Every activity asleep (the last test's world finishing its runs) and its data gone (a late answer of the last
