@@ -11,6 +11,8 @@ using CyveVik.Activities.Modules.Flipchart.Components;
 using CyveVik.Activities.Modules.Flipchart.Entities;
 using CyveVik.Activities.Modules.Flipchart.Model;
 using CyveVik.Activities.Modules.Flipchart.Model.Data;
+using CyveVik.Activities.Model.Data.Scoreboard;
+using CyveVik.Activities.Modules.Gathering.Model.Data;
 using CyveVik.Activities.Modules.GreetingCards.Model;
 using CyveVik.Activities.Modules.GreetingCards.Model.Data;
 using CyveVik.Activities.Modules.Presentations;
@@ -229,6 +231,31 @@ namespace CyveVik.Tests
             UsersModel.CurrentPlayerRole.Mask = BitMaskUtil.Add(0, PlayerRoleIds.Speaker);
             _play.Play($"click {Popup}/_transformLeftZone/_cardPrefab(Clone)");
             _other.Until(() => StatusesOfThisRun().Any(s => s.CardZonePosition.SequenceEqual(new[] { 1, 0 })));
+        }
+
+        [Fact]
+        public void AGatheringsItemsAtItsLocationCountOnceEachForTheUserWhoGathersThem()
+        {
+            const string entity = "GameApp/GatheringActivityEntity";
+            const string prefab = entity + "/_spawnGroups[0]._prefabs[0]";
+            Start("add GatheringActivityEntity GameApp",
+                $"set {entity} _maxTotalNumToReSpawn -1",
+                $"set {entity} _spawnGroups 1",
+                $"set {entity} _spawnGroups[0]._numToSpawn 3",
+                $"set {entity} _spawnGroups[0]._prefabs 1",
+                $"add GatheringEntity {prefab}",
+                $"set {prefab}/GatheringEntity _maxRadius 20",
+                $"set {prefab}/GatheringEntity/_gameObjectDestroyerByTrigger active off",
+                $"set {entity} _spawnGroups[0]._prefabs[0] {prefab}/GatheringEntity");
+            Wake(new GatheringSettingsData());
+            _other.Until(() => Engine.Roots.Count(r => r.name == "GatheringEntity(Clone)") == 3);
+            Assert.All(Engine.Roots.Where(r => r.name == "GatheringEntity(Clone)").Select(r => r.transform.position),
+                p => Assert.True(Mathf.Abs(p.x) <= 3 && Mathf.Abs(p.z + 10) <= 3));
+
+            _other.Until(() => _other.Received.OfType<ScoreboardData>().Any(d => d.ActivityStartId == ActivitiesUtil.GetActivityStartId(0)
+                && d.Rows.Any(r => r.OwnerId == UsersModel.CurrentUserId && r.TotalScore == 3 * 17)));
+            _play.Play("wait 5");
+            Assert.Equal(3, ScoreboardModel.GetOwnVisualScore(0));
         }
 
         [Fact]
