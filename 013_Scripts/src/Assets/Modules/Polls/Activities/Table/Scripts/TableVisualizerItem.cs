@@ -38,6 +38,7 @@ namespace CyveVik.Activities.Modules.Polls.Components.Items.Table
             for (int i = 0; i < numItems; i++)
             {
                 var item = _pool.CreateOrActivate();
+                item.transform.SetAsLastSibling();
                 item.Set(sortedDataCollection[i]);
                 _items.Add(item);
             }

@@ -1,0 +1,307 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CyveVik.Activities.Model;
+using CyveVik.Activities.Model.Data;
+using CyveVik.Activities.Model.Data.Activities;
+using CyveVik.Activities.Model.Enumerations;
+using CyveVik.Activities.Model.Utils;
+using CyveVik.Activities.Modules.Polls.Model.Data.Common;
+using CyveVik.Activities.Modules.Polls.Model.Data.Settings;
+using CyveVik.Core.Model.Activities;
+using CyveVik.Core.Model.Shared;
+using CyveVik.Core.Model.Users;
+using CyveVik.Core.Model.Users.Data;
+using CyveVik.Core.Services.Server;
+using CyveVik.Core.Systems.Communication;
+using CyveVik.Core.Systems.Communication.Model.Data;
+using CyveVik.Libs.SerializationLib.Data;
+using CyveVik.Libs.SerializationLib.Data.Common;
+using CyveVik.Libs.SerializationLib.Data.Stored.User;
+using CyveVik.Player;
+using Photon.Chat;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace CyveVik.Tests
+{
+    // Polls in the Game scene, woken as the admin wakes them, answered here and by another user's client.
+    public class PollsTests : IDisposable
+    {
+        private const string Shown = "GameApp/GameplayScreen/ActivityStateCondition/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
+        private const string Hud = "GameApp/GameplayScreen/PollsHudSubview/";
+        private const string Holder = "CyveVik.Activities.Modules.Polls.Components.DataHolders.QuestionHolder";
+        private Other _other;
+
+        // Every activity asleep again, the last word of the shared channel that the next start reads.
+        public void Dispose()
+        {
+            CommunicationSystem.SendServerShared(new ActivitiesData());
+            Engine.Frame();
+            CommunicationSystem.DisconnectAll();
+            _other?.Client.Disconnect();
+            Engine.Frame();
+        }
+
+        // Another user's client: its chat publishes what its CommunicationSystem would (its pings and its answers).
+        private sealed class Other : IChatClientListener
+        {
+            public readonly ChatClient Client;
+            public readonly List<SerializedData> Received = new List<SerializedData>();
+            private readonly int _userId;
+
+            public Other(int userId, int playerRoleId = 0)
+            {
+                _userId = userId;
+                Client = new ChatClient(this);
+                Client.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, userId.ToString());
+                Until(() => Client.State == ChatState.ConnectedToFrontEnd);
+                Client.Subscribe(new[] {".hdn.v.nr0"}, 0);
+                Send(new UserPingData
+                {
+                    SenderUserId = userId,
+                    Badge = new BadgeData {UserId = userId, Name = "User " + userId, Version = 1},
+                    PlayerRole = new PlayerRoleData {UserId = userId, Mask = playerRoleId == 0 ? 0 : 1L << (playerRoleId - 1), Version = 1},
+                    RoomArea = new RoomAreaData {UserId = userId, Version = 1}
+                });
+                Until(() => CyveVik.App.Model.Players.PlayersModel.GetOtherObservedPlayers().Contains(userId));
+            }
+
+            // The answer as the poll's popup stores it in the user's universal session data.
+            public void Answer(int version, int[] answers = null, float[] scoreAndTime = null)
+            {
+                Send(new UniversalSessionUserData
+                {
+                    UserId = _userId, Version = version, Data = new UniversalSerializedData
+                    {
+                        ActivityStartId = ActivitiesUtil.GetActivityStartId(0), IntArray = answers ?? new int[0],
+                        FloatArray = scoreAndTime ?? new float[0]
+                    }
+                });
+                Until(() => UsersModel.GetUniversalSession(_userId).Version == version);
+            }
+
+            private void Send(SerializedData data) => Client.PublishMessage(".hdn.v.nr0", SerializedData.Serialize(data));
+
+            public void Until(Func<bool> done) => PollsTests.Until(() => { Client.Service(); return done(); });
+
+            void IChatClientListener.OnConnected() { }
+            void IChatClientListener.OnSubscribed(string[] channels, bool[] results) { }
+            void IChatClientListener.OnGetMessages(string channel, string[] senders, object[] messages) =>
+                Received.AddRange(messages.Select(SerializedData.Deserialize));
+            void IChatClientListener.OnPrivateMessage(string sender, object message, string channel) { }
+        }
+
+        private static void Until(Func<bool> done)
+        {
+            for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;) Engine.Frame();
+            Assert.True(done());
+        }
+
+        // A guest (or the admin) in the Game scene that holds the polls' module, their HUD subview and, shown while
+        // activity 0 runs, the SCENE lines' visualizer; HOLD sets what the scene's plain data holds.
+        private static Launching ToGame(string scene, Action hold = null, bool asAdmin = false)
+        {
+            var play = new Launching().Play("wait 1\nclick LaunchingApp/SelectLanguageScreen/_buttonNext");
+            play.Play(asAdmin
+                ? @"click LaunchingApp/WelcomeScreen/_buttonLogIn
+                    type LaunchingApp/LogInScreen/_inputFieldEmail admin@zmeet.example
+                    type LaunchingApp/LogInScreen/_inputFieldPass admin-pass
+                    click LaunchingApp/LogInScreen/_buttonNext
+                    wait 1
+                    click LaunchingApp/ProfilePhotoScreen/_buttonNext
+                    wait 1"
+                : "click LaunchingApp/WelcomeScreen/_buttonAsGuest\nwait 0.5");
+            // The models as a new start holds them, every activity asleep.
+            SharedModel.ResetData();
+            ActivitiesModel.ResetData();
+            UsersModel.ResetData();
+            ActivitiesStatesModel.HandleActivitiesStates(new ActivitiesData());
+            play.Play(@"add CoreActivitiesModule GameApp
+                add PollsModule GameApp
+                add PollsHudSubview GameApp/GameplayScreen
+                add ActivityStateCondition GameApp/GameplayScreen
+                add ConditionGameObjectsActivator GameApp/GameplayScreen/ActivityStateCondition
+                set GameApp/GameplayScreen/ActivityStateCondition/ConditionGameObjectsActivator _conditionsContainer GameApp/GameplayScreen/ActivityStateCondition
+                set GameApp/GameplayScreen/ActivityStateCondition/ConditionGameObjectsActivator _gameObjectsToActivate 1
+                " + scene);
+            if (hold != null) Scenes.Later("GameApp", hold);
+            play.Play(@"click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
+                wait 10
+                type PreparingApp/BadgeScreen/_inputName Guest Smith
+                toggle PreparingApp/BadgeScreen/_togglePolicy on
+                click PreparingApp/BadgeScreen/_buttonNext
+                wait 2
+                click PreparingApp/DressingRoomScreen/_buttonNext
+                wait 16");
+            Until(() => PhotonNetwork.InRoom);
+            return play;
+        }
+
+        // The admin's wake of activity 0, its settings sent first, as every client takes it.
+        private static void Wake<T>(Launching play, T settings) where T : BaseSettingsData, new()
+        {
+            settings.ActivityId = 0;
+            settings.DataId = 1;
+            CommunicationSystem.SendServerActivity(settings);
+            Wake(play);
+        }
+
+        private static void Wake(Launching play)
+        {
+            CommunicationSystem.SendServerShared(new ActivitiesData
+            {
+                NonSleepingActivities = {new ActivityData {ActivityId = 0, StartServerTime = ServerService.GetServerTime()}}
+            });
+            Until(() => ActivitiesStatesModel.GetActivityState(0) == ActivityState.Running);
+            play.Play("wait 1");
+        }
+
+        private static void Hold<T>(string path, T data) where T : new()
+        {
+            Launching.Find(path).GetComponent<PrinoNo.CoreLib.Patterns.DataHolder.DataHolder<T>>().HolderTarget = data;
+        }
+
+        private static void SetField(string path, Type type, string field, object value)
+        {
+            type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Launching.Find(path).GetComponent(type), value);
+        }
+
+        private static QuestionData Question(string question, int right, float score, params string[] answers) =>
+            new QuestionData {_question = question, _answers = answers.ToList(), _rightAnswers = {right}, _score = score};
+
+        // The diagram's legend as shown, by answer.
+        private static string Legend(Launching play) => string.Join(", ", System.Text.RegularExpressions.Regex
+            .Matches(play.Show(Shown), "_textPercent  \"(.*)\"\\s+_textLegend  \"(.*)\"")
+            .Select(m => m.Groups[2].Value + " " + m.Groups[1].Value).OrderBy(l => l));
+
+        // The table's rows as shown, in their order.
+        private static string Rows(Launching play) => string.Join(", ", System.Text.RegularExpressions.Regex
+            .Matches(play.Show(Shown + "/TableVisualizerItem/_transformItemsContainer"), "_textScore  \"(.*)\"\\s+_textTime  \"(.*)\"\\s+_textName  \"(.*)\"")
+            .Select(m => $"{m.Groups[3].Value} {m.Groups[1].Value} {m.Groups[2].Value}"));
+
+        private static string Answer(string popup, int index) =>
+            $"click \"{Hud}{popup}/_transformItemsContainer/_itemPrefab(Clone)[{index}]/_button\"\nwait 1";
+
+        [Fact]
+        public void TheAnswersOfTwoClientsMakeTheDiagramsPercents()
+        {
+            var play = ToGame("add DiagramPollActivityEntity GameApp\nadd DiagramVisualizerItem " + Shown);
+            _other = new Other(303);
+            Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
+            Assert.Contains("_textQuestion  \"Tea or coffee?\"", play.Show(Hud + "_diagramPollPopupSubview"));
+
+            play.Play(Answer("_diagramPollPopupSubview", 1));
+            _other.Answer(1, answers: new[] {0});
+            play.Play("wait 1");
+
+            Assert.False(Launching.IsShown(Hud + "_diagramPollPopupSubview"));
+            Assert.Equal("Coffee 50.0%, Tea 50.0%, Water 0.0%", Legend(play));
+            _other.Until(() => _other.Received.OfType<UniversalSessionUserData>()
+                .Any(d => d.UserId == UsersModel.CurrentUserId && d.Data.IntArray.SequenceEqual(new[] {1})));
+        }
+
+        [Fact]
+        public void TheTableRanksBothClientsByScoreAndCountsTheLastAnswerOfEach()
+        {
+            const string container = "GameApp/TablePollActivityEntity/_gameObjectQuestionsContainer";
+            var play = ToGame($@"add TablePollActivityEntity GameApp
+                add {Holder} {container}
+                add {Holder} {container}/QuestionHolder
+                add TableVisualizerItem {Shown}", () =>
+            {
+                Hold(container + "/QuestionHolder", Question("2+2?", 1, 1, "3", "4"));
+                Hold(container + "/QuestionHolder/QuestionHolder", Question("The sky?", 0, 2, "Blue", "Red"));
+            });
+            _other = new Other(303);
+            Wake(play, new TablePollSettingsData {NumInTable = 5});
+
+            play.Play(Answer("_tablePollPopupSubview", 0) + "\n" + Answer("_tablePollPopupSubview", 0));
+            Assert.Contains("<b>2</b>", play.Show(Hud + "_tablePollPopupSubview/_textResult"));
+            _other.Answer(1, scoreAndTime: new[] {1f, 0.5f});
+            play.Play("wait 1");
+            Assert.Matches("^Guest Smith 2 00:0[0-9], User 303 1 00:00$", Rows(play));
+
+            _other.Answer(2, scoreAndTime: new[] {3f, 0.5f});
+            play.Play("wait 1");
+            Assert.Matches("^User 303 3 00:00, Guest Smith 2 00:0[0-9]$", Rows(play));
+        }
+
+        [Fact]
+        public void TheMatrixPollsAnswersPickItsResult()
+        {
+            const string entity = "GameApp/MatrixPollActivityEntity";
+            var play = ToGame($@"add MatrixPollActivityEntity GameApp
+                add {Holder} {entity}/_gameObjectQuestionsContainer
+                add {Holder} {entity}/_gameObjectQuestionsContainer/QuestionHolder
+                add MatrixResultHolder {entity}/_gameObjectMatrixResultsContainer
+                add MatrixResultHolder {entity}/_gameObjectMatrixResultsContainer/MatrixResultHolder", () =>
+            {
+                Hold(entity + "/_gameObjectQuestionsContainer/QuestionHolder", Question("Cats?", 0, 1, "Yes", "No"));
+                Hold(entity + "/_gameObjectQuestionsContainer/QuestionHolder/QuestionHolder", Question("Dogs?", 0, 1, "Yes", "No"));
+                Hold(entity + "/_gameObjectMatrixResultsContainer/MatrixResultHolder", new MatrixResultData {_resultIndex = 0, _answers = {0, 0}});
+                Hold(entity + "/_gameObjectMatrixResultsContainer/MatrixResultHolder/MatrixResultHolder", new MatrixResultData {_resultIndex = 1, _answers = {0, 1}});
+                SetField(entity, typeof(CyveVik.Activities.Modules.Polls.Entities.MatrixPollActivityEntity), "_results", new List<string> {"Pet lover", "Cat person"});
+            });
+            Wake(play);
+
+            play.Play(Answer("_matrixPollPopupSubview", 0) + "\n" + Answer("_matrixPollPopupSubview", 1));
+
+            Assert.Contains("\"Cat person\"", play.Show(Hud + "_matrixPollPopupSubview/_textResult"));
+        }
+
+        [Fact]
+        public void TheFinalPollsExportWritesEachUsersResultAsATsvLine()
+        {
+            const string container = "GameApp/FinalPollActivityEntity/_gameObjectQuestionsContainer";
+            var play = ToGame($@"add FinalPollActivityEntity GameApp
+                add {Holder} {container}
+                add {Holder} {container}/QuestionHolder", () =>
+            {
+                Hold(container + "/QuestionHolder", Question("2+2?", 0, 1, "4", "3"));
+                Hold(container + "/QuestionHolder/QuestionHolder", Question("The sky?", 0, 2, "Blue", "Red"));
+            }, asAdmin: true);
+            Wake(play);
+            play.Play("wait 10\nclick BasicPopups/_confirmPopupSubview/_buttonYes\nwait 1");
+
+            play.Play(Answer("_finalPollPopupSubview", 0) + "\n" + Answer("_finalPollPopupSubview", 0));
+            Assert.Contains("<b>3</b>", play.Show(Hud + "_finalPollPopupSubview/_textResult"));
+            string file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "final.tsv");
+            play.Play("export " + file);
+
+            string[] lines = File.ReadAllLines(file);
+            Assert.Equal("Email\tName\tPosition\tCompany\tResult Score\tTime\tNumber of Trying\tActivityStartId", lines[0]);
+            Assert.Matches($"^admin@zmeet.example\tGuest Smith\tHost\tzMEET\t3\t[0-9.]+\t1\t{ActivitiesUtil.GetActivityStartId(0)}$", lines.Single(l => l.StartsWith("admin")));
+        }
+
+        [Fact]
+        public void InTeamModeTheCaptainAnswersOnceAndTheDiagramCountsOneAnswerATeam()
+        {
+            var play = ToGame($@"add DiagramPollActivityEntity GameApp
+                set GameApp/DiagramPollActivityEntity _isForTeam true
+                set GameApp/DiagramPollActivityEntity _playerRoleCaptain 9
+                add TeamDiagramPollActivator {Shown}
+                add DiagramVisualizerItem {Shown}", () =>
+                SetField(Shown + "/DiagramVisualizerItem", typeof(CyveVik.Activities.Modules.Polls.Components.Items.Diagram.DiagramVisualizerItem), "_teams", new List<int> {9, 10}));
+            UsersModel.CurrentPlayerRole.Mask = 1 << 8;
+            _other = new Other(303, 10);
+            var third = new Other(304, 10);
+            Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
+
+            play.Play(Answer("_diagramPollPopupSubview", 0));
+            _other.Answer(1, answers: new[] {1});
+            third.Answer(1, answers: new[] {2});
+            play.Play("wait 1");
+            third.Client.Disconnect();
+
+            Assert.Equal("Coffee 50.0%, Tea 50.0%, Water 0.0%", Legend(play));
+            play.Play($"set {Shown}/TeamDiagramPollActivator active off\nset {Shown}/TeamDiagramPollActivator active on\nwait 1");
+            Assert.False(Launching.IsShown(Hud + "_diagramPollPopupSubview"));
+        }
+    }
+}
