@@ -185,8 +185,9 @@ namespace CyveVik.Tests
             .Matches(play.Show(Shown + "/TableVisualizerItem/_transformItemsContainer"), "_textScore  \"(.*)\"\\s+_textTime  \"(.*)\"\\s+_textName  \"(.*)\"")
             .Select(m => $"{m.Groups[3].Value} {m.Groups[1].Value} {m.Groups[2].Value}"));
 
-        private static string Answer(string popup, int index) =>
-            $"click \"{Hud}{popup}/_transformItemsContainer/_itemPrefab(Clone)[{index}]/_button\"\nwait 1";
+        // A click on the popup's Nth answer.
+        private static string Answer(string popup, int nth) =>
+            $"click \"{Hud}{popup}/_transformItemsContainer/_itemPrefab(Clone)#{nth}/_button\"\nwait 1";
 
         [Fact]
         public void TheAnswersOfTwoClientsMakeTheDiagramsPercents()
@@ -196,7 +197,7 @@ namespace CyveVik.Tests
             Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
             Assert.Contains("_textQuestion  \"Tea or coffee?\"", play.Show(Hud + "_diagramPollPopupSubview"));
 
-            play.Play(Answer("_diagramPollPopupSubview", 1));
+            play.Play(Answer("_diagramPollPopupSubview", 2));
             _other.Answer(1, answers: new[] {0});
             play.Play("wait 1");
 
@@ -221,7 +222,7 @@ namespace CyveVik.Tests
             _other = new Other(303);
             Wake(play, new TablePollSettingsData {NumInTable = 5});
 
-            play.Play(Answer("_tablePollPopupSubview", 0) + "\n" + Answer("_tablePollPopupSubview", 0));
+            play.Play(Answer("_tablePollPopupSubview", 1) + "\n" + Answer("_tablePollPopupSubview", 1));
             Assert.Contains("<b>2</b>", play.Show(Hud + "_tablePollPopupSubview/_textResult"));
             _other.Answer(1, scoreAndTime: new[] {1f, 0.5f});
             play.Play("wait 1");
@@ -250,7 +251,7 @@ namespace CyveVik.Tests
             });
             Wake(play);
 
-            play.Play(Answer("_matrixPollPopupSubview", 0) + "\n" + Answer("_matrixPollPopupSubview", 1));
+            play.Play(Answer("_matrixPollPopupSubview", 1) + "\n" + Answer("_matrixPollPopupSubview", 2));
 
             Assert.Contains("\"Cat person\"", play.Show(Hud + "_matrixPollPopupSubview/_textResult"));
         }
@@ -269,7 +270,7 @@ namespace CyveVik.Tests
             Wake(play);
             play.Play("wait 10\nclick BasicPopups/_confirmPopupSubview/_buttonYes\nwait 1");
 
-            play.Play(Answer("_finalPollPopupSubview", 0) + "\n" + Answer("_finalPollPopupSubview", 0));
+            play.Play(Answer("_finalPollPopupSubview", 1) + "\n" + Answer("_finalPollPopupSubview", 1));
             Assert.Contains("<b>3</b>", play.Show(Hud + "_finalPollPopupSubview/_textResult"));
             string file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "final.tsv");
             play.Play("export " + file);
@@ -293,7 +294,7 @@ namespace CyveVik.Tests
             var third = new Other(304, 10);
             Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
 
-            play.Play(Answer("_diagramPollPopupSubview", 0));
+            play.Play(Answer("_diagramPollPopupSubview", 1));
             _other.Answer(1, answers: new[] {1});
             third.Answer(1, answers: new[] {2});
             play.Play("wait 1");
