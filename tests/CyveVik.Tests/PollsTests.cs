@@ -38,14 +38,11 @@ namespace CyveVik.Tests
         private const string Holder = "CyveVik.Activities.Modules.Polls.Components.DataHolders.QuestionHolder";
         private Other _other;
 
-        // Every activity asleep again, the last word of the shared channel that the next start reads.
         public void Dispose()
         {
-            CommunicationSystem.SendServerShared(new ActivitiesData());
-            Engine.Frame();
             CommunicationSystem.DisconnectAll();
             _other?.Client.Disconnect();
-            Engine.Frame();
+            Until(() => !PhotonNetwork.IsConnected);
         }
 
         // Another user's client: its chat publishes what its CommunicationSystem would (its pings and its answers).
@@ -143,21 +140,20 @@ namespace CyveVik.Tests
             return play;
         }
 
-        // The admin's wake of activity 0, its settings sent first, as every client takes it.
-        private static void Wake<T>(Launching play, T settings) where T : BaseSettingsData, new()
+        // What the admin's client stores on the server to wake activity 0 (its settings first, if it has some); every
+        // client's CoreActivitiesModule takes the wake from its poll of the stored data.
+        private static void Wake(Launching play, BaseSettingsData settings = null)
         {
-            settings.ActivityId = 0;
-            settings.DataId = 1;
-            CommunicationSystem.SendServerActivity(settings);
-            Wake(play);
-        }
-
-        private static void Wake(Launching play)
-        {
-            CommunicationSystem.SendServerShared(new ActivitiesData
+            if (settings != null)
             {
-                NonSleepingActivities = {new ActivityData {ActivityId = 0, StartServerTime = ServerService.GetServerTime()}}
-            });
+                settings.ActivityId = 0;
+                settings.DataId = 1;
+                settings.Version = 1;
+                ServerService.UpdateEventActivityData(SharedModel.EventId, settings, null, null);
+            }
+            var activities = new ActivitiesData {Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1};
+            activities.NonSleepingActivities.Add(new ActivityData {ActivityId = 0, StartServerTime = ServerService.GetServerTime()});
+            ServerService.UpdateEventSharedData(SharedModel.EventId, activities, null, null);
             Until(() => ActivitiesStatesModel.GetActivityState(0) == ActivityState.Running);
             play.Play("wait 1");
         }
