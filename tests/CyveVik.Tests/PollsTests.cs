@@ -36,12 +36,13 @@ namespace CyveVik.Tests
         private const string Shown = "GameApp/GameplayScreen/ActivityStateCondition/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
         private const string Hud = "GameApp/GameplayScreen/PollsHudSubview/";
         private const string Holder = "CyveVik.Activities.Modules.Polls.Components.DataHolders.QuestionHolder";
-        private Other _other;
+        private readonly List<Other> _others = new List<Other>();
 
+        // The other users leave the game, then this one.
         public void Dispose()
         {
+            _others.ForEach(o => o.Leave());
             CommunicationSystem.DisconnectAll();
-            _other?.Client.Disconnect();
             Until(() => !PhotonNetwork.IsConnected);
         }
 
@@ -52,8 +53,9 @@ namespace CyveVik.Tests
             public readonly List<SerializedData> Received = new List<SerializedData>();
             private readonly int _userId;
 
-            public Other(int userId, int playerRoleId = 0)
+            public Other(List<Other> others, int userId, int playerRoleId = 0)
             {
+                others.Add(this);
                 _userId = userId;
                 Client = new ChatClient(this);
                 Client.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, userId.ToString());
@@ -81,6 +83,13 @@ namespace CyveVik.Tests
                     }
                 });
                 Until(() => UsersModel.GetUniversalSession(_userId).Version == version);
+            }
+
+            public void Leave()
+            {
+                Send(new ExitGameData {SenderUserId = _userId});
+                Until(() => !CyveVik.App.Model.Players.PlayersModel.GetOtherObservedPlayers().Contains(_userId));
+                Client.Disconnect();
             }
 
             private void Send(SerializedData data) => Client.PublishMessage(".hdn.v.nr0", SerializedData.Serialize(data));
@@ -189,17 +198,17 @@ namespace CyveVik.Tests
         public void TheAnswersOfTwoClientsMakeTheDiagramsPercents()
         {
             var play = ToGame("add DiagramPollActivityEntity GameApp\nadd DiagramVisualizerItem " + Shown);
-            _other = new Other(303);
+            var other = new Other(_others, 303);
             Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
             Assert.Contains("_textQuestion  \"Tea or coffee?\"", play.Show(Hud + "_diagramPollPopupSubview"));
 
             play.Play(Answer("_diagramPollPopupSubview", 2));
-            _other.Answer(1, answers: new[] {0});
+            other.Answer(1, answers: new[] {0});
             play.Play("wait 1");
 
             Assert.False(Launching.IsShown(Hud + "_diagramPollPopupSubview"));
             Assert.Equal("Coffee 50.0%, Tea 50.0%, Water 0.0%", Legend(play));
-            _other.Until(() => _other.Received.OfType<UniversalSessionUserData>()
+            other.Until(() => other.Received.OfType<UniversalSessionUserData>()
                 .Any(d => d.UserId == UsersModel.CurrentUserId && d.Data.IntArray.SequenceEqual(new[] {1})));
         }
 
@@ -215,16 +224,16 @@ namespace CyveVik.Tests
                 Hold(container + "/QuestionHolder", Question("2+2?", 1, 1, "3", "4"));
                 Hold(container + "/QuestionHolder/QuestionHolder", Question("The sky?", 0, 2, "Blue", "Red"));
             });
-            _other = new Other(303);
+            var other = new Other(_others, 303);
             Wake(play, new TablePollSettingsData {NumInTable = 5});
 
             play.Play(Answer("_tablePollPopupSubview", 1) + "\n" + Answer("_tablePollPopupSubview", 1));
             Assert.Contains("<b>2</b>", play.Show(Hud + "_tablePollPopupSubview/_textResult"));
-            _other.Answer(1, scoreAndTime: new[] {1f, 0.5f});
+            other.Answer(1, scoreAndTime: new[] {1f, 0.5f});
             play.Play("wait 1");
             Assert.Matches("^Guest Smith 2 00:0[0-9], User 303 1 00:00$", Rows(play));
 
-            _other.Answer(2, scoreAndTime: new[] {3f, 0.5f});
+            other.Answer(2, scoreAndTime: new[] {3f, 0.5f});
             play.Play("wait 1");
             Assert.Matches("^User 303 3 00:00, Guest Smith 2 00:0[0-9]$", Rows(play));
         }
@@ -286,15 +295,14 @@ namespace CyveVik.Tests
                 add DiagramVisualizerItem {Shown}", () =>
                 SetField(Shown + "/DiagramVisualizerItem", typeof(CyveVik.Activities.Modules.Polls.Components.Items.Diagram.DiagramVisualizerItem), "_teams", new List<int> {9, 10}));
             UsersModel.CurrentPlayerRole.Mask = 1 << 8;
-            _other = new Other(303, 10);
-            var third = new Other(304, 10);
+            var other = new Other(_others, 303, 10);
+            var third = new Other(_others, 304, 10);
             Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
 
             play.Play(Answer("_diagramPollPopupSubview", 1));
-            _other.Answer(1, answers: new[] {1});
+            other.Answer(1, answers: new[] {1});
             third.Answer(1, answers: new[] {2});
             play.Play("wait 1");
-            third.Client.Disconnect();
 
             Assert.Equal("Coffee 50.0%, Tea 50.0%, Water 0.0%", Legend(play));
             play.Play($"set {Shown}/TeamDiagramPollActivator active off\nset {Shown}/TeamDiagramPollActivator active on\nwait 1");
