@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using CyveVik.Activities.Model;
 using CyveVik.Activities.Model.Data;
 using CyveVik.Activities.Model.Data.Activities;
 using CyveVik.Activities.Model.Enumerations;
 using CyveVik.Activities.Model.Utils;
-using CyveVik.Activities.Modules.Polls.Model.Data.Common;
 using CyveVik.Activities.Modules.Polls.Model.Data.Settings;
 using CyveVik.Core.Model.Activities;
 using CyveVik.Core.Model.Shared;
@@ -21,10 +19,8 @@ using CyveVik.Core.Systems.Communication.Model.Data;
 using CyveVik.Libs.SerializationLib.Data;
 using CyveVik.Libs.SerializationLib.Data.Common;
 using CyveVik.Libs.SerializationLib.Data.Stored.User;
-using CyveVik.Player;
 using Photon.Chat;
 using Photon.Pun;
-using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -110,8 +106,8 @@ namespace CyveVik.Tests
         }
 
         // A guest (or the admin) in the Game scene that holds the polls' module, their HUD subview and, shown while
-        // activity 0 runs, the SCENE lines' visualizer; HOLD sets what the scene's plain data holds.
-        private static Launching ToGame(string scene, Action hold = null, bool asAdmin = false)
+        // activity 0 runs, what the SCENE lines put in (the poll's entity, its questions, its visualizer).
+        private static Launching ToGame(string scene, bool asAdmin = false)
         {
             var play = new Launching().Play("wait 1\nclick LaunchingApp/SelectLanguageScreen/_buttonNext");
             play.Play(asAdmin
@@ -133,10 +129,8 @@ namespace CyveVik.Tests
                 add PollsHudSubview GameApp/GameplayScreen
                 add ActivityStateCondition GameApp/GameplayScreen
                 add ConditionGameObjectsActivator GameApp/GameplayScreen/ActivityStateCondition
-                set GameApp/GameplayScreen/ActivityStateCondition/ConditionGameObjectsActivator _conditionsContainer GameApp/GameplayScreen/ActivityStateCondition
                 set GameApp/GameplayScreen/ActivityStateCondition/ConditionGameObjectsActivator _gameObjectsToActivate 1
                 " + scene);
-            if (hold != null) Scenes.Later("GameApp", hold);
             play.Play(@"click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
                 wait 10
                 type PreparingApp/BadgeScreen/_inputName Guest Smith
@@ -167,18 +161,14 @@ namespace CyveVik.Tests
             play.Play("wait 1");
         }
 
-        private static void Hold<T>(string path, T data) where T : new()
-        {
-            Launching.Find(path).GetComponent<PrinoNo.CoreLib.Patterns.DataHolder.DataHolder<T>>().HolderTarget = data;
-        }
-
-        private static void SetField(string path, Type type, string field, object value)
-        {
-            type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Launching.Find(path).GetComponent(type), value);
-        }
-
-        private static QuestionData Question(string question, int right, float score, params string[] answers) =>
-            new QuestionData {_question = question, _answers = answers.ToList(), _rightAnswers = {right}, _score = score};
+        // The set lines of a question holder at PATH: its question, its answers, the right one (from 0) and its score.
+        private static string Question(string path, string question, int right, float score, params string[] answers) =>
+            string.Join("\n", new[]
+            {
+                $"set {path} _holderTarget._question {question}", $"set {path} _holderTarget._answers {answers.Length}",
+                $"set {path} _holderTarget._rightAnswers 1", $"set {path} _holderTarget._rightAnswers[0] {right}",
+                $"set {path} _holderTarget._score {score}"
+            }.Concat(answers.Select((a, i) => $"set {path} _holderTarget._answers[{i}] {a}")));
 
         // The diagram's legend as shown, by answer.
         private static string Legend(Launching play) => string.Join(", ", System.Text.RegularExpressions.Regex
@@ -219,11 +209,9 @@ namespace CyveVik.Tests
             var play = ToGame($@"add TablePollActivityEntity GameApp
                 add {Holder} {container}
                 add {Holder} {container}/QuestionHolder
-                add TableVisualizerItem {Shown}", () =>
-            {
-                Hold(container + "/QuestionHolder", Question("2+2?", 1, 1, "3", "4"));
-                Hold(container + "/QuestionHolder/QuestionHolder", Question("The sky?", 0, 2, "Blue", "Red"));
-            });
+                add TableVisualizerItem {Shown}
+                {Question(container + "/QuestionHolder", "2+2?", 1, 1, "3", "4")}
+                {Question(container + "/QuestionHolder/QuestionHolder", "The sky?", 0, 2, "Blue", "Red")}");
             var other = new Other(_others, 303);
             Wake(play, new TablePollSettingsData {NumInTable = 5});
 
@@ -246,14 +234,16 @@ namespace CyveVik.Tests
                 add {Holder} {entity}/_gameObjectQuestionsContainer
                 add {Holder} {entity}/_gameObjectQuestionsContainer/QuestionHolder
                 add MatrixResultHolder {entity}/_gameObjectMatrixResultsContainer
-                add MatrixResultHolder {entity}/_gameObjectMatrixResultsContainer/MatrixResultHolder", () =>
-            {
-                Hold(entity + "/_gameObjectQuestionsContainer/QuestionHolder", Question("Cats?", 0, 1, "Yes", "No"));
-                Hold(entity + "/_gameObjectQuestionsContainer/QuestionHolder/QuestionHolder", Question("Dogs?", 0, 1, "Yes", "No"));
-                Hold(entity + "/_gameObjectMatrixResultsContainer/MatrixResultHolder", new MatrixResultData {_resultIndex = 0, _answers = {0, 0}});
-                Hold(entity + "/_gameObjectMatrixResultsContainer/MatrixResultHolder/MatrixResultHolder", new MatrixResultData {_resultIndex = 1, _answers = {0, 1}});
-                SetField(entity, typeof(CyveVik.Activities.Modules.Polls.Entities.MatrixPollActivityEntity), "_results", new List<string> {"Pet lover", "Cat person"});
-            });
+                add MatrixResultHolder {entity}/_gameObjectMatrixResultsContainer/MatrixResultHolder
+                {Question(entity + "/_gameObjectQuestionsContainer/QuestionHolder", "Cats?", 0, 1, "Yes", "No")}
+                {Question(entity + "/_gameObjectQuestionsContainer/QuestionHolder/QuestionHolder", "Dogs?", 0, 1, "Yes", "No")}
+                set {entity}/_gameObjectMatrixResultsContainer/MatrixResultHolder _holderTarget._answers 2
+                set {entity}/_gameObjectMatrixResultsContainer/MatrixResultHolder/MatrixResultHolder _holderTarget._resultIndex 1
+                set {entity}/_gameObjectMatrixResultsContainer/MatrixResultHolder/MatrixResultHolder _holderTarget._answers 2
+                set {entity}/_gameObjectMatrixResultsContainer/MatrixResultHolder/MatrixResultHolder _holderTarget._answers[1] 1
+                set {entity} _results 2
+                set {entity} _results[0] Pet lover
+                set {entity} _results[1] Cat person");
             Wake(play);
 
             play.Play(Answer("_matrixPollPopupSubview", 1) + "\n" + Answer("_matrixPollPopupSubview", 2));
@@ -267,11 +257,9 @@ namespace CyveVik.Tests
             const string container = "GameApp/FinalPollActivityEntity/_gameObjectQuestionsContainer";
             var play = ToGame($@"add FinalPollActivityEntity GameApp
                 add {Holder} {container}
-                add {Holder} {container}/QuestionHolder", () =>
-            {
-                Hold(container + "/QuestionHolder", Question("2+2?", 0, 1, "4", "3"));
-                Hold(container + "/QuestionHolder/QuestionHolder", Question("The sky?", 0, 2, "Blue", "Red"));
-            }, asAdmin: true);
+                add {Holder} {container}/QuestionHolder
+                {Question(container + "/QuestionHolder", "2+2?", 0, 1, "4", "3")}
+                {Question(container + "/QuestionHolder/QuestionHolder", "The sky?", 0, 2, "Blue", "Red")}", asAdmin: true);
             Wake(play);
             play.Play("wait 10\nclick BasicPopups/_confirmPopupSubview/_buttonYes\nwait 1");
 
@@ -292,8 +280,10 @@ namespace CyveVik.Tests
                 set GameApp/DiagramPollActivityEntity _isForTeam true
                 set GameApp/DiagramPollActivityEntity _playerRoleCaptain 9
                 add TeamDiagramPollActivator {Shown}
-                add DiagramVisualizerItem {Shown}", () =>
-                SetField(Shown + "/DiagramVisualizerItem", typeof(CyveVik.Activities.Modules.Polls.Components.Items.Diagram.DiagramVisualizerItem), "_teams", new List<int> {9, 10}));
+                add DiagramVisualizerItem {Shown}
+                set {Shown}/DiagramVisualizerItem _teams 2
+                set {Shown}/DiagramVisualizerItem _teams[0] 9
+                set {Shown}/DiagramVisualizerItem _teams[1] 10");
             UsersModel.CurrentPlayerRole.Mask = 1 << 8;
             var other = new Other(_others, 303, 10);
             var third = new Other(_others, 304, 10);
