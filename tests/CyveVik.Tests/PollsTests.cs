@@ -8,7 +8,9 @@ using CyveVik.Activities.Model.Data;
 using CyveVik.Activities.Model.Data.Activities;
 using CyveVik.Activities.Model.Enumerations;
 using CyveVik.Activities.Model.Utils;
+using CyveVik.Activities.Modules.Polls.Model.Data.Common;
 using CyveVik.Activities.Modules.Polls.Model.Data.Settings;
+using CyveVik.Activities.Modules.Polls.Model.Data.Volatile;
 using CyveVik.Core.Model.Activities;
 using CyveVik.Core.Model.Shared;
 using CyveVik.Core.Model.Users;
@@ -88,7 +90,11 @@ namespace CyveVik.Tests
                 Client.Disconnect();
             }
 
-            private void Send(SerializedData data) => Client.PublishMessage(".hdn.v.nr0", SerializedData.Serialize(data));
+            private void Send(SerializedData data, string channel = ".hdn.v.nr0") => Client.PublishMessage(channel, SerializedData.Serialize(data));
+
+            // The captain's answers, as its popup sends them to its team in the room.
+            public void Finish(params int[] answers) =>
+                Send(new FinishAnswersVolatileData {SenderUserId = _userId, AnswersCollection = {new AnswersFirestoreData {Answers = answers}}}, ".hdn.v.r0");
 
             public void Until(Func<bool> done) => PollsTests.Until(() => { Client.Service(); return done(); });
 
@@ -297,6 +303,24 @@ namespace CyveVik.Tests
             Assert.Equal("Coffee 50.0%, Tea 50.0%, Water 0.0%", Legend(play));
             play.Play($"set {Shown}/TeamDiagramPollActivator active off\nset {Shown}/TeamDiagramPollActivator active on\nwait 1");
             Assert.False(Launching.IsShown(Hud + "_diagramPollPopupSubview"));
+        }
+
+        [Fact]
+        public void InTeamModeTheOthersPopupTakesTheCaptainsAnswers()
+        {
+            var play = ToGame($@"add DiagramPollActivityEntity GameApp
+                set GameApp/DiagramPollActivityEntity _isForTeam true
+                set GameApp/DiagramPollActivityEntity _playerRoleCaptain 9
+                add TeamDiagramPollActivator {Shown}");
+            var captain = new Other(_others, 303, 9);
+            Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
+
+            play.Play(Answer("_diagramPollPopupSubview", 1));
+            Assert.Contains("капітан", play.Show("BasicPopups/_messagePopupSubview"));
+            captain.Finish(2);
+            Until(() => !Launching.IsShown(Hud + "_diagramPollPopupSubview"));
+
+            Assert.Equal(new[] {2}, UsersModel.CurrentUniversalSession.Data.IntArray);
         }
     }
 }
