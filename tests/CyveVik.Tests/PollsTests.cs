@@ -194,7 +194,7 @@ namespace CyveVik.Tests
         public void TheAnswersOfTwoClientsMakeTheDiagramsPercents()
         {
             var play = ToGame("add DiagramPollActivityEntity GameApp\nadd DiagramVisualizerItem " + Shown);
-            var other = new Other(_others, 303);
+            var other = new Other(_others, 1701);
             Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
             Assert.Contains("_textQuestion  \"Tea or coffee?\"", play.Show(Hud + "_diagramPollPopupSubview"));
 
@@ -218,18 +218,18 @@ namespace CyveVik.Tests
                 add TableVisualizerItem {Shown}
                 {Question(container + "/QuestionHolder", "2+2?", 1, 1, "3", "4")}
                 {Question(container + "/QuestionHolder/QuestionHolder", "The sky?", 0, 2, "Blue", "Red")}");
-            var other = new Other(_others, 303);
+            var other = new Other(_others, 1701);
             Wake(play, new TablePollSettingsData {NumInTable = 5});
 
             play.Play(Answer("_tablePollPopupSubview", 1) + "\n" + Answer("_tablePollPopupSubview", 1));
             Assert.Contains("<b>2</b>", play.Show(Hud + "_tablePollPopupSubview/_textResult"));
             other.Answer(1, scoreAndTime: new[] {1f, 0.5f});
             play.Play("wait 1");
-            Assert.Matches("^Guest Smith 2 00:0[0-9], User 303 1 00:00$", Rows(play));
+            Assert.Matches("^Guest Smith 2 00:0[0-9], User 1701 1 00:00$", Rows(play));
 
             other.Answer(2, scoreAndTime: new[] {3f, 0.5f});
             play.Play("wait 1");
-            Assert.Matches("^User 303 3 00:00, Guest Smith 2 00:0[0-9]$", Rows(play));
+            Assert.Matches("^User 1701 3 00:00, Guest Smith 2 00:0[0-9]$", Rows(play));
         }
 
         [Fact]
@@ -291,8 +291,8 @@ namespace CyveVik.Tests
                 set {Shown}/DiagramVisualizerItem _teams[0] 9
                 set {Shown}/DiagramVisualizerItem _teams[1] 10");
             UsersModel.CurrentPlayerRole.Mask = 1 << 8;
-            var other = new Other(_others, 303, 10);
-            var third = new Other(_others, 304, 10);
+            var other = new Other(_others, 1701, 10);
+            var third = new Other(_others, 1702, 10);
             Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
 
             play.Play(Answer("_diagramPollPopupSubview", 1));
@@ -312,7 +312,7 @@ namespace CyveVik.Tests
                 set GameApp/DiagramPollActivityEntity _isForTeam true
                 set GameApp/DiagramPollActivityEntity _playerRoleCaptain 9
                 add TeamDiagramPollActivator {Shown}");
-            var captain = new Other(_others, 303, 9);
+            var captain = new Other(_others, 1701, 9);
             Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
 
             play.Play(Answer("_diagramPollPopupSubview", 1));
