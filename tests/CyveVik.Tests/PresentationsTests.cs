@@ -280,7 +280,7 @@ namespace CyveVik.Tests
             Assert.Equal(("Happy holidays", "Guest Smith"), (card.FirstText, card.SecondText));
             Assert.Equal(UsersModel.CurrentUserId, card.SenderUserId);
             Assert.False(Launching.IsShown("GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview"));
-            Assert.Contains("GreetingCardSent", _play.Show("BasicPopups/_messagePopupSubview"));
+            Assert.Contains("Your greeting card was sent.", _play.Show("BasicPopups/_messagePopupSubview"));
             Assert.False(Launching.IsShown("BasicPopups/_confirmPopupSubview"));
         }
 
@@ -301,7 +301,7 @@ namespace CyveVik.Tests
             Assert.Equal(Paths.CyveVikGreetingCardsPath, Path.GetDirectoryName(PhotoRecordingModule.LastSavedPath));
             Assert.True(File.Exists(PhotoRecordingModule.LastSavedPath));
             File.Delete(PhotoRecordingModule.LastSavedPath);
-            Assert.Contains("GreetingCardSaved", _play.Show("BasicPopups/_messagePopupSubview"));
+            Assert.Contains("The greeting card was saved.", _play.Show("BasicPopups/_messagePopupSubview"));
         }
 
         // The greeting cards' entity with two cards (UI objects), its HUD subview, and the cards' button on the other user's
