@@ -76,10 +76,7 @@ namespace CyveVik.Tests
         public void Dispose()
         {
             CommunicationSystem.DisconnectAll();
-            for (var clock = System.Diagnostics.Stopwatch.StartNew(); PhotonNetwork.IsConnected && clock.ElapsedMilliseconds < 5000;)
-            {
-                Engine.Frame();
-            }
+            Frames.Until(() => !PhotonNetwork.IsConnected);
         }
 
         // The game's own frames keep pace with the clock for a while (the server's time is the clock's).
@@ -195,6 +192,8 @@ namespace CyveVik.Tests
         {
             Start().Play("add CoreActivitiesModule\nadd SnowballsActivityEntity\nset SnowballsActivityEntity _numRows 3");
             Store(new ActivityData { ActivityId = 0, StartServerTime = 1000.7 });
+            // The scoreboard read as the run starts, held of no run or another, drops an own score left of an earlier run.
+            ScoreboardModel.GetScoreboard(0);
             ActivitiesModel.Handle(new SnowballsSettingsData { ActivityId = 0, DataId = 1, Version = 1 });
             Assert.Equal(32767L * 1000, ActivitiesUtil.GetActivityStartId(0));
 

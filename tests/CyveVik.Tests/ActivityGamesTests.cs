@@ -24,6 +24,7 @@ using Photon.Realtime;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static CyveVik.Tests.Frames;
 
 namespace CyveVik.Tests
 {
@@ -239,15 +240,6 @@ namespace CyveVik.Tests
             void IChatClientListener.OnSubscribed(string[] channels, bool[] results) { }
             void IChatClientListener.OnGetMessages(string channel, string[] senders, object[] messages) { }
             void IChatClientListener.OnPrivateMessage(string sender, object message, string channel) { }
-        }
-
-        private static void Until(Func<bool> done)
-        {
-            for (var clock = System.Diagnostics.Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;)
-            {
-                Engine.Frame();
-            }
-            Assert.True(done());
         }
     }
 }

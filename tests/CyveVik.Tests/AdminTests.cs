@@ -26,7 +26,7 @@ namespace CyveVik.Tests
         public void Dispose()
         {
             CommunicationSystem.DisconnectAll();
-            OtherUser.Frames(() => !PhotonNetwork.IsConnected);
+            Frames.Until(() => !PhotonNetwork.IsConnected);
             _other?.Client.Disconnect();
         }
 
@@ -64,7 +64,7 @@ namespace CyveVik.Tests
                 wait 2
                 click PreparingApp/DressingRoomScreen/_buttonNext
                 wait 13");
-            OtherUser.Frames(() => ChatService.GetRoomChannelIfPresent() != null);
+            Frames.Until(() => ChatService.GetRoomChannelIfPresent() != null);
             _other = new OtherUser(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, channels);
             return play;
         }

@@ -18,6 +18,7 @@ using Photon.Realtime;
 using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using Xunit;
+using static CyveVik.Tests.Frames;
 
 namespace CyveVik.Tests
 {
@@ -199,15 +200,6 @@ namespace CyveVik.Tests
             play.Play("set GameApp/VideoStreamPerformer _roomId 1");
             WorldModule.UseVideoStreamTestData(new VideoStreamData {VideoId = 1, DirectUrl = "https://cdn.example/test.mp4"});
             Assert.False(player().Control.IsPlaying());
-        }
-
-        private static void Until(Func<bool> done)
-        {
-            for (var clock = System.Diagnostics.Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;)
-            {
-                UnityEngine.StandIn.Engine.Frame();
-            }
-            Assert.True(done());
         }
     }
 }

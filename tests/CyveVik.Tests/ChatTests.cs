@@ -27,7 +27,7 @@ namespace CyveVik.Tests
         public void Dispose()
         {
             CommunicationSystem.DisconnectAll();
-            OtherUser.Frames(() => !PhotonNetwork.IsConnected);
+            Frames.Until(() => !PhotonNetwork.IsConnected);
             _other?.Client.Disconnect();
         }
 
@@ -50,7 +50,7 @@ namespace CyveVik.Tests
                 wait 2
                 click PreparingApp/DressingRoomScreen/_buttonNext
                 wait 13");
-            OtherUser.Frames(() => ChatService.GetSelectedChannel()?.VisibleName == "Square");
+            Frames.Until(() => ChatService.GetSelectedChannel()?.VisibleName == "Square");
             return play.Play($"click {Chat}_notificationsSubview/_buttonShowHideChat");
         }
 
@@ -76,7 +76,7 @@ namespace CyveVik.Tests
                 type {Chat}_sendMessageSubview/_inputFieldMessage {hello}
                 {Send}");
             _other.Publish(Square, new TextVisibleData {Text = hi});
-            _other.Until(() => Mine().Any() && play.Show(Chat + "_messagesSubview").Contains(hi));
+            _other.Until(() => Mine().Any() && new[] {hello, hi}.All(play.Show(Chat + "_messagesSubview").Contains));
 
             Assert.Equal(hello, Assert.Single(Mine()).Text);
             var listed = play.Show(Chat + "_messagesSubview/_scrollRect");
@@ -128,7 +128,8 @@ namespace CyveVik.Tests
             play.Play($@"click GameApp/GameplayScreen/OtherUserTopSubview/_buttonSendMessage
                 type {Chat}_sendMessageSubview/_inputFieldMessage Yes
                 {Send}");
-            _other.Until(() => Mine().Any());
+            // The server's copy of my message reaches me apart from the other's.
+            _other.Until(() => Mine().Any() && NumListed() == 2);
 
             Assert.Equal("Yes", Assert.Single(Mine()).Text);
             Assert.Equal(OtherUser.Id.ToString(), ChatService.GetSelectedChannel().ChannelName);

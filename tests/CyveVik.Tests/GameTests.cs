@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using CyveVik.App.Model.Players;
@@ -24,6 +23,7 @@ using Photon.Pun;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static CyveVik.Tests.Frames;
 
 namespace CyveVik.Tests
 {
@@ -56,7 +56,7 @@ namespace CyveVik.Tests
                 Client.Subscribe(channels, 1);
             }
 
-            public void Until(Func<bool> done) => GameTests.Until(() => { Client.Service(); return done(); });
+            public void Until(Func<bool> done) => Frames.Until(() => { Client.Service(); return done(); });
 
             public void Publish(string channel, SerializedData data) => Client.PublishMessage(channel, SerializedData.Serialize(data));
 
@@ -66,13 +66,6 @@ namespace CyveVik.Tests
                 Received.AddRange(messages.Select(SerializedData.Deserialize));
             void IChatClientListener.OnPrivateMessage(string sender, object message, string channel) =>
                 Received.Add(SerializedData.Deserialize(message));
-        }
-
-        // Frames until the servers' messages have done their part.
-        internal static void Until(Func<bool> done)
-        {
-            for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;) Engine.Frame();
-            Assert.True(done());
         }
 
         // The Game app's systems as it connects, for the event, as its scene holds the world.

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -19,8 +18,8 @@ using Photon.Pun;
 using Photon.Realtime;
 using Photon.Voice.Unity;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
+using static CyveVik.Tests.Frames;
 
 namespace CyveVik.Tests
 {
@@ -33,12 +32,6 @@ namespace CyveVik.Tests
         {
             CommunicationSystem.DisconnectAll();
             Until(() => !PhotonNetwork.IsConnected);
-        }
-
-        private static void Until(Func<bool> done)
-        {
-            for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;) Engine.Frame();
-            Assert.True(done());
         }
 
         // A guest in the Game scene, connected and playing in the start location.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.Data;
 using CyveVik.Core.Services.Network;
@@ -13,6 +12,7 @@ using Photon.Realtime;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static CyveVik.Tests.Frames;
 
 namespace CyveVik.Tests
 {
@@ -54,16 +54,14 @@ namespace CyveVik.Tests
 
         private void RoomJoined(int roomId, List<int> userIds) => _roomPlayers = userIds;
 
-        private void OtherJoins() => _other.OpJoinOrCreateRoom(new EnterRoomParams
+        // The other user's client in the room: its own join may come after the game's news of it.
+        private void OtherJoins()
         {
-            RoomName = RoomUtil.GetRoomName(RoomId), RoomOptions = new RoomOptions {PublishUserId = true}
-        });
-
-        // Frames until the server's messages have done their part.
-        private static void Until(Func<bool> done)
-        {
-            for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 3000;) Engine.Frame();
-            Assert.True(done());
+            _other.OpJoinOrCreateRoom(new EnterRoomParams
+            {
+                RoomName = RoomUtil.GetRoomName(RoomId), RoomOptions = new RoomOptions {PublishUserId = true}
+            });
+            Until(() => _other.InRoom);
         }
 
         private static SerializedData Badge(string name, int version) =>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using CyveVik.Core.Model.Users;
@@ -9,8 +8,6 @@ using CyveVik.Core.Systems.Communication.Model.Data;
 using CyveVik.Libs.SerializationLib.Data;
 using CyveVik.Libs.SerializationLib.Data.Volatile;
 using Photon.Chat;
-using UnityEngine.StandIn;
-using Xunit;
 
 namespace CyveVik.Tests
 {
@@ -34,14 +31,7 @@ namespace CyveVik.Tests
             Client.Subscribe(channels, 0);
         }
 
-        // Frames of the game until the servers' messages have done their part.
-        public static void Frames(Func<bool> done)
-        {
-            for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;) Engine.Frame();
-            Assert.True(done());
-        }
-
-        public void Until(Func<bool> done) => Frames(() => Served(done));
+        public void Until(Func<bool> done) => Frames.Until(() => Served(done));
 
         public void Publish(string channel, VolatileSerializedData data)
         {
@@ -57,16 +47,13 @@ namespace CyveVik.Tests
 
         // My badge, as my pings give it to the players of the room (the Square's nearby rooms' channel), until the
         // game knows it (a ping before the game's subscription is lost).
-        public void Ping()
+        public void Ping() => Frames.Until(() =>
         {
-            for (var clock = Stopwatch.StartNew(); UsersModel.GetBadge(Id).Name != Name && clock.ElapsedMilliseconds < 5000;)
-            {
-                Publish(".hdn.v.nr0", new UserPingData {Badge = _badge});
-                Thread.Sleep(100);
-                Engine.Frame();
-            }
-            Assert.Equal(Name, UsersModel.GetBadge(Id).Name);
-        }
+            if (UsersModel.GetBadge(Id).Name == Name) return true;
+            Publish(".hdn.v.nr0", new UserPingData {Badge = _badge});
+            Thread.Sleep(100);
+            return false;
+        });
 
         private bool Served(Func<bool> done)
         {

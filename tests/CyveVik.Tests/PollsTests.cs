@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using CyveVik.Activities.Model;
@@ -23,8 +22,8 @@ using CyveVik.Libs.SerializationLib.Data.Common;
 using CyveVik.Libs.SerializationLib.Data.Stored.User;
 using Photon.Chat;
 using Photon.Pun;
-using UnityEngine.StandIn;
 using Xunit;
+using static CyveVik.Tests.Frames;
 
 namespace CyveVik.Tests
 {
@@ -96,19 +95,13 @@ namespace CyveVik.Tests
             public void Finish(params int[] answers) =>
                 Send(new FinishAnswersVolatileData {SenderUserId = _userId, AnswersCollection = {new AnswersFirestoreData {Answers = answers}}}, ".hdn.v.r0");
 
-            public void Until(Func<bool> done) => PollsTests.Until(() => { Client.Service(); return done(); });
+            public void Until(Func<bool> done) => Frames.Until(() => { Client.Service(); return done(); });
 
             void IChatClientListener.OnConnected() { }
             void IChatClientListener.OnSubscribed(string[] channels, bool[] results) { }
             void IChatClientListener.OnGetMessages(string channel, string[] senders, object[] messages) =>
                 Received.AddRange(messages.Select(SerializedData.Deserialize));
             void IChatClientListener.OnPrivateMessage(string sender, object message, string channel) { }
-        }
-
-        private static void Until(Func<bool> done)
-        {
-            for (var clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 5000;) Engine.Frame();
-            Assert.True(done());
         }
 
         // A guest (or the admin) in the Game scene that holds the polls' module, their HUD subview and, shown while

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using CyveVik.Activities.Model;
@@ -20,6 +19,7 @@ using CyveVik.App.Model.Players;
 using CyveVik.App.Screens.Game.Gameplay.Subviews.OtherUser;
 using CyveVik.Activities.Modules.Presentations.Model.Data;
 using CyveVik.Core.Constants;
+using CyveVik.Core.Model.Activities;
 using CyveVik.Core.Model.Shared;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Model.Users.Data;
@@ -57,7 +57,7 @@ namespace CyveVik.Tests
             Asleep();
             CommunicationSystem.DisconnectAll();
             _other?.Client.Disconnect();
-            GameTests.Until(() => !PhotonNetwork.IsConnected);
+            Frames.Until(() => !PhotonNetwork.IsConnected);
         }
 
         // The admin puts every activity asleep: on the server (for what the next client reads) and here (the activities'
@@ -68,14 +68,14 @@ namespace CyveVik.Tests
             var stored = false;
             ServerService.UpdateEventSharedData(SharedModel.EventId, asleep, () => stored = true, e => throw e);
             SharedModel.Handle(asleep);
-            GameTests.Until(() => stored);
+            Frames.Until(() => stored);
         }
 
         // The guest in the Square, every activity asleep, the activity's scene objects put in, the other user observed.
         private void Start(params string[] sceneLines)
         {
             _play = GameTests.ToGame().Play("wait 12");
-            GameTests.Until(() => PhotonNetwork.InRoom);
+            Frames.Until(() => PhotonNetwork.InRoom);
             Asleep();
             _play.Play(string.Join("\n", sceneLines.Prepend("add CoreActivitiesModule GameApp")));
             _other = new GameTests.OtherChat(".hdn.sr.a0.0", ".hdn.sr.a0.2", ".hdn.ss.r0.0");
@@ -86,16 +86,12 @@ namespace CyveVik.Tests
                 SenderUserId = 303, Badge = new BadgeData { UserId = 303, Name = "Bo Lee", Version = UsersModel.GetBadge(303).Version + 1 },
                 RoomArea = new RoomAreaData { UserId = 303, RoomId = 0, AreaIndex = 1, Version = UsersModel.GetRoomAreaData(303).Version + 1 }
             };
-            for (var clock = Stopwatch.StartNew(); !PlayersModel.GetOtherObservedPlayers().Contains(303) && clock.ElapsedMilliseconds < 5000;)
+            var frames = 0;
+            _other.Until(() =>
             {
-                _other.Publish(".hdn.v.nr0", ping);
-                for (var frame = 0; frame < 10; frame++)
-                {
-                    _other.Client.Service();
-                    Engine.Frame();
-                }
-            }
-            Assert.Contains(303, PlayersModel.GetOtherObservedPlayers());
+                if (frames++ % 10 == 0) _other.Publish(".hdn.v.nr0", ping);
+                return PlayersModel.GetOtherObservedPlayers().Contains(303);
+            });
         }
 
         // The admin stores the settings of activity 0 (if it has some), then wakes it for a run of its own (apart from the other
@@ -156,7 +152,10 @@ namespace CyveVik.Tests
                 "add PresentationButtonItem GameApp/GameplayScreen/PresentationsHudSubview");
             UsersModel.CurrentPlayerRole.Mask = BitMaskUtil.Add(0, PlayerRoleIds.Speaker);
             Wake(new PresentationSettingsData { SlidesUrl = Cdn + "slides.txt" });
-            _other.Until(() => PresentationsModule.HasCanControlPresentation());
+            // The presenter takes control once the game holds the slide that the activity's channel kept of an earlier run (as
+            // the other got it): the presenter's pages are newer than that one.
+            _other.Until(() => PresentationsModule.HasCanControlPresentation() && ActivitiesModel.GetOrInitServer<UniversalServerActivityData>(0).Version
+                >= _other.Received.OfType<UniversalServerActivityData>().Select(d => d.Version).DefaultIfEmpty().Max());
 
             _play.Play($"click GameApp/GameplayScreen/PresentationsHudSubview/PresentationButtonItem/_button\nclick {top}/_buttonNext");
             _other.Until(() => _other.Received.OfType<UniversalServerActivityData>().Any(d => d.Data.ActivityStartId == ActivitiesUtil.GetActivityStartId(0) && d.Data.IntArray[0] == 1)
