@@ -30,22 +30,13 @@ namespace CyveVik.Tests
 
         // The Game scene holding the Timer as the README puts it in: its entity (activity 0) with its settings item, its
         // visualizer shown while it runs; the user signed in (or a guest) and playing, every activity asleep.
-        private static Launching ToGame(string email = null, string password = null)
+        private static Launching ToGame(bool asAdmin = false)
         {
             var play = new Launching();
             ActivitiesStatesModel.HandleActivitiesStates(new ActivitiesData());
             SharedModel.ResetData();
             ActivitiesModel.ResetData();
-            play.Play("wait 1\nclick LaunchingApp/SelectLanguageScreen/_buttonNext").Play(email is null
-                ? "click LaunchingApp/WelcomeScreen/_buttonAsGuest\nwait 0.5"
-                : $@"click LaunchingApp/WelcomeScreen/_buttonLogIn
-                    type LaunchingApp/LogInScreen/_inputFieldEmail {email}
-                    type LaunchingApp/LogInScreen/_inputFieldPass {password}
-                    click LaunchingApp/LogInScreen/_buttonNext
-                    wait 1
-                    click LaunchingApp/ProfilePhotoScreen/_buttonNext
-                    wait 1");
-            play.Play($@"add CoreActivitiesModule GameApp
+            play.Welcome(asAdmin).Go($@"add CoreActivitiesModule GameApp
                 add TimerModule GameApp
                 add ActivityEnumContainer GameApp
                 set GameApp/ActivityEnumContainer _items 1
@@ -59,15 +50,7 @@ namespace CyveVik.Tests
                 add ConditionGameObjectsActivator {Condition}
                 set {Condition}/ConditionGameObjectsActivator _gameObjectsToActivate 1
                 add TimerVisualizerItem {Shown}
-                set {Shown}/TimerVisualizerItem _activityIdProvider {Condition}/TimerActivityIdProvider
-                click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
-                wait 10
-                type PreparingApp/BadgeScreen/_inputName Guest Smith
-                toggle PreparingApp/BadgeScreen/_togglePolicy on
-                click PreparingApp/BadgeScreen/_buttonNext
-                wait 2
-                click PreparingApp/DressingRoomScreen/_buttonNext
-                wait 16");
+                set {Shown}/TimerVisualizerItem _activityIdProvider {Condition}/TimerActivityIdProvider");
             Assert.True(Launching.IsShown("GameApp/GameplayScreen"));
             return play;
         }
@@ -123,7 +106,7 @@ namespace CyveVik.Tests
         [Fact]
         public void TheAdminsTimerCountsDownFromItsDurationToTheEndAndSleepingHidesIt()
         {
-            var play = ToGame("admin@zmeet.example", "admin-pass").Play($"set {Admin.TrimEnd('/')} active on");
+            var play = ToGame(asAdmin: true).Play($"set {Admin.TrimEnd('/')} active on");
             Assert.Contains("_textName  \"Timer\"", play.Show(Item.TrimEnd('/')));
             Assert.False(Launching.IsShown(Item + "_buttonWakeUp"));
 
@@ -166,11 +149,7 @@ namespace CyveVik.Tests
         // The client in an event, every activity asleep.
         private static Launching Start()
         {
-            var play = new Launching().Play(@"wait 1
-                click LaunchingApp/SelectLanguageScreen/_buttonNext
-                click LaunchingApp/WelcomeScreen/_buttonAsGuest
-                wait 0.5
-                click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
+            var play = new Launching().Welcome().Play(@"click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
                 wait 10");
             ActivitiesStatesModel.HandleActivitiesStates(new ActivitiesData());
             return play;

@@ -27,7 +27,6 @@ namespace CyveVik.Tests
     // Contacts, the lottery, special chats and the video helmet in the Game scene, with another user's chat client.
     public class ActivityExchangesTests : IDisposable
     {
-        private const string Room = "PreparingApp/DressingRoomScreen/";
         private const string Confirm = "BasicPopups/_confirmPopupSubview";
         private const string Message = "BasicPopups/_messagePopupSubview";
 
@@ -41,24 +40,8 @@ namespace CyveVik.Tests
         }
 
         // The admin in the private event, the Game scene holding what the lines before Go put in.
-        private static Launching ToGame(string sceneLines) => new Launching().Play($@"wait 1
-            click LaunchingApp/SelectLanguageScreen/_buttonNext
-            click LaunchingApp/WelcomeScreen/_buttonLogIn
-            type LaunchingApp/LogInScreen/_inputFieldEmail admin@zmeet.example
-            type LaunchingApp/LogInScreen/_inputFieldPass admin-pass
-            click LaunchingApp/LogInScreen/_buttonNext
-            wait 1
-            click LaunchingApp/ProfilePhotoScreen/_buttonNext
-            wait 1
-            toggle LaunchingApp/EventsScreen/_toggleEvents on
-            {sceneLines}
-            click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
-            wait 10
-            toggle PreparingApp/BadgeScreen/_togglePolicy on
-            click PreparingApp/BadgeScreen/_buttonNext
-            wait 2
-            click {Room}_buttonNext
-            wait 16");
+        private static Launching ToGame(string sceneLines) =>
+            new Launching().Welcome(asAdmin: true).Go("toggle LaunchingApp/EventsScreen/_toggleEvents on\n" + sceneLines, name: null);
 
         private void Join(params string[] channels)
         {

@@ -57,24 +57,12 @@ namespace CyveVik.Tests
             ActivitiesStatesModel.HandleActivitiesStates(new ActivitiesData());
             var play = new Launching();
             SharedModel.ResetData();
-            play.Play(@"wait 1
-                click LaunchingApp/SelectLanguageScreen/_buttonNext
-                click LaunchingApp/WelcomeScreen/_buttonAsGuest
-                wait 0.5
-                add CoreActivitiesModule GameApp
+            play.Welcome().Go(@"add CoreActivitiesModule GameApp
                 add ActivityEnumContainer GameApp
                 set GameApp/ActivityEnumContainer _items 1
                 set GameApp/ActivityEnumContainer _items[0]._name Games
                 set GameApp/ActivityEnumContainer _items[0]._count 4
-                " + scene + @"
-                click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
-                wait 10
-                type PreparingApp/BadgeScreen/_inputName Guest Smith
-                toggle PreparingApp/BadgeScreen/_togglePolicy on
-                click PreparingApp/BadgeScreen/_buttonNext
-                wait 2
-                click PreparingApp/DressingRoomScreen/_buttonNext
-                wait 16");
+                " + scene);
             ActivitiesModel.ResetData();
             if (withOther)
             {

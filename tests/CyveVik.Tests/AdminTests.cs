@@ -40,30 +40,8 @@ namespace CyveVik.Tests
             SharedModel.ResetData();
             WorldModule.StopUsingTestVideoStreamsData(1);
             WorldModule.StopUsingTestVideoStreamsData(2);
-            play.Play(asAdmin
-                ? @"wait 1
-                    click LaunchingApp/SelectLanguageScreen/_buttonNext
-                    click LaunchingApp/WelcomeScreen/_buttonLogIn
-                    type LaunchingApp/LogInScreen/_inputFieldEmail admin@zmeet.example
-                    type LaunchingApp/LogInScreen/_inputFieldPass admin-pass
-                    click LaunchingApp/LogInScreen/_buttonNext
-                    wait 1
-                    click LaunchingApp/ProfilePhotoScreen/_buttonNext
-                    wait 1"
-                : @"wait 1
-                    click LaunchingApp/SelectLanguageScreen/_buttonNext
-                    click LaunchingApp/WelcomeScreen/_buttonAsGuest
-                    wait 0.5");
-            play.Play($@"add Text {Admin}_videoStreamsSubview/_videoStreamItemPrefab/_buttonStartStopTest
-                add Image {Admin}_videoStreamsSubview/_videoStreamItemPrefab/_buttonStartStopTest
-                click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
-                wait 10
-                type PreparingApp/BadgeScreen/_inputName Ann Smith
-                toggle PreparingApp/BadgeScreen/_togglePolicy on
-                click PreparingApp/BadgeScreen/_buttonNext
-                wait 2
-                click PreparingApp/DressingRoomScreen/_buttonNext
-                wait 13");
+            play.Welcome(asAdmin).Go($@"add Text {Admin}_videoStreamsSubview/_videoStreamItemPrefab/_buttonStartStopTest
+                add Image {Admin}_videoStreamsSubview/_videoStreamItemPrefab/_buttonStartStopTest", "Ann Smith", "13");
             Frames.Until(() => ChatService.GetRoomChannelIfPresent() != null);
             _other = new OtherUser(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, channels);
             return play;

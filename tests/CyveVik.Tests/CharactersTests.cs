@@ -38,31 +38,13 @@ namespace CyveVik.Tests
         // A guest, or the admin in the private event (where the admin's role lets it fly the drone).
         private static Launching ToGame(bool asAdmin = false)
         {
-            var play = new Launching().Play("wait 1\nclick LaunchingApp/SelectLanguageScreen/_buttonNext");
-            play.Play(asAdmin
-                ? @"click LaunchingApp/WelcomeScreen/_buttonLogIn
-                    type LaunchingApp/LogInScreen/_inputFieldEmail admin@zmeet.example
-                    type LaunchingApp/LogInScreen/_inputFieldPass admin-pass
-                    click LaunchingApp/LogInScreen/_buttonNext
-                    wait 1
-                    click LaunchingApp/ProfilePhotoScreen/_buttonNext
-                    wait 1
-                    toggle LaunchingApp/EventsScreen/_toggleEvents on"
-                : "click LaunchingApp/WelcomeScreen/_buttonAsGuest\nwait 0.5");
-            return play.Play($@"set {Room.TrimEnd('/')} _togglesCategories 2
+            return new Launching().Welcome(asAdmin).Go($@"{(asAdmin ? "toggle LaunchingApp/EventsScreen/_toggleEvents on" : "")}
+                set {Room.TrimEnd('/')} _togglesCategories 2
                 add ToggleGroup {Room.TrimEnd('/')}
                 set {Room}_togglesCategories[0] m_Group {Room}ToggleGroup
                 set {Room}_togglesCategories[1] m_Group {Room}ToggleGroup
                 add ToggleGroup {Room}_scrollRect
-                set {Room}_avatarItemPrefab/_toggle m_Group {Room}_scrollRect/ToggleGroup
-                click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
-                wait 10
-                type PreparingApp/BadgeScreen/_inputName Guest Smith
-                toggle PreparingApp/BadgeScreen/_togglePolicy on
-                click PreparingApp/BadgeScreen/_buttonNext
-                wait 2
-                click {Room}_buttonNext
-                wait 16");
+                set {Room}_avatarItemPrefab/_toggle m_Group {Room}_scrollRect/ToggleGroup");
         }
 
         // The pointer on the screen point that shows a place of the world, then a click.

@@ -35,21 +35,9 @@ namespace CyveVik.Tests
         // shows the Square's messages once in the Square.
         private static Launching ToGame()
         {
-            var play = new Launching().Play($@"wait 1
-                click LaunchingApp/SelectLanguageScreen/_buttonNext
-                click LaunchingApp/WelcomeScreen/_buttonAsGuest
-                wait 0.5
-                set {Chat}_notificationsSubview active on
+            var play = new Launching().Welcome().Go($@"set {Chat}_notificationsSubview active on
                 add OtherUserTopSubview GameApp/GameplayScreen
-                set GameApp/GameplayScreen/OtherUserTopSubview active off
-                click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
-                wait 10
-                type PreparingApp/BadgeScreen/_inputName Ann Smith
-                toggle PreparingApp/BadgeScreen/_togglePolicy on
-                click PreparingApp/BadgeScreen/_buttonNext
-                wait 2
-                click PreparingApp/DressingRoomScreen/_buttonNext
-                wait 13");
+                set GameApp/GameplayScreen/OtherUserTopSubview active off", "Ann Smith", "13");
             Frames.Until(() => ChatService.GetSelectedChannel()?.VisibleName == "Square");
             return play.Play($"click {Chat}_notificationsSubview/_buttonShowHideChat");
         }

@@ -31,7 +31,6 @@ namespace CyveVik.Tests
     public class GameTests : IDisposable
     {
         private const int EventId = 1001;
-        private const string Room = "PreparingApp/DressingRoomScreen";
 
         private OtherChat _other;
 
@@ -85,18 +84,7 @@ namespace CyveVik.Tests
             CommunicationSystem.Connect();
         }
 
-        internal static Launching ToGame() => new Launching().Play($@"wait 1
-            click LaunchingApp/SelectLanguageScreen/_buttonNext
-            click LaunchingApp/WelcomeScreen/_buttonAsGuest
-            wait 0.5
-            click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
-            wait 10
-            type PreparingApp/BadgeScreen/_inputName Guest Smith
-            toggle PreparingApp/BadgeScreen/_togglePolicy on
-            click PreparingApp/BadgeScreen/_buttonNext
-            wait 2
-            click {Room}/_buttonNext
-            wait 1");
+        internal static Launching ToGame() => new Launching().Welcome().Go(wait: "1");
 
         [Fact]
         public void TheGameSceneConnectsThenShowsGameplayChatAndAdminInTheStartLocationsRoom()

@@ -37,18 +37,7 @@ namespace CyveVik.Tests
         // A guest in the Game scene, connected and playing in the start location.
         private static Launching ToGameplay()
         {
-            var play = new Launching().Play(@"wait 1
-                click LaunchingApp/SelectLanguageScreen/_buttonNext
-                click LaunchingApp/WelcomeScreen/_buttonAsGuest
-                wait 0.5
-                click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
-                wait 10
-                type PreparingApp/BadgeScreen/_inputName Guest Smith
-                toggle PreparingApp/BadgeScreen/_togglePolicy on
-                click PreparingApp/BadgeScreen/_buttonNext
-                wait 2
-                click PreparingApp/DressingRoomScreen/_buttonNext
-                wait 13");
+            var play = new Launching().Welcome().Go(wait: "13");
             Until(() => PhotonNetwork.InRoom && Launching.IsShown(Gameplay.TrimEnd('/')));
             return play;
         }

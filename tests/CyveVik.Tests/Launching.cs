@@ -38,6 +38,29 @@ namespace CyveVik.Tests
             return this;
         }
 
+        // The language chosen, then the welcome screen's way in: a guest's, or the admin's (content/accounts.json).
+        public Launching Welcome(bool asAdmin = false) => Play("wait 1\nclick LaunchingApp/SelectLanguageScreen/_buttonNext\n" + (asAdmin
+            ? @"click LaunchingApp/WelcomeScreen/_buttonLogIn
+                type LaunchingApp/LogInScreen/_inputFieldEmail admin@zmeet.example
+                type LaunchingApp/LogInScreen/_inputFieldPass admin-pass
+                click LaunchingApp/LogInScreen/_buttonNext
+                wait 1
+                click LaunchingApp/ProfilePhotoScreen/_buttonNext
+                wait 1"
+            : "click LaunchingApp/WelcomeScreen/_buttonAsGuest\nwait 0.5"));
+
+        // From the events screen to the Game scene: the SCENE lines, the first event's Go, the badge (of NAME, if given),
+        // the dressing room, then WAIT seconds.
+        public Launching Go(string scene = "", string name = "Guest Smith", string wait = "16") => Play($@"{scene}
+            click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
+            wait 10
+            {(name == null ? "" : "type PreparingApp/BadgeScreen/_inputName " + name)}
+            toggle PreparingApp/BadgeScreen/_togglePolicy on
+            click PreparingApp/BadgeScreen/_buttonNext
+            wait 2
+            click PreparingApp/DressingRoomScreen/_buttonNext
+            wait {wait}");
+
         public static GameObject Find(string path)
         {
             string[] parts = path.Split('/', 2);

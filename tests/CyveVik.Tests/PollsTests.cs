@@ -108,36 +108,19 @@ namespace CyveVik.Tests
         // activity 0 runs, what the SCENE lines put in (the poll's entity, its questions, its visualizer).
         private static Launching ToGame(string scene, bool asAdmin = false)
         {
-            var play = new Launching().Play("wait 1\nclick LaunchingApp/SelectLanguageScreen/_buttonNext");
-            play.Play(asAdmin
-                ? @"click LaunchingApp/WelcomeScreen/_buttonLogIn
-                    type LaunchingApp/LogInScreen/_inputFieldEmail admin@zmeet.example
-                    type LaunchingApp/LogInScreen/_inputFieldPass admin-pass
-                    click LaunchingApp/LogInScreen/_buttonNext
-                    wait 1
-                    click LaunchingApp/ProfilePhotoScreen/_buttonNext
-                    wait 1"
-                : "click LaunchingApp/WelcomeScreen/_buttonAsGuest\nwait 0.5");
+            var play = new Launching().Welcome(asAdmin);
             // The models as a new start holds them, every activity asleep.
             SharedModel.ResetData();
             ActivitiesModel.ResetData();
             UsersModel.ResetData();
             ActivitiesStatesModel.HandleActivitiesStates(new ActivitiesData());
-            play.Play(@"add CoreActivitiesModule GameApp
+            play.Go(@"add CoreActivitiesModule GameApp
                 add PollsModule GameApp
                 add PollsHudSubview GameApp/GameplayScreen
                 add ActivityStateCondition GameApp/GameplayScreen
                 add ConditionGameObjectsActivator GameApp/GameplayScreen/ActivityStateCondition
                 set GameApp/GameplayScreen/ActivityStateCondition/ConditionGameObjectsActivator _gameObjectsToActivate 1
                 " + scene);
-            play.Play(@"click LaunchingApp/EventsScreen/_transformItemsContainer/_eventItemPrefab(Clone)/_buttonGo
-                wait 10
-                type PreparingApp/BadgeScreen/_inputName Guest Smith
-                toggle PreparingApp/BadgeScreen/_togglePolicy on
-                click PreparingApp/BadgeScreen/_buttonNext
-                wait 2
-                click PreparingApp/DressingRoomScreen/_buttonNext
-                wait 16");
             Until(() => PhotonNetwork.InRoom);
             return play;
         }
