@@ -14,12 +14,8 @@ using CyveVik.Core.Model.Cameras;
 using CyveVik.Core.Model.Shared;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Services.Chat.Constants;
-using CyveVik.Core.Services.Network.Model.Utils;
 using CyveVik.Core.Services.Server;
 using CyveVik.Core.Systems.Communication;
-using CyveVik.Libs.SerializationLib.Data;
-using Photon.Chat;
-using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -32,13 +28,13 @@ namespace CyveVik.Tests
     public class ActivityGamesTests : IDisposable
     {
         private LoadBalancingClient _other;
-        private ChatClient _chat;
+        private GameTests.OtherChat _chat;
 
         public void Dispose()
         {
             // The activities sleep, the other user leaves, then the Game app leaves the servers.
             ActivitiesStatesModel.HandleActivitiesStates(new ActivitiesData());
-            _chat?.Disconnect();
+            _chat?.Client.Disconnect();
             if (_other != null)
             {
                 _other.Disconnect();
@@ -64,17 +60,7 @@ namespace CyveVik.Tests
                 set GameApp/ActivityEnumContainer _items[0]._count 4
                 " + scene);
             ActivitiesModel.ResetData();
-            if (withOther)
-            {
-                _other = new LoadBalancingClient {UserId = "303"};
-                _other.ConnectUsingSettings(PhotonNetwork.PhotonServerSettings.AppSettings);
-                Until(() => _other.IsConnectedAndReady);
-                _other.OpJoinOrCreateRoom(new EnterRoomParams
-                {
-                    RoomName = RoomUtil.GetRoomName(0), RoomOptions = new RoomOptions {PublishUserId = true}
-                });
-                Until(() => CharacterModule.GetOtherLocalCharacter(303) != null);
-            }
+            if (withOther) _other = CharactersTests.OtherInMyRoom();
             return play;
         }
 
@@ -146,17 +132,11 @@ namespace CyveVik.Tests
             Until(() => ScoreboardModel.GetOwnVisualScore(1) == 1);
 
             // The other player's strike on me: my count of strikes taken rises, and my character takes that level's paint.
-            _chat = new ChatClient(new NoListener());
-            _chat.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, "303");
-            Until(() =>
-            {
-                _chat.Service();
-                return _chat.State == ChatState.ConnectedToFrontEnd;
-            });
-            _chat.PublishMessage(ChannelNames.VolatileActivityPrefix + 1, SerializedData.Serialize(new BulletOtherPlayerVolatileData
+            _chat = new GameTests.OtherChat();
+            _chat.Publish(ChannelNames.VolatileActivityPrefix + 1, new BulletOtherPlayerVolatileData
             {
                 ActivityId = 1, SenderUserId = 303, OtherId = UsersModel.CurrentUserId, PositionRelativeToPlayer = Vector3.up
-            }));
+            });
             Until(() => body.sharedMaterials[0].GetTexture(ShadersProperties.IdDetailMask).name == "PaintingMask1");
             Assert.Equal(1, UsersModel.CurrentUniversalSession.Data.Int);
         }
@@ -219,15 +199,6 @@ namespace CyveVik.Tests
             Assert.Contains("\"00:06\"", result);
             var row = ScoreboardModel.GetScoreboard(2).Rows.Single();
             Assert.InRange(row.TotalScore, 2 * 100 - 7, 2 * 100 - 6);
-        }
-
-        // The other user's chat client, which only sends.
-        private sealed class NoListener : IChatClientListener
-        {
-            void IChatClientListener.OnConnected() { }
-            void IChatClientListener.OnSubscribed(string[] channels, bool[] results) { }
-            void IChatClientListener.OnGetMessages(string channel, string[] senders, object[] messages) { }
-            void IChatClientListener.OnPrivateMessage(string sender, object message, string channel) { }
         }
     }
 }

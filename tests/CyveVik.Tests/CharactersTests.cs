@@ -47,6 +47,20 @@ namespace CyveVik.Tests
                 set {Room}_avatarItemPrefab/_toggle m_Group {Room}_scrollRect/ToggleGroup");
         }
 
+        // Another player (303) through its own Photon client, joined to my room (0) until the game shows its character.
+        internal static LoadBalancingClient OtherInMyRoom()
+        {
+            var other = new LoadBalancingClient {UserId = "303"};
+            other.ConnectUsingSettings(PhotonNetwork.PhotonServerSettings.AppSettings);
+            Until(() => other.IsConnectedAndReady);
+            other.OpJoinOrCreateRoom(new EnterRoomParams
+            {
+                RoomName = RoomUtil.GetRoomName(0), RoomOptions = new RoomOptions {PublishUserId = true}
+            });
+            Until(() => CharacterModule.GetOtherLocalCharacter(303) != null);
+            return other;
+        }
+
         // The pointer on the screen point that shows a place of the world, then a click.
         private static string ClickOn(Vector3 place)
         {
@@ -120,15 +134,7 @@ namespace CyveVik.Tests
         public void AnotherPlayerJoiningMyRoomGetsACharacterThatGoesWhenItLeaves()
         {
             ToGame();
-            _other = new LoadBalancingClient {UserId = "303"};
-            _other.ConnectUsingSettings(PhotonNetwork.PhotonServerSettings.AppSettings);
-            Until(() => _other.IsConnectedAndReady);
-            _other.OpJoinOrCreateRoom(new EnterRoomParams
-            {
-                RoomName = RoomUtil.GetRoomName(0), RoomOptions = new RoomOptions {PublishUserId = true}
-            });
-
-            Until(() => CharacterModule.GetOtherLocalCharacter(303) != null);
+            _other = OtherInMyRoom();
             Assert.Equal(303, CharacterModule.GetOtherLocalCharacters().Single().UserId);
 
             _other.Disconnect();
