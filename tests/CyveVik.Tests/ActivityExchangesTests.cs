@@ -15,7 +15,6 @@ using CyveVik.Core.Services.Chat.Model.Data.Messages;
 using CyveVik.Core.Systems.Communication;
 using CyveVik.Core.Systems.Communication.Model.Data;
 using CyveVik.Core.Systems.Navigation;
-using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -45,7 +44,7 @@ namespace CyveVik.Tests
 
         private void Join(params string[] channels)
         {
-            _other = new OtherUser(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, channels);
+            _other = new OtherUser(null, 0, channels);
             _other.Until(() => !ChatService.NeedToConnect);
         }
 

@@ -28,7 +28,7 @@ namespace CyveVik.Tests
     public class ActivityGamesTests : IDisposable
     {
         private LoadBalancingClient _other;
-        private GameTests.OtherChat _chat;
+        private OtherUser _chat;
 
         public void Dispose()
         {
@@ -132,7 +132,7 @@ namespace CyveVik.Tests
             Until(() => ScoreboardModel.GetOwnVisualScore(1) == 1);
 
             // The other player's strike on me: my count of strikes taken rises, and my character takes that level's paint.
-            _chat = new GameTests.OtherChat();
+            _chat = new OtherUser(null, 1);
             _chat.Publish(ChannelNames.VolatileActivityPrefix + 1, new BulletOtherPlayerVolatileData
             {
                 ActivityId = 1, SenderUserId = 303, OtherId = UsersModel.CurrentUserId, PositionRelativeToPlayer = Vector3.up

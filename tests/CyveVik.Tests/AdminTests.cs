@@ -43,7 +43,7 @@ namespace CyveVik.Tests
             play.Welcome(asAdmin).Go($@"add Text {Admin}_videoStreamsSubview/_videoStreamItemPrefab/_buttonStartStopTest
                 add Image {Admin}_videoStreamsSubview/_videoStreamItemPrefab/_buttonStartStopTest", "Ann Smith", "13");
             Frames.Until(() => ChatService.GetRoomChannelIfPresent() != null);
-            _other = new OtherUser(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, channels);
+            _other = new OtherUser(null, 0, channels);
             return play;
         }
 

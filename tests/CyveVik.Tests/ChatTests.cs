@@ -54,7 +54,7 @@ namespace CyveVik.Tests
         public void ARoomMessageIsListedWithItsSenderOnBothSidesAndAnEmptyOneIsNotSent()
         {
             var play = ToGame();
-            _other = new OtherUser(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, Square);
+            _other = new OtherUser(null, 0, Square);
             _other.Ping();
             string hello = "Hello " + Guid.NewGuid().ToString("N"), hi = "Hi " + Guid.NewGuid().ToString("N");
 
@@ -76,7 +76,7 @@ namespace CyveVik.Tests
         public void ACustomChannelWithAUserFoundByNameIsSentToThatUserAndListsItsAnswer()
         {
             var play = ToGame();
-            _other = new OtherUser(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, ChannelNames.VolatileSharedName);
+            _other = new OtherUser(null, 0, ChannelNames.VolatileSharedName);
 
             play.Play($@"click {Chat}_messagesSubview/_buttonChannels
                 click {Chat}_channelsSubview/_buttonCreateChannel
@@ -101,7 +101,7 @@ namespace CyveVik.Tests
         public void APrivateMessageIsNotifiedAndTheCardsMessageOpensThePrivateChannel()
         {
             var play = ToGame();
-            _other = new OtherUser(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion);
+            _other = new OtherUser();
             _other.Ping();
             // The Square's history is in (it would notify of its messages if it came after the private channel's choice).
             _other.Publish(Square, new TextVisibleData {Text = "Hi all"});

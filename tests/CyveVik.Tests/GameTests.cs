@@ -15,10 +15,8 @@ using CyveVik.Core.Services.Server;
 using CyveVik.Core.Systems.Communication;
 using CyveVik.Core.Systems.Communication.Model.Data;
 using CyveVik.Core.Systems.Navigation;
-using CyveVik.Libs.SerializationLib.Data;
 using CyveVik.Player;
 using Firebase.Firestore;
-using Photon.Chat;
 using Photon.Pun;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -32,39 +30,13 @@ namespace CyveVik.Tests
     {
         private const int EventId = 1001;
 
-        private OtherChat _other;
+        private OtherUser _other;
 
         public void Dispose()
         {
             CommunicationSystem.DisconnectAll();
             _other?.Client.Disconnect();
             Until(() => !PhotonNetwork.IsConnected);
-        }
-
-        // Another user's chat client, as NetworkTests holds another Photon client.
-        internal sealed class OtherChat : IChatClientListener
-        {
-            public readonly ChatClient Client;
-            public readonly List<SerializedData> Received = new List<SerializedData>();
-
-            public OtherChat(params string[] channels)
-            {
-                Client = new ChatClient(this);
-                Client.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, "303");
-                Until(() => Client.State == ChatState.ConnectedToFrontEnd);
-                Client.Subscribe(channels, 1);
-            }
-
-            public void Until(Func<bool> done) => Frames.Until(() => { Client.Service(); return done(); });
-
-            public void Publish(string channel, SerializedData data) => Client.PublishMessage(channel, SerializedData.Serialize(data));
-
-            void IChatClientListener.OnConnected() { }
-            void IChatClientListener.OnSubscribed(string[] channels, bool[] results) { }
-            void IChatClientListener.OnGetMessages(string channel, string[] senders, object[] messages) =>
-                Received.AddRange(messages.Select(SerializedData.Deserialize));
-            void IChatClientListener.OnPrivateMessage(string sender, object message, string channel) =>
-                Received.Add(SerializedData.Deserialize(message));
         }
 
         // The Game app's systems as it connects, for the event, as its scene holds the world.
@@ -111,7 +83,7 @@ namespace CyveVik.Tests
         {
             ToGame().Play("wait 12");
             Until(() => PhotonNetwork.InRoom);
-            _other = new OtherChat(".hdn.v.nr0");
+            _other = new OtherUser(null, 1, ".hdn.v.nr0");
             var otherBadge = new BadgeData {UserId = 303, Name = "Bo Lee", Version = 1};
             var otherRoom = new RoomAreaData {UserId = 303, RoomId = 1, AreaIndex = 1, Version = 1};
 
@@ -144,7 +116,7 @@ namespace CyveVik.Tests
             objects.ActiveIds = new[] {3};
             CommunicationSystem.SendServerShared(objects);
 
-            _other = new OtherChat(".hdn.sr.sh3", ".hdn.sr.sh4");
+            _other = new OtherUser(null, 1, ".hdn.sr.sh3", ".hdn.sr.sh4");
             _other.Until(() => _other.Received.OfType<WeatherData>().Any(w => w.StartHour == 20));
 
             Assert.Equal(sentVersion, _other.Received.OfType<WeatherData>().Single(w => w.StartHour == 20).Version);
@@ -159,7 +131,7 @@ namespace CyveVik.Tests
         public void AnOlderVersionOfAStoredDataDoesNotOverwriteANewerOne()
         {
             Connect();
-            _other = new OtherChat();
+            _other = new OtherUser(null, 1);
             _other.Until(() => !ChatService.NeedToConnect);
 
             _other.Publish(".hdn.sr.sh3", new WeatherData {Version = 1000, StartHour = 7});
@@ -175,7 +147,7 @@ namespace CyveVik.Tests
         public void ARoomChangeSubscribesTheRoomsChannelsAndLeavesThoseOfTheRoomLeft()
         {
             Connect();
-            _other = new OtherChat();
+            _other = new OtherUser(null, 1);
             var subscribed = new List<string>();
             var pings = new List<int>();
             Action<VisibleChannelData> roomSubscribed = c => subscribed.Add(c.VisibleName);

@@ -8,11 +8,12 @@ using CyveVik.Core.Systems.Communication.Model.Data;
 using CyveVik.Libs.SerializationLib.Data;
 using CyveVik.Libs.SerializationLib.Data.Volatile;
 using Photon.Chat;
+using Photon.Pun;
 
 namespace CyveVik.Tests
 {
-    // Another user's chat client beside the Player's game: it keeps what it receives and answers a search by its name
-    // as the game's client does.
+    // Another user's chat client beside the Player's game (of the game's version unless given), subscribed with that much
+    // of the channels' history: it keeps what it receives and answers a search by its name as the game's client does.
     internal sealed class OtherUser : IChatClientListener
     {
         public const int Id = 303;
@@ -23,19 +24,19 @@ namespace CyveVik.Tests
 
         private readonly BadgeData _badge = new BadgeData {UserId = Id, Name = Name, Version = 1};
 
-        public OtherUser(string appVersion, params string[] channels)
+        public OtherUser(string appVersion = null, int history = 0, params string[] channels)
         {
             Client = new ChatClient(this);
-            Client.Connect(appVersion, Id.ToString());
+            Client.Connect(appVersion ?? PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, Id.ToString());
             Until(() => Client.State == ChatState.ConnectedToFrontEnd);
-            Client.Subscribe(channels, 0);
+            Client.Subscribe(channels, history);
         }
 
         public void Until(Func<bool> done) => Frames.Until(() => Served(done));
 
-        public void Publish(string channel, VolatileSerializedData data)
+        public void Publish(string channel, SerializedData data)
         {
-            data.SenderUserId = Id;
+            if (data is VolatileSerializedData volatileData) volatileData.SenderUserId = Id;
             Client.PublishMessage(channel, SerializedData.Serialize(data));
         }
 

@@ -47,7 +47,7 @@ namespace CyveVik.Tests
         private const string Cdn = "https://static-content-cdn.example/Presentations/Welcome/";
 
         private Launching _play;
-        private GameTests.OtherChat _other;
+        private OtherUser _other;
 
         // The other user leaves, every activity goes back asleep, then the user leaves.
         public void Dispose()
@@ -78,7 +78,7 @@ namespace CyveVik.Tests
             Frames.Until(() => PhotonNetwork.InRoom);
             Asleep();
             _play.Play(string.Join("\n", sceneLines.Prepend("add CoreActivitiesModule GameApp")));
-            _other = new GameTests.OtherChat(".hdn.sr.a0.0", ".hdn.sr.a0.2", ".hdn.ss.r0.0");
+            _other = new OtherUser(null, 1, ".hdn.sr.a0.0", ".hdn.sr.a0.2", ".hdn.ss.r0.0");
             // Bo pings from the Square (its data newer than what the game holds of 303) until the game observes Bo: a ping
             // before the game's subscription to the room's channel is lost.
             var ping = new UserPingData
