@@ -39,7 +39,6 @@ namespace DG.Tweening {
     internal object Target { get; set; }
     internal int Loops { get; set; } = 1;
     internal LoopType LoopType { get; set; }
-    internal Ease Ease { get; set; } = Ease.Linear;
     internal TweenCallback OnCompleteCallback { get; set; }
     internal bool IsKilled { get; private set; }
 
@@ -107,10 +106,8 @@ namespace DG.Tweening {
       return tween;
     }
 
-    public static T SetEase<T>(this T tween, Ease ease) where T : Tween {
-      tween.Ease = ease;
-      return tween;
-    }
+    // Every tween here is linear.
+    public static T SetEase<T>(this T tween, Ease ease) where T : Tween => tween;
 
     public static T OnComplete<T>(this T tween, TweenCallback action) where T : Tween {
       tween.OnCompleteCallback = action;
