@@ -127,14 +127,15 @@ namespace DG.Tweening {
       }, 1f, duration).SetTarget(target);
     }
 
-    // Types the end value in over the duration: its first characters, then what is left of the text it started from.
+    // Types the end value in over the duration: its first characters, then what is left of the text it started from;
+    // it ends on the end value.
     public static Tween DOText(this Text target, string endValue, float duration, bool richTextEnabled = true,
       ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null) {
       string start = null;
       return DOTween.To(() => 0f, t => {
         start ??= target.text ?? "";
         int shown = Mathf.RoundToInt(t * endValue.Length);
-        target.text = endValue.Substring(0, shown) + (start.Length > shown ? start.Substring(shown) : "");
+        target.text = endValue.Substring(0, shown) + (start.Length > shown && t < 1f ? start.Substring(shown) : "");
       }, 1f, duration).SetTarget(target);
     }
   }

@@ -1,7 +1,7 @@
 // The host's scene building: a scene key names its app (LaunchingApp for the start, "PreparingScene" ->
 // PreparingApp, "GameScene" -> GameApp ...); the scene holds the app object with its component, the app's screens
 // as hidden children, the popups containers of its screens (GamePopups, VoicePopups in the Game scene), what the
-// Game scene holds besides (GameScene), the objects that hold its world's data (World) and, in the first scene, the
+// Launching scene (the language dropdown of SelectLanguageScreen) and the Game scene (GameScene) hold besides, the objects that hold its world's data (World) and, in the first scene, the
 // BasicPopups object (later scenes are loaded beside it). The lines that set up a scene's objects before it is built
 // (`add`, `set`) run as it is built, before its app starts.
 using System;
@@ -9,6 +9,8 @@ using System.Collections.Generic;
 using System.Linq;
 using CyveVik.App.Apps.Launching;
 using CyveVik.App.Screens.Common.Popups;
+using CyveVik.App.Screens.Launching.SelectLanguage;
+using CyveVik.Core.Modules.Localization.Components.Helpers;
 using PrinoNo.AssFramework.App;
 using PrinoNo.AssFramework.App.Screens;
 using UnityEngine;
@@ -40,6 +42,11 @@ namespace CyveVik.Player {
         screen.SetActive(false);
         screen.transform.SetParent(app.transform, false);
         screen.AddComponent(screenType);
+      }
+      if (appType == typeof(LaunchingApp)) {
+        var languages = new GameObject(nameof(LocalizationDropdownHelper));
+        languages.transform.SetParent(app.transform.Find(nameof(SelectLanguageScreen)), false);
+        languages.AddComponent<LocalizationDropdownHelper>();
       }
       if (appType.Name == "GameApp") GameScene.Hold();
       foreach ((string, Action) setup in Setups.Where(s => s.app == appType.Name).ToList()) {

@@ -40,8 +40,7 @@ namespace CyveVik.Tests
             SharedModel.ResetData();
             WorldModule.StopUsingTestVideoStreamsData(1);
             WorldModule.StopUsingTestVideoStreamsData(2);
-            play.Welcome(asAdmin).Go($@"add Text {Admin}_videoStreamsSubview/_videoStreamItemPrefab/_buttonStartStopTest
-                add Image {Admin}_videoStreamsSubview/_videoStreamItemPrefab/_buttonStartStopTest", "Ann Smith", "13");
+            play.Welcome(asAdmin).Go("", "Ann Smith", "13");
             Frames.Until(() => ChatService.GetRoomChannelIfPresent() != null);
             _other = new OtherUser(null, 0, channels);
             return play;

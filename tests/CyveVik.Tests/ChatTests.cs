@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CyveVik.App.Screens.Game.Gameplay.Subviews.OtherUser;
 using CyveVik.Core.Constants;
+using CyveVik.Core.Model.Settings;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Services.Chat;
 using CyveVik.Core.Services.Chat.Constants;
@@ -29,6 +30,7 @@ namespace CyveVik.Tests
             CommunicationSystem.DisconnectAll();
             Frames.Until(() => !PhotonNetwork.IsConnected);
             _other?.Client.Disconnect();
+            SettingsModel.ChangeChatNotifications(true);
         }
 
         // The scene holds the chat's notifications (its show/hide button) shown, and a card of another user; the chat
@@ -124,6 +126,19 @@ namespace CyveVik.Tests
             Assert.False(Launching.IsShown(Chat + "_notificationsSubview/_messageItemNotification"));
             Assert.True(Launching.IsShown(Chat + "_messagesSubview/_gameObjectPrivate"));
             Assert.Equal(2, NumListed());
+        }
+
+        [Fact]
+        public void WithTheChatNotificationsSettingOffAPrivateMessageIsNotNotified()
+        {
+            ToGame().Play(@"click GameApp/GameplayScreen/GameSettingsHudSubview/_buttonSettings
+                toggle GameApp/GameplayScreen/GameSettingsHudSubview/_gameSettingsTopSubview/_toggleChatNotifications off");
+            _other = new OtherUser();
+
+            _other.SendPrivate(UsersModel.CurrentUserId, new TextVisibleData {Text = "Are you there?"});
+            _other.Until(() => ChatService.GetVisibleChannels().Any(c => c.ChannelName == OtherUser.Id.ToString() && ChatService.GetMessages(c).Any()));
+
+            Assert.False(Launching.IsShown(Chat + "_notificationsSubview/_messageItemNotification"));
         }
 
         [Fact]

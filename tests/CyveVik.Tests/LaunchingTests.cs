@@ -53,7 +53,6 @@ namespace CyveVik.Tests
         public void LanguageIsPickedThenGuestsGoToWelcomeAndTheNextStartSpeaksIt()
         {
             var play = new Launching().Play($@"wait 1
-                add LocalizationDropdownHelper {App}SelectLanguageScreen
                 wait 0.2
                 select {App}SelectLanguageScreen/LocalizationDropdownHelper/_dropdown 1
                 click {App}SelectLanguageScreen/_buttonNext");

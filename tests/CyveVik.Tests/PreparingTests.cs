@@ -72,7 +72,7 @@ namespace CyveVik.Tests
         }
 
         [Fact]
-        public void TheBadgeNeedsThePolicyThenKeepsTheEditedData()
+        public void TheBadgeNeedsThePolicyThenKeepsTheEditedDataAndEscClosesOnlyThePopupOnTop()
         {
             var play = GoAsGuest().Play($@"click {Item}_buttonGo
                 wait 10
@@ -83,7 +83,15 @@ namespace CyveVik.Tests
             Assert.Contains("Please accept the privacy policy.", play.Show("BasicPopups"));
             Assert.False(Launching.IsShown(Room.TrimEnd('/')));
 
-            play.Play($"key Return\ntoggle {Badge}_togglePolicy on\nclick {Badge}_buttonNext");
+            // Esc closes the message and nothing else; on the leave question that it asks next, it closes the question.
+            play.Play("key Escape");
+            Assert.Equal("BasicPopups", play.Show("BasicPopups").Trim());
+            play.Play("key Escape");
+            Assert.Contains("Do you want to leave the event?", play.Show("BasicPopups"));
+            play.Play("key Escape");
+            Assert.Equal("BasicPopups", play.Show("BasicPopups").Trim());
+
+            play.Play($"toggle {Badge}_togglePolicy on\nclick {Badge}_buttonNext");
 
             Assert.True(Launching.IsShown(Room.TrimEnd('/')));
             Assert.Equal("Guest Smith", UsersModel.CurrentBadge.Name);

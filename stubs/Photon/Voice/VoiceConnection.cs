@@ -43,7 +43,7 @@ namespace Photon.Voice.Unity {
 
     private void LinkSpeakers() {
       List<Player> recording = Client.InRoom
-        ? Client.CurrentRoom.Players.Values.Where(p => p != Client.LocalPlayer && (bool?)p.Voice?["recording"] == true).ToList()
+        ? Client.CurrentRoom.Players.Values.Where(p => p != Client.LocalPlayer && (bool?)(p.Voice as JObject)?["recording"] == true).ToList()
         : new List<Player>();
       foreach (Player gone in _speakers.Keys.Except(recording).ToList()) {
         Speaker speaker = _speakers[gone];

@@ -33,6 +33,12 @@ namespace UnityEngine {
     public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
     public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
+    // The rest of this frame reads no key pressed or let go.
+    public static void ResetInputAxes() {
+      Down.Clear();
+      Up.Clear();
+    }
+
     internal static void Press(KeyCode key, float seconds) => Pressed[key] = seconds;
 
     internal static void Scroll(float delta) => _scroll += delta;

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.UI.Toggle: holds isOn and fires onValueChanged when it changes; in a shown ToggleGroup,
-// turning on turns the group's other toggles off first. Nothing is drawn.
+// turning on (or being shown again while on) turns the group's other toggles off first. Nothing is drawn.
 using System;
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI {
@@ -16,21 +17,30 @@ namespace UnityEngine.UI {
       get => m_IsOn;
       set {
         if (m_IsOn == value) return;
-        if (!value && InGroup && !m_Group.AllowSwitchOff) return;
+        if (!value && InGroup && !m_Group.AllowSwitchOff && !Others.Any(other => other.m_IsOn)) return;
         Set(value);
       }
     }
 
     private bool InGroup => m_Group && m_Group.isActiveAndEnabled && isActiveAndEnabled;
 
+    // The group's other shown toggles.
+    private Toggle[] Others => FindObjectsOfType<Toggle>().Where(other => other != this && other.m_Group == m_Group).ToArray();
+
+    protected override void OnEnable() {
+      if (m_IsOn && InGroup) TurnOthersOff();
+    }
+
     private void Set(bool value) {
       m_IsOn = value;
-      if (value && InGroup) {
-        foreach (Toggle other in FindObjectsOfType<Toggle>()) {
-          if (other != this && other.m_IsOn && other.m_Group == m_Group) other.Set(false);
-        }
-      }
+      if (value && InGroup) TurnOthersOff();
       onValueChanged.Invoke(m_IsOn);
+    }
+
+    private void TurnOthersOff() {
+      foreach (Toggle other in Others) {
+        if (other.m_IsOn) other.Set(false);
+      }
     }
   }
 }

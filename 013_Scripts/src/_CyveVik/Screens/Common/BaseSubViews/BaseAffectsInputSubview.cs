@@ -43,6 +43,8 @@ namespace CyveVik.App.Screens.Common
             if (InputControlModel.UiInputMode == UiInputMode)
             {
                 ProcessKeysInput();
+                // The key that hid it reaches nothing below it in this frame
+                if (!gameObject.activeSelf) Input.ResetInputAxes();
             }
         }
 

@@ -54,7 +54,7 @@ namespace CyveVik.Activities.Modules.Polls.Entities
         {
             _questions = new List<QuestionData>();
             _gameObjectQuestionsContainer.GetAllFrom<QuestionData>().ForEach(i => 
-                _questions.Insert(Random.Range(0, _questions.Count), i));
+                _questions.Insert(Random.Range(0, _questions.Count + 1), i));
         }
 
         private void StartPollIfNeed()

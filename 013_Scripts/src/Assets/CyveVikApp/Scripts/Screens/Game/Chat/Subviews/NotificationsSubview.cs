@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using CyveVik.App.Screens.Game.Chat.Components;
+using CyveVik.Core.Model.Settings;
 using CyveVik.Core.Model.Users;
 using CyveVik.Core.Services.Chat;
 using CyveVik.Core.Services.Chat.Model.Data;
@@ -11,7 +12,7 @@ namespace CyveVik.App.Screens.Game.Chat.Subviews
 {
     /// <summary>
     /// The show/hide button of the chat, and the last message that came in a channel other than the selected one
-    /// (a private one before the others) until that channel is selected
+    /// (a private one before the others) until that channel is selected, while the chat notifications setting is on
     /// </summary>
     public class NotificationsSubview : MonoBehaviour
     {
@@ -40,7 +41,8 @@ namespace CyveVik.App.Screens.Game.Chat.Subviews
 
         private void MessageAddedHandler(VisibleChannelData channel, VisibleMessageData message)
         {
-            var isToNotify = channel != ChatService.GetSelectedChannel() && !UsersModel.IsSenderCurrentUser(message);
+            var isToNotify = SettingsModel.ShowChatNotifications && channel != ChatService.GetSelectedChannel()
+                && !UsersModel.IsSenderCurrentUser(message);
             var isOverPrivate = _notifiedChannel != null && !_notifiedChannel.IsPublic && channel.IsPublic;
 
             if (isToNotify && !isOverPrivate)
