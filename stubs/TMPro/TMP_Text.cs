@@ -1,5 +1,5 @@
 // Stand-in for TMPro.TMP_Text and TextMeshProUGUI: TextMeshPro's texts; they hold the text they show and its
-// colour (via Graphic); nothing is drawn.
+// colour (via Graphic), and lay the text out into its text info (its characters and links); nothing is drawn.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +12,7 @@ namespace TMPro {
       set => m_text = value;
     }
 
-    public TMP_TextInfo textInfo { get; } = new TMP_TextInfo();
+    public TMP_TextInfo textInfo => new TMP_TextInfo(text);
   }
 
   public class TextMeshProUGUI : TMP_Text { }
