@@ -93,6 +93,31 @@ namespace CyveVik.Tests
         }
 
         [Fact]
+        public void AVideoStreamSentWithItsChromakeyOnShowsOnTheChromakeyMaterialWithItsValuesElseOnTheUnlitOne()
+        {
+            var play = ToGame(true).Play("add VideoStreamPerformer GameApp\nset GameApp/VideoStreamPerformer _videoId 1");
+            var screen = Launching.Find("GameApp/VideoStreamPerformer").GetComponent<UnityEngine.Renderer>();
+
+            play.Play($@"type {Item}_inputFieldUrl https://cdn.example/stage.m3u8
+                type {Item}_inputFieldRequestedHeight 720
+                type {Item}_inputFieldVolumeMultiplier 1
+                type {Item}_inputFieldTime 0
+                toggle {Item}_toggleSelected on
+                toggle {Item}_chromakeySettingsItem/_toggleUseChromakey on
+                click {Admin}_videoStreamsSubview/_buttonSend");
+            _other.Until(() => screen.sharedMaterial?.name == "_materialChromakeyShared");
+
+            var material = screen.sharedMaterial;
+            Assert.Equal((0.2f, 1f, 0.84f, 3), (material.GetFloat("_MaxDeviationFromTargetHue"),
+                material.GetFloat("_MaxDeviationFromTargetSaturation"), material.GetFloat("_MaxDeviationFromTargetValue"),
+                material.GetInt("_DistanceFactorTransition")));
+
+            play.Play($@"toggle {Item}_chromakeySettingsItem/_toggleUseChromakey off
+                click {Admin}_videoStreamsSubview/_buttonSend");
+            _other.Until(() => screen.sharedMaterial.name == "_materialUnlitShared");
+        }
+
+        [Fact]
         public void TheAdminsRoleToggleSendsTheFoundUserItsNewRoles()
         {
             var play = ToGame(true, ChannelNames.VolatileSharedName);

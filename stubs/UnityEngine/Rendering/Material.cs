@@ -41,6 +41,7 @@ namespace UnityEngine {
     public int GetInt(int nameID) => (int)GetFloat(nameID);
     public int GetInt(string name) => GetInt(Shader.PropertyToID(name));
     public void SetInt(int nameID, int value) => SetFloat(nameID, value);
+    public void SetInt(string name, int value) => SetInt(Shader.PropertyToID(name), value);
     public Color GetColor(int nameID) => Get(nameID, Color.white);
     public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
     public void SetColor(int nameID, Color value) => _properties[nameID] = value;

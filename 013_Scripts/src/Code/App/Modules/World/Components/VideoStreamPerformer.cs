@@ -12,8 +12,10 @@ namespace CyveVik.App.Modules.World.Components
 {
     /// <summary>
     /// A screen of the world that plays the video stream of its id through an IVideoPlayer, while my character is in
-    /// the screen's room
+    /// the screen's room, on the chromakey material with the stream's chromakey values when it uses them, else on the
+    /// unlit one
     /// </summary>
+    [RequireComponent(typeof(MeshRenderer))]
     public class VideoStreamPerformer : ListedMonoBehaviour<VideoStreamPerformer>
     {
         [VideoStreamEnum]
@@ -53,6 +55,8 @@ namespace CyveVik.App.Modules.World.Components
             {
                 Play(url, data);
             }
+
+            ShowMaterial(data.ChromakeyShaderData);
         }
 
         protected override void OnEnable()
@@ -106,6 +110,29 @@ namespace CyveVik.App.Modules.World.Components
             }
 
             VideoStreamsModel.HandleVideoStart(gameObject, data);
+        }
+
+        private void ShowMaterial(ChromakeyShaderData chromakey)
+        {
+            var useChromakey = chromakey != null && chromakey.UseChromakey;
+
+            if (useChromakey)
+            {
+                _materialChromakeyShared.SetColor("_ColorHsv",
+                    new Color(chromakey.ColorRed, chromakey.ColorGreen, chromakey.ColorBlue, chromakey.ColorAlpha));
+                _materialChromakeyShared.SetFloat("_MaxDeviationFromTargetHue", chromakey.MaxDeviationHue);
+                _materialChromakeyShared.SetFloat("_MaxDeviationFromTargetSaturation", chromakey.MaxDeviationSaturation);
+                _materialChromakeyShared.SetFloat("_MaxDeviationFromTargetValue", chromakey.MaxDeviationValue);
+                _materialChromakeyShared.SetFloat("_DistanceFactorOffset", chromakey.DistanceFactorOffset);
+                _materialChromakeyShared.SetFloat("_DistanceFactorScale", chromakey.DistanceFactorScale);
+                _materialChromakeyShared.SetInt("_DistanceFactorTransition", chromakey.DistanceFactorTransition);
+                _materialChromakeyShared.SetFloat("_FrameLeftOffset", chromakey.FrameLeftOffset);
+                _materialChromakeyShared.SetFloat("_FrameRightOffset", chromakey.FrameRightOffset);
+                _materialChromakeyShared.SetFloat("_FrameBottomOffset", chromakey.FrameBottomOffset);
+                _materialChromakeyShared.SetFloat("_FrameTopOffset", chromakey.FrameTopOffset);
+            }
+
+            GetComponent<Renderer>().sharedMaterial = useChromakey ? _materialChromakeyShared : _materialUnlitShared;
         }
     }
 }
