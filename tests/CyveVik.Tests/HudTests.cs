@@ -130,6 +130,18 @@ namespace CyveVik.Tests
         }
 
         [Fact]
+        public void RAndANumberKeyShowThatReactionOnMyCharacterUntilItHidesItself()
+        {
+            const string Reaction = "MyLocalCharacter(Clone)/Reaction2";
+            var play = ToGameplay().Play("key R\nkey Alpha2\nframes 2");
+
+            Assert.True(Launching.IsShown(Reaction));
+            Assert.Contains("_toggleReactions  [x] toggle", play.Show(Gameplay + "ReactionsHudSubview"));
+            play.Play("wait 5.5");
+            Assert.False(Launching.IsShown(Reaction));
+        }
+
+        [Fact]
         public void TheSettingsControlsChangeTheSettingsTheyName()
         {
             const string Game = "GameSettingsHudSubview/_gameSettingsTopSubview/";
