@@ -36,11 +36,11 @@ namespace CyveVik.Tests
             ActivitiesStatesModel.HandleActivitiesStates(new ActivitiesData());
             SharedModel.ResetData();
             ActivitiesModel.ResetData();
-            play.Welcome(asAdmin).Go($@"add CoreActivitiesModule GameApp
-                add TimerModule GameApp
-                add ActivityEnumContainer GameApp
+            play.Welcome(asAdmin).Go($@"add ActivityEnumContainer GameApp
                 set GameApp/ActivityEnumContainer _items 1
                 set GameApp/ActivityEnumContainer _items[0]._name Timer
+                add CoreActivitiesModule GameApp
+                add TimerModule GameApp
                 add TimerActivityEntity GameApp
                 set GameApp/TimerActivityEntity _activityId 0
                 add TimerSettingsItem GameApp/TimerActivityEntity/_prefabSettings

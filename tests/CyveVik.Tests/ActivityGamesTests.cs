@@ -45,19 +45,20 @@ namespace CyveVik.Tests
         }
 
         // A guest in the Game scene with its activities (ids 0 to 3) and the scene's activity lines; another player in
-        // the room when asked.
-        private Launching ToGame(string scene, bool withOther = false)
+        // the room when asked; what the server stored before the user came, if given.
+        private Launching ToGame(string scene, bool withOther = false, Action stored = null)
         {
             // Every activity asleep (the last test's world finishing its runs) and its data gone (a late answer of the last
             // test's too), as in a new event; the scene's lines kept until the Game scene is built.
             ActivitiesStatesModel.HandleActivitiesStates(new ActivitiesData());
             var play = new Launching();
             SharedModel.ResetData();
-            play.Welcome().Go(@"add CoreActivitiesModule GameApp
-                add ActivityEnumContainer GameApp
+            stored?.Invoke();
+            play.Welcome().Go(@"add ActivityEnumContainer GameApp
                 set GameApp/ActivityEnumContainer _items 1
                 set GameApp/ActivityEnumContainer _items[0]._name Games
                 set GameApp/ActivityEnumContainer _items[0]._count 4
+                add CoreActivitiesModule GameApp
                 " + scene);
             ActivitiesModel.ResetData();
             if (withOther) _other = CharactersTests.OtherInMyRoom();
@@ -68,14 +69,19 @@ namespace CyveVik.Tests
         // activities' states, shared data 5): the activities' next poll runs it.
         private static void Run<T>(int id, T settings) where T : BaseSettingsData, new()
         {
+            Store(SharedModel.EventId, id, settings);
+            Until(() => ActivitiesStatesModel.GetActivityState(id) == ActivityState.Running);
+        }
+
+        private static void Store<T>(int eventId, int id, T settings) where T : BaseSettingsData, new()
+        {
             settings.ActivityId = id;
             settings.DataId = 1;
             settings.Version = 1;
-            ServerService.UpdateEventActivityData(SharedModel.EventId, settings, null, null);
+            ServerService.UpdateEventActivityData(eventId, settings, null, null);
             var activities = new ActivitiesData {Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1};
             activities.NonSleepingActivities.Add(new ActivityData {ActivityId = id, StartServerTime = ServerService.GetServerTime()});
-            ServerService.UpdateEventSharedData(SharedModel.EventId, activities, null, null);
-            Until(() => ActivitiesStatesModel.GetActivityState(id) == ActivityState.Running);
+            ServerService.UpdateEventSharedData(eventId, activities, null, null);
         }
 
         // The other player's character where my character looks, that far ahead.
@@ -83,6 +89,15 @@ namespace CyveVik.Tests
         {
             var mine = CharacterModule.GetMyLocalCharacter().transform;
             CharacterModule.GetOtherLocalCharacter(303).transform.position = mine.position + distance * mine.forward;
+        }
+
+        [Fact]
+        public void AUserWhoJoinsWhileAnActivityRunsHasItRunningAtOnce()
+        {
+            ToGame("add SnowballsActivityEntity GameApp\nset GameApp/SnowballsActivityEntity _activityId 3",
+                stored: () => Store(1001, 3, new SnowballsSettingsData()));
+
+            Assert.Equal(ActivityState.Running, ActivitiesStatesModel.GetActivityState(3));
         }
 
         [Fact]

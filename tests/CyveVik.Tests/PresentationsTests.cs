@@ -169,14 +169,14 @@ namespace CyveVik.Tests
             Assert.Equal("Bo Lee", Text(top + "/_itemsContainer/_askItemPrefab(Clone)/_textName"));
         }
 
-        private const string Popup = "GameApp/GameplayScreen/FlipchartEditingHudSubview/_popupSubview";
+        private const string Popup = "GameApp/FlipchartEditingHudSubview/_popupSubview";
 
         // The flipchart's entity, its HUD subview, and its editing shown while it runs; the admin's cards, both on the left.
         private void StartFlipchart(int leaderRoleId)
         {
             const string shown = "GameApp/FlipchartActivityEntity/ActivityStateCondition/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
-            Start("add FlipchartActivityEntity GameApp",
-                "add FlipchartEditingHudSubview GameApp/GameplayScreen",
+            Start("add FlipchartEditingHudSubview GameApp",
+                "add FlipchartActivityEntity GameApp",
                 "add ActivityStateCondition GameApp/FlipchartActivityEntity",
                 "add ConditionGameObjectsActivator GameApp/FlipchartActivityEntity/ActivityStateCondition",
                 "set GameApp/FlipchartActivityEntity/ActivityStateCondition/ConditionGameObjectsActivator _gameObjectsToActivate 1",
@@ -269,7 +269,7 @@ namespace CyveVik.Tests
             var ownCopies = 0;
             Action<GreetingCardData> ownCopy = c => ownCopies++;
             ChatService.DataEvents.AddHandler(ownCopy);
-            _play.Play($@"click GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview/GreetingCardsButtonItem/_button
+            _play.Play($@"click {CardsButton}/GreetingCardsButtonItem/_button
                 type {top}/_inputFieldFirst Happy holidays
                 click {top}/_buttonSend");
             _other.Until(() => _other.Received.OfType<GreetingCardData>().Any() && ownCopies == 1);
@@ -304,7 +304,7 @@ namespace CyveVik.Tests
         }
 
         // The greeting cards' entity with two cards (UI objects), its HUD subview, and the cards' button on the other user's
-        // card.
+        // card while the activity runs.
         private static readonly string[] GreetingCardsScene =
         {
             "add GreetingCardsActivityEntity GameApp",
@@ -313,7 +313,13 @@ namespace CyveVik.Tests
             "add RectTransform GameApp/GreetingCardsActivityEntity/_greetingCardItemPrefabs[1]",
             "add GreetingCardsHudSubview GameApp/GameplayScreen",
             "add RectTransform GameApp/GameplayScreen/GreetingCardsHudSubview/_greetingCardsTopSubview/_transformCardContainer",
-            "add GreetingCardsButtonItem GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview"
+            $"add GreetingCardsActivityStateCondition {Card}",
+            $"add ConditionGameObjectsActivator {Card}/GreetingCardsActivityStateCondition",
+            $"set {Card}/GreetingCardsActivityStateCondition/ConditionGameObjectsActivator _gameObjectsToActivate 1",
+            $"add GreetingCardsButtonItem {CardsButton}"
         };
+
+        private const string Card = "GameApp/GameplayScreen/OtherUserHudSubview/_otherUserTopSubview";
+        private const string CardsButton = Card + "/GreetingCardsActivityStateCondition/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
     }
 }
