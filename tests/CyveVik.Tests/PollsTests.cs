@@ -292,7 +292,7 @@ namespace CyveVik.Tests
             Wake(play, new DiagramPollSettingsData {Question = "Tea or coffee?", Answers = new[] {"Tea", "Coffee", "Water"}});
 
             play.Play(Answer("_diagramPollPopupSubview", 1));
-            Assert.Contains("капітан", play.Show("BasicPopups/_messagePopupSubview"));
+            Assert.Contains("captain", play.Show("BasicPopups/_messagePopupSubview"));
             captain.Finish(2);
             Until(() => !Launching.IsShown(Hud + "_diagramPollPopupSubview"));
 
