@@ -69,17 +69,17 @@ namespace CyveVik.Tests
         // activities' states, shared data 5): the activities' next poll runs it.
         private static void Run<T>(int id, T settings) where T : BaseSettingsData, new()
         {
-            Store(SharedModel.EventId, id, settings);
+            Store(SharedModel.EventId, id, settings, SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1);
             Until(() => ActivitiesStatesModel.GetActivityState(id) == ActivityState.Running);
         }
 
-        private static void Store<T>(int eventId, int id, T settings) where T : BaseSettingsData, new()
+        private static void Store<T>(int eventId, int id, T settings, int version) where T : BaseSettingsData, new()
         {
             settings.ActivityId = id;
             settings.DataId = 1;
             settings.Version = 1;
             ServerService.UpdateEventActivityData(eventId, settings, null, null);
-            var activities = new ActivitiesData {Version = SharedModel.GetOrInitServer<ActivitiesData>(5).Version + 1};
+            var activities = new ActivitiesData {Version = version};
             activities.NonSleepingActivities.Add(new ActivityData {ActivityId = id, StartServerTime = ServerService.GetServerTime()});
             ServerService.UpdateEventSharedData(eventId, activities, null, null);
         }
@@ -95,7 +95,7 @@ namespace CyveVik.Tests
         public void AUserWhoJoinsWhileAnActivityRunsHasItRunningAtOnce()
         {
             ToGame("add SnowballsActivityEntity GameApp\nset GameApp/SnowballsActivityEntity _activityId 3",
-                stored: () => Store(1001, 3, new SnowballsSettingsData()));
+                stored: () => Store(1001, 3, new SnowballsSettingsData(), 10)); // newer than a late answer of the last test
 
             Assert.Equal(ActivityState.Running, ActivitiesStatesModel.GetActivityState(3));
         }
