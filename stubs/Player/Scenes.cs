@@ -1,8 +1,9 @@
 // The host's scene building: a scene key names its app (LaunchingApp for the start, "PreparingScene" ->
 // PreparingApp, "GameScene" -> GameApp ...); the scene holds the app object with its component, the app's screens
 // as hidden children, the popups containers of its screens (GamePopups, VoicePopups in the Game scene), what the
-// Launching scene (the language dropdown of SelectLanguageScreen) and the Game scene (GameScene) hold besides, the objects that hold its world's data (World) and, in the first scene, the
-// BasicPopups object (later scenes are loaded beside it). The lines that set up a scene's objects before it is built
+// Launching scene (the language dropdown of SelectLanguageScreen) and the Game scene (GameScene) hold besides, the
+// objects that hold its world's data (World) and, in the first scene, the BasicPopups object (later scenes are loaded
+// beside it). The lines that set up a scene's objects before it is built
 // (`add`, `set`) run as it is built, before its app starts.
 using System;
 using System.Collections.Generic;

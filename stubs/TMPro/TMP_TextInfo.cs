@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 
 namespace TMPro {
   public class TMP_TextInfo {
-    public int characterCount;
+    internal int characterCount;
     public TMP_LinkInfo[] linkInfo;
 
     internal TMP_TextInfo(string text) {
@@ -22,8 +22,8 @@ namespace TMPro {
 
   public struct TMP_LinkInfo {
     internal string linkID;
-    public int linkTextfirstCharacterIndex;
-    public int linkTextLength;
+    internal int linkTextfirstCharacterIndex;
+    internal int linkTextLength;
 
     public string GetLinkID() => linkID ?? "";
   }
