@@ -12,6 +12,8 @@ namespace TMPro {
     public class OptionData {
       [SerializeField] private string m_Text;
 
+      public OptionData() { }
+
       public OptionData(string text) => m_Text = text;
 
       public string text {

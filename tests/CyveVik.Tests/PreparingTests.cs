@@ -99,7 +99,7 @@ namespace CyveVik.Tests
         }
 
         [Fact]
-        public void TurningACategoryOnListsItsAllowedAvatarsOnlyAndTheChoiceFinishesTheApp()
+        public void TurningACategoryOnListsItsAllowedAvatarsOnlyWithArrowsForTheTickedOneAndTheChoiceFinishesTheApp()
         {
             var play = ToDressingRoom().Play($"toggle {Room}_togglesCategories[1] on\nwait 2");
 
@@ -111,7 +111,10 @@ namespace CyveVik.Tests
 
             play.Play($"click {Room}_buttonRight");
             Assert.Single(Regex.Matches(play.Show(Room + "_transformItemsContainer"), @"\[x\] toggle"));
-            play.Play($"click {Room}_buttonNext\nwait 1");
+            // The other category's first avatar is ticked, and the arrows follow it.
+            play.Play($"toggle {Room}_togglesCategories[0] on");
+            Assert.Equal((false, true), (Launching.IsShown(Room + "_buttonLeft"), Launching.IsShown(Room + "_buttonRight")));
+            play.Play($"toggle {Room}_togglesCategories[1] on\nclick {Room}_buttonRight\nclick {Room}_buttonNext\nwait 1");
 
             Assert.Equal(3, PlayerPrefs.GetInt("PlayerAvatarIndex"));
             Assert.Equal(3, UsersModel.CurrentAvatar.AvatarIndex);

@@ -293,6 +293,7 @@ namespace CyveVik.Tests
             var card = new GreetingCardData { SenderUserId = 303, SenderName = "Bo Lee", CardIndex = 1, FirstText = "Hi", SecondText = "Bo" };
             _other.Client.SendPrivateMessage(UsersModel.CurrentUserIdAsString, SerializedData.Serialize(card));
             _other.Until(() => Launching.IsShown("BasicPopups/_confirmPopupSubview"));
+            Assert.Contains("Bo Lee sent you a greeting card. Save it?", _play.Show("BasicPopups/_confirmPopupSubview"));
             var saved = PhotoRecordingModule.LastSavedPath;
             _play.Play("click BasicPopups/_confirmPopupSubview/_buttonYes\nwait 0.5");
 

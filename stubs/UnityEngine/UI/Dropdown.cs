@@ -8,6 +8,8 @@ namespace UnityEngine.UI {
     public class OptionData {
       [SerializeField] private string m_Text;
 
+      public OptionData() { }
+
       public OptionData(string text) => m_Text = text;
 
       public string text => m_Text;

@@ -109,6 +109,7 @@ namespace CyveVik.App.Screens.Preparing.DressingRoom
             items.ForEach(AddItem);
 
             UpdateItemsSelectedStates();
+            ItemSelectedHandler(_selectedAvatar);
         }
 
         private void UpdateItemsSelectedStates()
