@@ -28,6 +28,7 @@ namespace UnityEngine.UI {
     private Toggle[] Others => FindObjectsOfType<Toggle>().Where(other => other != this && other.m_Group == m_Group).ToArray();
 
     protected override void OnEnable() {
+      base.OnEnable();
       if (m_IsOn && InGroup) TurnOthersOff();
     }
 
