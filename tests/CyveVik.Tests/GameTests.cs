@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CyveVik.App.Model.Players;
+using CyveVik.App.Modules.Character;
 using CyveVik.App.Modules.World.Model.Data;
 using CyveVik.Core.Constants;
 using CyveVik.Core.Model.Shared;
@@ -79,7 +80,7 @@ namespace CyveVik.Tests
         }
 
         [Fact]
-        public void PingsReachBothWaysAndTheOtherIsObservedUntilItExits()
+        public void PingsReachBothWaysAndTheOtherIsObservedWithItsCharacterHiddenInItsOtherRoomUntilItExits()
         {
             ToGame().Play("wait 12");
             Until(() => PhotonNetwork.InRoom);
@@ -98,6 +99,7 @@ namespace CyveVik.Tests
 
             Assert.Equal("Bo Lee", UsersModel.GetBadge(303).Name);
             Assert.Equal(new[] {UsersModel.CurrentUserId, 303}, PlayersModel.GetAllObservedPlayers());
+            Assert.False(CharacterModule.GetOtherLocalCharacter(303).gameObject.activeSelf);
             Assert.Equal("Guest Smith", _other.Received.OfType<UserPingData>().First(p => p.SenderUserId == UsersModel.CurrentUserId).Badge.Name);
 
             _other.Publish(".hdn.v.nr1", new ExitGameData {SenderUserId = 303});

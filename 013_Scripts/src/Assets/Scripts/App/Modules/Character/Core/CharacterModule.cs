@@ -37,6 +37,7 @@ namespace CyveVik.App.Modules.Character
             {
                 OtherLocalCharacterByUserId[userId] = CreateOtherCharacter(userId);
                 OtherLocalCharacters.Add(OtherLocalCharacterByUserId[userId]);
+                OtherLocalCharacterByUserId[userId].UpdateInterestRelated();
             }
         }
 
