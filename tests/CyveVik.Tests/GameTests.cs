@@ -86,7 +86,7 @@ namespace CyveVik.Tests
             Until(() => PhotonNetwork.InRoom);
             _other = new OtherUser(null, 1, ".hdn.v.nr0");
             var otherBadge = new BadgeData {UserId = 303, Name = "Bo Lee", Version = 1};
-            var otherRoom = new RoomAreaData {UserId = 303, RoomId = 1, AreaIndex = 1, Version = 1};
+            var otherRoom = new RoomAreaData {UserId = 303, RoomId = 1, AreaIndex = 1, Version = UsersModel.GetRoomAreaData(303).Version + 1};
 
             // The other pings again and again, as a client does, until the game has joined the channel and hears it.
             var frames = 0;
