@@ -150,6 +150,7 @@ namespace PrinoNo.AddressablesLib.Components
             ResetMaterialCollections();
             AssetReferencesUtil.CleanDirectReferences(HolderTarget);
             HolderTarget._meshReferences.ForEach(Release);
+            HolderTarget._singleMaterialReferences.ForEach(r => AddressablesUtil.Release(r._materialReference));
             HolderTarget._multiMaterialReferences.ForEach(Release);
             AssetReferencesModel.HandleReleased(HolderTarget);
         }
