@@ -86,7 +86,11 @@ namespace PrinoNo.AddressablesLib.Model
             yield return null;
             yield return null;
             yield return null;
-            yield return new WaitWhile(() => IsLoading);
+            yield return new WaitWhile(() =>
+            {
+                UpdateLoadingState();
+                return IsLoading;
+            });
             yield return null;
             yield return null;
             yield return null;
