@@ -45,6 +45,17 @@ namespace CyveVik.Tests
         }
 
         [Fact]
+        public void TwoAbstractHandlersOfOneType_EachRunOncePerEvent()
+        {
+            _bus.Handling.AddAbstractHandler<DataEvent>(OnData);
+            _bus.Handling.AddAbstractHandler<DataEvent>(e => _log.Add("again"));
+
+            _bus.Dispatching.Dispatch(new UserData());
+
+            Assert.Equal(new[] { "UserData", "again" }, _log);
+        }
+
+        [Fact]
         public void RemovedHandlers_AreNotCalled_EvenWhenRemovedDuringTheSameDispatch()
         {
             _bus.Handling.AddAbstractHandler<DataEvent>(OnData);

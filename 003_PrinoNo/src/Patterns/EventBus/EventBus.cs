@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using PrinoNo.CoreLib.Utils.DotnetOnlyBased;
 using PrinoNo.CoreLib.Utils.UnityBased;
@@ -51,7 +52,7 @@ namespace PrinoNo.CoreLib.Patterns.EventBus {
         private void DispatchAbstract<T>(T t) where T : TBase {
             var type = t.GetType();
 
-            foreach ( var abstractType in _abstractTypes ) {
+            foreach ( var abstractType in _abstractTypes.Distinct().ToList() ) {
                 if ( type.IsSubclassOf(abstractType) ) {
                     DispatchImpl(t, abstractType);
                 }
