@@ -13,7 +13,7 @@ namespace PrinoNo.CoreLib.Utils.UnityBased {
 
     public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component {
       var result = gameObject.GetComponent<T>();
-      if (result is null) result = gameObject.AddComponent<T>();
+      if (result == null) result = gameObject.AddComponent<T>();
       return result;
     }
   }
