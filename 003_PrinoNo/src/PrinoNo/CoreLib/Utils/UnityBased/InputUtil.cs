@@ -18,7 +18,7 @@ namespace PrinoNo.CoreLib.Utils.UnityBased {
 
     public static bool IsTouch =>
       Input.GetMouseButton(0) || Input.GetMouseButton(1) ||
-      Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Moved;
+      Input.touchCount == 1 && (Input.GetTouch(0).phase is TouchPhase.Moved or TouchPhase.Stationary);
 
     public static bool IsPointerOverGameObject =>
       EventSystem.current.IsPointerOverGameObject() || IsTouchOverGameObject();
