@@ -38,7 +38,7 @@ namespace PrinoNo.CoreLib.Utils.UnityBased {
       min = ClampEulerAngle0360(min);
       max = ClampEulerAngle0360(max);
 
-      if (angle >= min && angle <= max) return angle;
+      if (min <= max ? (angle >= min && angle <= max) : (angle >= min || angle <= max)) return angle;
 
       var diffMin = EulerAngleBetween(angle, min);
       var diffMax = EulerAngleBetween(angle, max);
