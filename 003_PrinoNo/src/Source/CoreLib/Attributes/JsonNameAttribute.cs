@@ -42,7 +42,12 @@ namespace PrinoNo.CoreLib.Attributes
 
         private static void GetFieldJsonNames(Type type, ICollection<FieldJsonName> fieldJsonNames)
         {
-            while (type != null)
+            GetFieldJsonNames(type, fieldJsonNames, new HashSet<Type>());
+        }
+
+        private static void GetFieldJsonNames(Type type, ICollection<FieldJsonName> fieldJsonNames, HashSet<Type> visitedTypes)
+        {
+            while (type != null && visitedTypes.Add(type))
             {
                 foreach (var fieldInfo in type.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -63,7 +68,7 @@ namespace PrinoNo.CoreLib.Attributes
 
                     if (!propertyType.IsPrimitive)
                     {
-                        GetFieldJsonNames(propertyType, fieldJsonNames);
+                        GetFieldJsonNames(propertyType, fieldJsonNames, visitedTypes);
                     }
 
                 }
