@@ -31,6 +31,8 @@ namespace PrinoNo.CoreLib.Utils.DotnetOnlyBased {
                 DeleteDirectoryIfExist(destinationPath);
             }
 
+            CreateDirectoryIfNotExist(destinationPath);
+
             var directories = Directory.GetDirectories(sourcePath, "*", SearchOption.AllDirectories);
             var files = Directory.GetFiles(sourcePath, "*", SearchOption.AllDirectories);
 
