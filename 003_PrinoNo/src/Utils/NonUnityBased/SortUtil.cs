@@ -4,6 +4,10 @@ using System.Text.RegularExpressions;
 namespace PrinoNo.CoreLib.Utils.DotnetOnlyBased {
     public static class SortUtil {
         public static int CompareAlphanumeric(string x, string y) {
+            if ( x.Length == 0 || y.Length == 0 ) {
+                return x.Length.CompareTo(y.Length);
+            }
+
             var xMask = GetAlphanumericMask(x);
             var yMask = GetAlphanumericMask(y);
 
