@@ -60,6 +60,10 @@ namespace CyveVik.App.Modules.CharactersCustomization.Entities
 
             for (int i = 0; i < LodObjects.Count; i++)
             {
+                if (shortLegsLODObjects.Count <= i)
+                {
+                    shortLegsLODObjects.Add(new List<GameObject>());
+                }
                 shortLegsLODObjects[i].Add(Instantiate(LodObjects[i]));
             }
             return shortLegsLODObjects;
