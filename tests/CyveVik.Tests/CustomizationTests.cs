@@ -90,6 +90,14 @@ namespace CyveVik.Tests
             Assert.Equal(55f, character.GetComponentInChildren<SkinnedMeshRenderer>().GetBlendShapeWeight(1));
             Assert.Equal(Color.red, character.transform.Find("Hair").GetComponent<MeshRenderer>().sharedMaterial.color);
             Assert.Equal(new Color(0.8f, 0.6f, 0.4f, 1f), character.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.color);
+
+            // The customization shown again: its data, loaded before, is reported loaded at once.
+            var loadedAgain = false;
+            Action handler = () => loadedAgain = true;
+            CustomizedCharactersModel.OnDataLoaded += handler;
+            CustomizedCharactersModel.LoadData();
+            CustomizedCharactersModel.OnDataLoaded -= handler;
+            Assert.True(loadedAgain);
         }
 
         // A prefab: held inactive, it gets no messages until the module instantiates it.

@@ -19,6 +19,7 @@ namespace CyveVik.App.Modules.CharactersCustomization.Models
         {
             if (IsAllDataReady)
             {
+                OnDataLoaded?.Invoke();
                 return;
             }
 
