@@ -95,8 +95,8 @@ namespace PrinoNo.TexturesLib.Utils
             for (var y = 0; y < height; y++)
             {
                 var t = y * width;
-                var leftPoint = Vector2.Lerp(leftTop, leftBottom, y * stepY);
-                var rightPoint = Vector2.Lerp(rightTop, rightBottom, y * stepY);
+                var leftPoint = Vector2.Lerp(leftBottom, leftTop, y * stepY);
+                var rightPoint = Vector2.Lerp(rightBottom, rightTop, y * stepY);
         
                 for (var x = 0; x < width; x++)
                 {
