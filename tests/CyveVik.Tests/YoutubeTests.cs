@@ -68,5 +68,11 @@ namespace CyveVik.Tests
         {
             Assert.Equal("error", Request(null, 720));
         }
+
+        [Fact]
+        public void UnavailableVideo_WithoutFormats_CallsOnError()
+        {
+            Assert.Equal("error", Request("{\"playabilityStatus\":{\"status\":\"ERROR\"}}", 720));
+        }
     }
 }

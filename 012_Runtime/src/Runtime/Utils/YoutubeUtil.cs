@@ -78,9 +78,17 @@ namespace PrinoNo.YoutubeLib.Utils
             var space = 3;
             var leftIndex = text.IndexOf(
                 YoutubeLibValues.Formats, StringComparison.OrdinalIgnoreCase);
+            if (leftIndex < 0)
+            {
+                return null;
+            }
             var rightIndex = text.IndexOf(
                 YoutubeLibValues.EscapedFormatsRight,
                 leftIndex, StringComparison.OrdinalIgnoreCase);
+            if (rightIndex < 0)
+            {
+                return null;
+            }
 
             text = text.Substring(leftIndex - space, rightIndex - leftIndex 
                 + space + YoutubeLibValues.EscapedFormatsRight.Length);
