@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Firebase.Firestore;
 using static CyveVik.Activities.Modules.Flipchart.Components.FlipchartCard;
@@ -31,7 +32,7 @@ namespace CyveVik.Activities.Modules.Flipchart.Model.Data
             {
                 try
                 {
-                    var args = c.Split(';').Select(p => float.Parse(p)).ToArray();
+                    var args = c.Split(';').Select(p => float.Parse(p, NumberStyles.Float, CultureInfo.InvariantCulture)).ToArray();
                     return new Color(args[0], args[1], args[2], args[3]);
                 }
                 catch
@@ -39,7 +40,7 @@ namespace CyveVik.Activities.Modules.Flipchart.Model.Data
                     return Color.white;
                 }
             }).ToList();
-            set => CardsColors = value?.Select(c => $"{c.r};{c.g};{c.b};{c.a}").ToList();
+            set => CardsColors = value?.Select(c => FormattableString.Invariant($"{c.r};{c.g};{c.b};{c.a}")).ToList();
         }
     }
 }
