@@ -96,5 +96,7 @@ namespace UnityEngine {
     }
 
     public static RenderTexture active { get; set; }
+
+    public void Release() { }
   }
 }

@@ -41,6 +41,8 @@ namespace CyveVik.App.Modules.Character.Components.Common.Features
 
         [SerializeField] private Camera _camera;
 
+        private RenderTexture _createdTexture;
+
         public CameraOrientation CurrentCameraOrientation { get; private set; }
         public DeviceOrientation CurrentDeviceOrientation { get; private set; }
         public RenderTexture RenderTexture => _camera.targetTexture;
@@ -63,12 +65,37 @@ namespace CyveVik.App.Modules.Character.Components.Common.Features
 
             var isLandscape = deviceOrientation == DeviceOrientation.Landscape;
 
+            var previousTexture = _createdTexture;
+
             _camera.targetTexture = new RenderTexture(
                 isLandscape ? TextureLongSide : TextureShortSide,
                 isLandscape ? TextureShortSide : TextureLongSide,
                 24);
+            _createdTexture = _camera.targetTexture;
 
             OnRenderTextureChanged.Invoke(_camera.targetTexture);
+
+            ReleaseTexture(previousTexture);
+        }
+
+        private void OnDestroy()
+        {
+            if (_camera != null && _camera.targetTexture == _createdTexture)
+            {
+                _camera.targetTexture = null;
+            }
+
+            ReleaseTexture(_createdTexture);
+            _createdTexture = null;
+        }
+
+        private static void ReleaseTexture(RenderTexture texture)
+        {
+            if (texture != null)
+            {
+                texture.Release();
+                Destroy(texture);
+            }
         }
 
         protected override void Awake()
