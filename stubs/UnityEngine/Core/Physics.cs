@@ -53,6 +53,7 @@ namespace UnityEngine {
     public Collider collider { get; set; }
     public Vector3 point { get; set; }
     public Vector3 normal { get; set; }
+    public float distance { get; set; }
   }
 
   public struct LayerMask {
@@ -85,6 +86,6 @@ namespace UnityEngine {
         .Select(collider => (collider, distance: collider.Intersect(ray)))
         .Where(h => h.distance.HasValue && h.distance.Value <= maxDistance)
         .OrderBy(h => h.distance.Value)
-        .Select(h => new RaycastHit { collider = h.collider, point = ray.GetPoint(h.distance.Value), normal = h.collider.Normal(ray.GetPoint(h.distance.Value)) });
+        .Select(h => new RaycastHit { collider = h.collider, point = ray.GetPoint(h.distance.Value), distance = h.distance.Value, normal = h.collider.Normal(ray.GetPoint(h.distance.Value)) });
   }
 }

@@ -23,6 +23,7 @@ namespace CyveVik.App.Systems.GazeTriggering
         private static readonly List<NonRayGazeTrigger> NonRayGazeTriggers = new List<NonRayGazeTrigger>();
         private static readonly List<Type> EnabledTriggerTypes = new List<Type>();
         private static readonly Dictionary<Type, BaseGazeTrigger> DefaultTriggerByType = new Dictionary<Type, BaseGazeTrigger>();
+        private static readonly Comparer<RaycastHit> HitDistanceComparer = Comparer<RaycastHit>.Create((a, b) => a.distance.CompareTo(b.distance));
 		
         private static Material _triggerViewMaterial;
         private static float _timeToShowTrigger;
@@ -232,6 +233,7 @@ namespace CyveVik.App.Systems.GazeTriggering
 
             int layerMask = (int) layerMaskBlockers | (int) PhysicsUtil.GetLayerMask(layer);
             int hitsCount = Physics.RaycastNonAlloc(ray, PhysicsUtil.Results, maxDistance, layerMask);
+            Array.Sort(PhysicsUtil.Results, 0, hitsCount, HitDistanceComparer);
 
             for (int i = 0; i < hitsCount; i++)
             {
