@@ -32,6 +32,7 @@ using CyveVik.Libs.SerializationLib.Data;
 using CyveVik.Libs.SerializationLib.Data.Stored.Activity;
 using Photon.Pun;
 using PrinoNo.CoreLib.Utils.DotnetOnlyBased;
+using RenderHeads.Media.AVProVideo;
 using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -45,6 +46,7 @@ namespace CyveVik.Tests
     public class PresentationsTests : IDisposable
     {
         private const string Cdn = "https://static-content-cdn.example/Presentations/Welcome/";
+        private const string Visualizer = "GameApp/PresentationLoadedCondition/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
 
         private Launching _play;
         private OtherUser _other;
@@ -115,31 +117,53 @@ namespace CyveVik.Tests
 
         private static string Text(string path) => Launching.Find(path).GetComponent<TMP_Text>().text;
 
-        [Fact]
-        public void ThePresentersNextSlideReachesTheOthersWithItsImage()
-        {
-            const string visualizer = "GameApp/PresentationLoadedCondition/ConditionGameObjectsActivator/_gameObjectsToActivate[0]";
+        // The presentation's entity, and its visualizer shown once the presentation is loaded.
+        private void StartPresentation() =>
             Start("add PresentationActivityEntity GameApp",
                 "add PresentationLoadedCondition GameApp",
                 "add ConditionGameObjectsActivator GameApp/PresentationLoadedCondition",
                 "set GameApp/PresentationLoadedCondition/ConditionGameObjectsActivator _gameObjectsToActivate 1",
-                $"set {visualizer} active off",
-                "add PresentationVisualizerItem " + visualizer);
+                $"set {Visualizer} active off",
+                "add PresentationVisualizerItem " + Visualizer);
+
+        [Fact]
+        public void ThePresentersNextSlideReachesTheOthersWithItsImage()
+        {
+            StartPresentation();
             Wake(new PresentationSettingsData { SlidesUrl = Cdn + "slides.txt" });
-            _other.Until(() => SlideShown(visualizer)?.width == 16);
+            _other.Until(() => SlideShown(Visualizer)?.width == 16);
 
             var slide = new UniversalServerActivityData { ActivityId = 0, Version = 5 };
             slide.Data.ActivityStartId = ActivitiesUtil.GetActivityStartId(0);
             slide.Data.IntArray = new[] { 1 };
             slide.Data.StringArray = new[] { string.Empty };
             _other.Publish(".hdn.sr.a0.0", slide);
-            _other.Until(() => SlideShown(visualizer)?.width == 32);
+            _other.Until(() => SlideShown(Visualizer)?.width == 32);
 
             slide.Data.StringArray = new[] { "What comes next?" };
             slide.Version++;
             _other.Publish(".hdn.sr.a0.0", slide);
-            _other.Until(() => Text(visualizer + "/PresentationVisualizerItem/_slideItem/_textOnSlide") == "What comes next?"
-                && !Launching.IsShown(visualizer + "/PresentationVisualizerItem/_slideItem/_loadingHelper/_gameObjectPhoto"));
+            _other.Until(() => Text(Visualizer + "/PresentationVisualizerItem/_slideItem/_textOnSlide") == "What comes next?"
+                && !Launching.IsShown(Visualizer + "/PresentationVisualizerItem/_slideItem/_loadingHelper/_gameObjectPhoto"));
+        }
+
+        [Fact]
+        public void AVideoSlideAfterAVideoSlidePlaysItsOwnVideo()
+        {
+            StartPresentation();
+            var slides = Path.GetTempFileName();
+            File.WriteAllText(slides, Cdn + "3.mp4\n" + Cdn + "4.mp4");
+            Wake(new PresentationSettingsData { SlidesUrl = new Uri(slides).AbsoluteUri });
+            Func<string> video = () => Launching.Find(Visualizer + "/PresentationVisualizerItem/_slideItem")?.GetComponentInChildren<MediaPlayer>()?.MediaPath.Path;
+            _other.Until(() => video() == Cdn + "3.mp4");
+
+            var slide = new UniversalServerActivityData { ActivityId = 0, Version = ActivitiesModel.GetOrInitServer<UniversalServerActivityData>(0).Version + 1 };
+            slide.Data.ActivityStartId = ActivitiesUtil.GetActivityStartId(0);
+            slide.Data.IntArray = new[] { 1 };
+            slide.Data.StringArray = new[] { string.Empty };
+            _other.Publish(".hdn.sr.a0.0", slide);
+            _other.Until(() => video() == Cdn + "4.mp4");
+            File.Delete(slides);
         }
 
         [Fact]

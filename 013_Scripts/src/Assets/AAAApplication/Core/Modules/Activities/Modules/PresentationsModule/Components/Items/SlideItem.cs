@@ -27,6 +27,7 @@ namespace CyveVik.Activities.Modules.Presentations.Components.Items
         private static readonly Dictionary<int, MediaPlayer> MediaPlayerByActivityId = new Dictionary<int, MediaPlayer>();
 
         private bool _toPlayVideo;
+        private string _videoUrl;
         private Libs.SerializationLib.Data.Stored.Activity.UniversalServerActivityData _data;
         private int ActivityId => _data?.ActivityId ?? int.MinValue;
         private string TextOnSlide => _data?.Data.StringArray.FirstOrDefault();
@@ -103,9 +104,10 @@ namespace CyveVik.Activities.Modules.Presentations.Components.Items
 
         private void StartVideoSlide(string url)
         {
-            if (!_toPlayVideo)
+            if (!_toPlayVideo || _videoUrl != url)
             {
                 _toPlayVideo = true;
+                _videoUrl = url;
                 _loadingHelper.ResetUrlToLoad();
 
                 if (_mediaPlayer != null && GetMediaPlayerForActivityId() == _mediaPlayer)
