@@ -175,8 +175,7 @@ namespace CyveVik.App.Screens.Game.Gameplay.Subviews.VoiceHud
             }
             else
             {
-                _toggleMicEnabled.isOn = true;
-                VoiceService.ChangeTransmitState(true);
+                VoiceService.ChangeTransmitState(_toggleMicEnabled.isOn);
             }
         }
 
