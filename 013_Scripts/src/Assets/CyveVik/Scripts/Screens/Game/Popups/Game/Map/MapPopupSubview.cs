@@ -52,7 +52,7 @@ namespace CyveVik.App.Screens.Game.Popups.Game.Map
                 var point = Rect.NormalizedToPoint(rect, new Vector2(normalized.x, normalized.z));
                 var item = Instantiate(_mapItemPrefab);
                 var itemTransform = item.transform;
-                itemTransform.SetParent(_transformItemsContainer);
+                itemTransform.SetParent(_transformItemsContainer, false);
                 itemTransform.localPosition = point;
                 item.InitWith(locationData, MapItemClickHandler);
             }
