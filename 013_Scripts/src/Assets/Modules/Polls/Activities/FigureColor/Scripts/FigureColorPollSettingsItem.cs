@@ -14,7 +14,8 @@ namespace CyveVik.Activities.Modules.Polls.Components.Items.Settings
         
         protected override void Send(Action onSuccess)
         {
-            Data.DelayBefore = int.Parse(_inputFieldDelayBefore.text);
+            if (int.TryParse(_inputFieldDelayBefore.text, out var delayBefore))
+                Data.DelayBefore = delayBefore;
             CommunicationSystem.SendServerActivity(Data, onSuccess, Debug.LogException);
         }
 
