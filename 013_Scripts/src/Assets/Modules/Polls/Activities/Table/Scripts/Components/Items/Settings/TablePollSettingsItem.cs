@@ -14,7 +14,8 @@ namespace CyveVik.Activities.Modules.Polls.Components.Items.Settings
         
         protected override void Send(Action onSuccess)
         {
-            Data.NumInTable = int.Parse(_inputFieldNumInTable.text);
+            if (int.TryParse(_inputFieldNumInTable.text, NumberStyles.Integer, CultureInfo.CurrentCulture, out var numInTable))
+                Data.NumInTable = numInTable;
             SetDataFromInputs();
             CommunicationSystem.SendServerActivity(Data, onSuccess, Debug.LogException);
         }
