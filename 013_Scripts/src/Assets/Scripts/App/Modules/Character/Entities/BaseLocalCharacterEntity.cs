@@ -45,7 +45,7 @@ namespace CyveVik.App.Modules.Character.Entities
         protected CharacterActionState CurrentActionState;
 
         private bool IsMine => this is MyLocalCharacterEntity;
-        private static int _lastQuadState;
+        private int _lastQuadState;
         private CharacterQuadInitializer _characterQuadInitializer;
 
         public void InitWith(int userId)
