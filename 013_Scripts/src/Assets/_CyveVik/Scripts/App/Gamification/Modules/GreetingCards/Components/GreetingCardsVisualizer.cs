@@ -16,6 +16,8 @@ namespace CyveVik.Gamification.Modules.GreetingCards.Components
         public void Set(int cardIndex, string firstText, string secondText)
         {
             GreetingCardItem cardPrefab = GreetingCardsModule.GetCardPrefab(cardIndex); 
+            if (_currentCard != null)
+                Destroy(_currentCard.gameObject);
             _currentCard = Instantiate(cardPrefab, _transformCardContainer);
             _currentCard.SetTexts(firstText, secondText);
         }
