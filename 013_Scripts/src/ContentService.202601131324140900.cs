@@ -237,6 +237,9 @@ namespace CyveVik.App.Services.Content {
 		private static void StartPreparingOrGameLoading() {
 			if (_isGameLoadingStarted) {
 				StartGameLoading();
+				if (_currentStep.Kind != StepKind.GameScene) {
+					RestoreLoading();
+				}
 			} else {
 				StartPreparingLoading();
 			}
