@@ -63,7 +63,7 @@ namespace CyveVik.Core.Model.Common.Data.Firestore
             if (obj is not object[] data || data.Length != 2 || data[0] is not int typeId || data[1] is not object[] objects)
                 return null;
 
-            FirestoreBytesData firestoreData = Activator.CreateInstance(GetType(typeId)) as FirestoreBytesData;
+            FirestoreBytesData firestoreData = GetType(typeId) is Type type ? Activator.CreateInstance(type) as FirestoreBytesData : null;
             firestoreData?.Deserialize(objects);
 
             return firestoreData;
