@@ -15,9 +15,12 @@ namespace CyveVik.App.Screens.Launching.Events.Subviews
 
         public void Show(GlobalEventData eventData)
         {
-            BaseTextLocalizer.AddLocalizationAndChangeId(_textName, eventData.CustomData.LocalizationNames);
-            BaseTextLocalizer.AddLocalizationAndChangeId(_textDate, eventData.CustomData.LocalizationDates);
-            BaseTextLocalizer.AddLocalizationAndChangeId(_textAbout, eventData.CustomData.LocalizationAbouts);
+            if (eventData.CustomData != null)
+            {
+                BaseTextLocalizer.AddLocalizationAndChangeId(_textName, eventData.CustomData.LocalizationNames);
+                BaseTextLocalizer.AddLocalizationAndChangeId(_textDate, eventData.CustomData.LocalizationDates);
+                BaseTextLocalizer.AddLocalizationAndChangeId(_textAbout, eventData.CustomData.LocalizationAbouts);
+            }
             
             gameObject.SetActive(true);
         }
