@@ -41,6 +41,7 @@ namespace CyveVik.Core.Services.Voice
         
         private static Recorder _recorder;
         private static byte _lastSendGroup;
+        private static byte _lastAreaGroup;
         private static byte[] _lastInterestGroups;
         private static string _lastRoomName;
         private static string _lastVoiceChatRoomName;
@@ -355,7 +356,7 @@ namespace CyveVik.Core.Services.Voice
         {
             if (playerRoleData.UserId == UsersModel.CurrentUserId && IsInRoom && IsInSpecialVoiceZone)
             {
-                SetGroupsForVoiceZone(_currentVoiceZone, _lastSendGroup, _lastInterestGroups);
+                SetGroupsForVoiceZone(_currentVoiceZone, _lastAreaGroup, _lastInterestGroups);
             }
         }
         
@@ -506,6 +507,7 @@ namespace CyveVik.Core.Services.Voice
         {
             bool isSpeakersAndNearby = zone._mode == SpecialVoiceZoneData.Mode.SpeakersAndNearby;
             byte areaIndexByte = (byte)areaIndex;
+            _lastAreaGroup = areaIndexByte;
             var groups = new List<byte> { GlobalVoiceGroup };
                 
             if (isSpeakersAndNearby)
