@@ -35,6 +35,10 @@ namespace CyveVik.App.Services.Content.Model.Steps {
 				_keysToLoad.RemoveAt(0);
 				_currentHandle = Addressables.DownloadDependenciesAsync(keys, Addressables.MergeMode.Union, true);
 				_currentHandle.Completed += handle => {
+					if (handle.Status != AsyncOperationStatus.Succeeded) {
+						HandleFail();
+						return;
+					}
 					_numLoaded += 1;
 					LoadDependenciesFromQueue();
 				};

@@ -54,12 +54,15 @@ namespace CyveVik.Tests
             Assert.Equal(6, ContentService.CharacterAssetsObject._items.Count);
         }
 
-        [Fact]
-        public void AMissingAssetShowsTheFailMessageAfterTheRetries()
+        // An asset that a step loads, or a dependency that a step downloads.
+        [Theory]
+        [InlineData("CharacterAssets")]
+        [InlineData("Characters")]
+        public void AMissingAssetShowsTheFailMessageAfterTheRetries(string key)
         {
             var play = GoAsGuest();
             JObject catalog = JObject.Parse(File.ReadAllText(Path.Combine(Program.FindContent(), "addressables.json")));
-            catalog.Remove("CharacterAssets");
+            catalog.Remove(key);
             string path = Path.GetTempFileName();
             File.WriteAllText(path, catalog.ToString());
             ContentAssets.Read(path);
