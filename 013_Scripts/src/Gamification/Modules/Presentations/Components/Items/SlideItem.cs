@@ -33,6 +33,7 @@ namespace CyveVik.Gamification.Modules.Presentations.Components.Items
         private static readonly Dictionary<int, MediaPlayer> MediaPlayerByGameId = new Dictionary<int, MediaPlayer>();
         private static event Action<VideoTextureInfo> OnVideoTexture = v => { };
         private bool _toPlayVideo;
+        private string _videoUrl;
         private PresentationSessionData _data;
         private int GameId => _data?.GameId ?? int.MinValue;
 
@@ -107,9 +108,10 @@ namespace CyveVik.Gamification.Modules.Presentations.Components.Items
 
         private void StartVideoSlide(string url)
         {
-            if (!_toPlayVideo)
+            if (!_toPlayVideo || _videoUrl != url)
             {
                 _toPlayVideo = true;
+                _videoUrl = url;
                 _loadingHelper.ResetUrlToLoad();
 
                 if (_mediaPlayer != null && GetMediaPlayerForGameId() == _mediaPlayer)
