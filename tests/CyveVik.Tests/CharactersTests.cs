@@ -188,6 +188,12 @@ namespace CyveVik.Tests
             play.Play("set GameApp/VideoStreamPerformer _roomId 1");
             WorldModule.UseVideoStreamTestData(new VideoStreamData {VideoId = 1, DirectUrl = "https://cdn.example/test.mp4"});
             Assert.False(player().Control.IsPlaying());
+
+            // Back in its room within a second of the stop: the stop's delayed close leaves the new play alone.
+            play.Play("set GameApp/VideoStreamPerformer _roomId 0");
+            WorldModule.StopUsingTestVideoStreamsData(1);
+            play.Play("wait 1.5");
+            Assert.Equal("https://cdn.example/hall.m3u8", player().MediaPath.Path);
         }
     }
 }

@@ -17,6 +17,7 @@ namespace CyveVik.App.Modules.World.Model.VideoPlayer
         private readonly Material _materialChromakeyShared;
 
         private bool isLoop;
+        private int _playGeneration;
 
         public event Action OnVideoStarted;
         public AvProVideoPlayer(Transform holder, Material materialUnlitShared, Material materialChromakeyShared)
@@ -60,6 +61,7 @@ namespace CyveVik.App.Modules.World.Model.VideoPlayer
         public void Play(string url, bool loop)
         {
             isLoop = loop;
+            _playGeneration++;
             AvProPlayer.OpenMedia(MediaPathType.AbsolutePathOrURL, url, true);
             AvProPlayer.Play();
             AvProPlayer.AudioMuted = false;
@@ -79,7 +81,12 @@ namespace CyveVik.App.Modules.World.Model.VideoPlayer
         {
             AvProPlayer.AudioMuted = true;
             AvProPlayer.Stop();
-            CoroutinesUtil.CallAfter(1, AvProPlayer, AvProPlayer.CloseMedia);
+            var generation = _playGeneration;
+            CoroutinesUtil.CallAfter(1, AvProPlayer, () =>
+            {
+                if (generation == _playGeneration)
+                    AvProPlayer.CloseMedia();
+            });
         }
 
         public void ApplyToMaterial(Material material)
