@@ -74,6 +74,14 @@ namespace CyveVik.App.Screens.Game.Gameplay.Subviews.Recording
             CharacterModule.DeactivateFeature(FeatureKind.Selfie);
         }
 
+        private void OnDestroy()
+        {
+            if (_isVideoRecordingNow)
+            {
+                StopVideoRecording();
+            }
+        }
+
         
         //================================ INPUT KEYS ===================================//
 
