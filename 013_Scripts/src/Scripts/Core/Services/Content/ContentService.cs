@@ -276,6 +276,10 @@ namespace CyveVik.Core.Services.Content
             if (_isGameLoadingStarted)
             {
                 StartGameLoading();
+                if (_currentStep.Kind != StepKind.GameScene)
+                {
+                    RestoreLoading();
+                }
             }
             else
             {
