@@ -45,6 +45,11 @@ namespace CyveVik.Core.Services.Content.Model.Steps
             _currentHandle = Addressables.DownloadDependenciesAsync(keysToLoad, Addressables.MergeMode.Union, true);
             _currentHandle.Completed += handle =>
             {
+                if (handle.Status != AsyncOperationStatus.Succeeded)
+                {
+                    HandleFail();
+                    return;
+                }
                 _numLoaded++;
                 LoadDependenciesFromQueue();
             };
