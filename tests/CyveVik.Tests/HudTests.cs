@@ -53,7 +53,7 @@ namespace CyveVik.Tests
             public Other()
             {
                 Chat = new ChatClient(this);
-                Chat.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, UserId.ToString());
+                Chat.Connect(null, PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, new Photon.Chat.AuthenticationValues(UserId.ToString()));
                 Voice.UserId = UserId.ToString();
                 Voice.ConnectUsingSettings(PhotonNetwork.PhotonServerSettings.AppSettings);
                 Until(() => Service() && Chat.State == ChatState.ConnectedToFrontEnd && Voice.IsConnectedAndReady);

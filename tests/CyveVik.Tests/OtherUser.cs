@@ -27,7 +27,7 @@ namespace CyveVik.Tests
         public OtherUser(string appVersion = null, int history = 0, params string[] channels)
         {
             Client = new ChatClient(this);
-            Client.Connect(appVersion ?? PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, Id.ToString());
+            Client.Connect(null, appVersion ?? PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, new AuthenticationValues(Id.ToString()));
             Until(() => Client.State == ChatState.ConnectedToFrontEnd);
             Client.Subscribe(channels, history);
         }

@@ -55,7 +55,7 @@ namespace CyveVik.Tests
                 others.Add(this);
                 _userId = userId;
                 Client = new ChatClient(this);
-                Client.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, userId.ToString());
+                Client.Connect(null, PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, new AuthenticationValues(userId.ToString()));
                 Until(() => Client.State == ChatState.ConnectedToFrontEnd);
                 Client.Subscribe(new[] {".hdn.v.nr0"}, 0);
                 Send(new UserPingData

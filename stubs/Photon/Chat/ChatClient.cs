@@ -1,7 +1,8 @@
-// Stand-in for Photon Chat's client, over its own connection to the server stand-in (stubs/Server): connect as a user
-// id (channels are apart for each app version), subscribe to channels with a number of past messages to get, publish
-// to a channel's subscribers (the sender too), send private messages to a user id, unsubscribe, disconnect. What the
-// server sends reaches the listener when the owner calls Service, as Photon Chat's client does.
+// Stand-in for Photon Chat's client, over its own connection to the server stand-in (stubs/Server): connect as the
+// authentication values' user id (the app id is not checked; channels are apart for each app version), subscribe to
+// channels with a number of past messages to get, publish to a channel's subscribers (the sender too), send private
+// messages to a user id, unsubscribe, disconnect. What the server sends reaches the listener when the owner calls
+// Service, as Photon Chat's client does.
 using System.Linq;
 using ExitGames.Client.Photon;
 using Newtonsoft.Json.Linq;
@@ -21,6 +22,14 @@ namespace Photon.Chat {
     void OnPrivateMessage(string sender, object message, string channelName);
   }
 
+  public class AuthenticationValues {
+    public AuthenticationValues(string userId) {
+      UserId = userId;
+    }
+
+    public string UserId { get; }
+  }
+
   public class ChatClient {
     private static readonly Protocol16 Protocol = new Protocol16();
     private readonly IChatClientListener _listener;
@@ -32,12 +41,12 @@ namespace Photon.Chat {
 
     public ChatState State { get; private set; }
 
-    public bool Connect(string appVersion, string userId) {
+    public bool Connect(string appId, string appVersion, AuthenticationValues authValues) {
       if (State != ChatState.Disconnected) return false;
       _connection = Connection.Open();
       if (_connection is null) return false;
       State = ChatState.ConnectingToFrontEnd;
-      Tell("hello", new JObject { ["app"] = "chat", ["version"] = appVersion, ["user"] = userId });
+      Tell("hello", new JObject { ["app"] = "chat", ["version"] = appVersion, ["user"] = authValues.UserId });
       return true;
     }
 

@@ -3,6 +3,7 @@
 // client's states and the causes of a disconnect.
 namespace Photon.Realtime {
   public class AppSettings {
+    public string AppIdChat;
     public string AppVersion;
   }
 

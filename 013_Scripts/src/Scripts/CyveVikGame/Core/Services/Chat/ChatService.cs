@@ -89,7 +89,8 @@ namespace CyveVik.Core.Services.Chat
             if (_chatClient == null || _chatClient.State == ChatState.Disconnected)
             {
                 _chatClient = new ChatClient(Instance);
-                _chatClient.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, UsersModel.CurrentUserIdAsString);
+                _chatClient.Connect(PhotonNetwork.PhotonServerSettings.AppSettings.AppIdChat,
+                    PhotonNetwork.PhotonServerSettings.AppSettings.AppVersion, new AuthenticationValues(UsersModel.CurrentUserIdAsString));
             }
         }
 
