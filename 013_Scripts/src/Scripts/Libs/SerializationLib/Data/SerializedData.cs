@@ -46,7 +46,7 @@ namespace CyveVik.Libs.SerializationLib.Data
         {
             if (obj is object[] arr && arr.Length == 2 && arr[0] is int objTypeId && arr[1] is object[] objs)
             {
-                var serializedData = Activator.CreateInstance(GetType(objTypeId)) as SerializedData;
+                var serializedData = GetType(objTypeId) is Type type ? Activator.CreateInstance(type) as SerializedData : null;
                 serializedData?.Deserialize(objs);
                 return serializedData;
             }
