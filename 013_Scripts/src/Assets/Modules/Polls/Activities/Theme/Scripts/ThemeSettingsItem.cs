@@ -22,7 +22,8 @@ namespace CyveVik.Activities.Modules.Polls.Components.Items.Settings
         protected override void Send(Action onSuccess)
         {
             Data.Title = _inputFieldTitle.text;
-            Data.IndexOffset = int.Parse(_inputFieldIndexOffset.text);
+            if (int.TryParse(_inputFieldIndexOffset.text, out var indexOffset))
+                Data.IndexOffset = indexOffset;
             Data.Themes = _inputFieldThemes.text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
             

@@ -25,8 +25,10 @@ namespace CyveVik.Gamification.Modules.Polls.Components.Items.Settings
         protected void SetDataFromInputs()
         {
             Data.CanSelectMany = _toggleCanSelectMany.isOn;
-            Data.DelayBefore = int.Parse(_inputFieldDelayBefore.text);
-            Data.QuestionTimeLimit = int.Parse(_inputFieldQuestionTimeLimit.text);
+            if (int.TryParse(_inputFieldDelayBefore.text, out var delayBefore))
+                Data.DelayBefore = delayBefore;
+            if (int.TryParse(_inputFieldQuestionTimeLimit.text, out var questionTimeLimit))
+                Data.QuestionTimeLimit = questionTimeLimit;
         }
     }
 }

@@ -16,7 +16,8 @@ namespace CyveVik.Gamification.Modules.Polls.Components.Items.Settings
 
         protected override void Send(Action onSuccess)
         {
-            Data.DelayBefore = int.Parse(_inputFieldDelayBefore.text);
+            if (int.TryParse(_inputFieldDelayBefore.text, out var delayBefore))
+                Data.DelayBefore = delayBefore;
 
             CommunicationSystem.SendServerShared(Data, onSuccess, Debug.LogException);
         }

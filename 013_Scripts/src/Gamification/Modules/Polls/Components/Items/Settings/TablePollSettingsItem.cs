@@ -17,7 +17,8 @@ namespace CyveVik.Gamification.Modules.Polls.Components.Items.Settings
 
         protected override void Send(Action onSuccess)
         {
-            Data.NumInTable = int.Parse(_inputFieldNumInTable.text);
+            if (int.TryParse(_inputFieldNumInTable.text, out var numInTable))
+                Data.NumInTable = numInTable;
 
             SetDataFromInputs();
 

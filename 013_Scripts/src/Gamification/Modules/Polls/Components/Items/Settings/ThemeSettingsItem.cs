@@ -19,7 +19,8 @@ namespace CyveVik.Gamification.Modules.Polls.Components.Items.Settings
         protected override void Send(Action onSuccess)
         {
             Data.Title = _inputFieldTitle.text;
-            Data.IndexOffset = int.Parse(_inputFieldIndexOffset.text);
+            if (int.TryParse(_inputFieldIndexOffset.text, out var indexOffset))
+                Data.IndexOffset = indexOffset;
             Data.Themes = _inputFieldThemes.text.Split('\n');
 
             CommunicationSystem.SendServerShared(Data, onSuccess, Debug.LogException);

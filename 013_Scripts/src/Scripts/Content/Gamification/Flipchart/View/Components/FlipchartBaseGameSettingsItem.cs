@@ -17,7 +17,8 @@ namespace CyveVik.Gamification.Modules.Flipchart.Components
         
         protected override void Send(Action onSuccess)
         {
-            Data.LeaderRoleId = int.Parse(_inputFieldLeaderRole.text);
+            if (int.TryParse(_inputFieldLeaderRole.text, out var leaderRoleId))
+                Data.LeaderRoleId = leaderRoleId;
             Data.NeedToCountResults = _toggleNeedToCountResults.isOn;
 
             CommunicationSystem.SendServerShared(Data, onSuccess, Debug.LogException, true);

@@ -17,7 +17,8 @@ namespace CyveVik.Activities.Modules.Timer.Components
 
         protected override void Send(Action onSuccess)
         {
-            Data.ActiveDurationInSeconds = int.Parse(_inputFieldActiveDurationInSeconds.text);
+            if (int.TryParse(_inputFieldActiveDurationInSeconds.text, out var activeDurationInSeconds))
+                Data.ActiveDurationInSeconds = activeDurationInSeconds;
             Data.OptionalStartCaption = _inputFieldStartTimeCaption.text;
             Data.OptionalEndCaption = _inputFieldEndTimeCaption.text;
             Data.TimerRunningCaption = _inputFieldRunningCaption.text;
