@@ -48,25 +48,25 @@ namespace CyveVik.App.Modules.CharactersCustomization.Entities
 
         public override IReadOnlyList<IReadOnlyList<GameObject>> CopyActiveObjects(IReadOnlyList<GameObject> exclude)
         {
-            List<List<GameObject>> shortLegsLODObjects = new List<List<GameObject>>();
+            List<List<GameObject>> copiedLodObjects = new List<List<GameObject>>();
             if (_shortLegs.FirstOrDefault().activeSelf)
             {
-                shortLegsLODObjects = _shortLegs.Select((o) => { var list = new List<GameObject>(); list.Add(Instantiate(o)); return list; }).ToList();
+                copiedLodObjects = _shortLegs.Select((o) => { var list = new List<GameObject>(); list.Add(Instantiate(o)); return list; }).ToList();
             }
             else if (_longLegs.FirstOrDefault().activeSelf)
             {
-                shortLegsLODObjects = _longLegs.Select((o) => { var list = new List<GameObject>(); list.Add(Instantiate(o)); return list; }).ToList();
+                copiedLodObjects = _longLegs.Select((o) => { var list = new List<GameObject>(); list.Add(Instantiate(o)); return list; }).ToList();
             }
 
             for (int i = 0; i < LodObjects.Count; i++)
             {
-                if (shortLegsLODObjects.Count <= i)
+                if (copiedLodObjects.Count <= i)
                 {
-                    shortLegsLODObjects.Add(new List<GameObject>());
+                    copiedLodObjects.Add(new List<GameObject>());
                 }
-                shortLegsLODObjects[i].Add(Instantiate(LodObjects[i]));
+                copiedLodObjects[i].Add(Instantiate(LodObjects[i]));
             }
-            return shortLegsLODObjects;
+            return copiedLodObjects;
         }
     }
 }
