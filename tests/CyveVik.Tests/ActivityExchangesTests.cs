@@ -157,6 +157,7 @@ namespace CyveVik.Tests
             Join();
             Assert.False(Launching.IsShown(item));
 
+            _other.Ping(1);
             _other.SendPrivate(UsersModel.CurrentUserId, new PlayerRoleCommandData {UserId = UsersModel.CurrentUserId, PlayerRolesMask = UsersModel.CurrentPlayerRoleMask | 1 << 8});
             _other.Until(() => Launching.IsShown(item));
             Assert.DoesNotContain(ChatService.GetVisibleChannels(), c => c.ChannelName == channelName);

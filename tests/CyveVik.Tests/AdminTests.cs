@@ -137,13 +137,18 @@ namespace CyveVik.Tests
         [Fact]
         public void AUserGetsTheAdminSubviewsOfTheRolesThatTheAdminGivesIt()
         {
-            ToGame(false);
+            var play = ToGame(false);
             Assert.Equal(0, Launching.Find("GameApp/AdminScreen").transform.Cast<UnityEngine.Transform>().Count(t => t.gameObject.activeSelf));
+            var command = new PlayerRoleCommandData {UserId = UsersModel.CurrentUserId, PlayerRolesMask = 1L << (PlayerRoleIds.WeatherAdmin - 1)};
 
-            _other.SendPrivate(UsersModel.CurrentUserId, new PlayerRoleCommandData
-            {
-                UserId = UsersModel.CurrentUserId, PlayerRolesMask = 1L << (PlayerRoleIds.WeatherAdmin - 1)
-            });
+            // A user without the roles' admin roles changes no one's roles.
+            _other.Ping();
+            _other.SendPrivate(UsersModel.CurrentUserId, command);
+            play.Play("wait 1");
+            Assert.False(UsersModel.HasCurrentPlayerRole(PlayerRoleIds.WeatherAdmin));
+
+            _other.Ping(1L << (PlayerRoleIds.PlayerRolesAdmin - 1));
+            _other.SendPrivate(UsersModel.CurrentUserId, command);
             _other.Until(() => Launching.IsShown(Admin + "_weatherSubview"));
 
             Assert.True(UsersModel.HasCurrentPlayerRole(PlayerRoleIds.WeatherAdmin));

@@ -46,15 +46,19 @@ namespace CyveVik.Tests
             Client.SendPrivateMessage(userId.ToString(), SerializedData.Serialize(data));
         }
 
-        // My badge, as my pings give it to the players of the room (the Square's nearby rooms' channel), until the
-        // game knows it (a ping before the game's subscription is lost).
-        public void Ping() => Frames.Until(() =>
+        // My badge and roles, as my pings give them to the players of the room (the Square's nearby rooms' channel),
+        // until the game knows them (a ping before the game's subscription is lost).
+        public void Ping(long roles = 0)
         {
-            if (UsersModel.GetBadge(Id).Name == Name) return true;
-            Publish(".hdn.v.nr0", new UserPingData {Badge = _badge});
-            Thread.Sleep(100);
-            return false;
-        });
+            var role = new PlayerRoleData {UserId = Id, Mask = roles, Version = UsersModel.GetPlayerRole(Id).Version + 1};
+            Frames.Until(() =>
+            {
+                if (UsersModel.GetBadge(Id).Name == Name && UsersModel.GetPlayerRoleMask(Id) == roles) return true;
+                Publish(".hdn.v.nr0", new UserPingData {Badge = _badge, PlayerRole = role});
+                Thread.Sleep(100);
+                return false;
+            });
+        }
 
         private bool Served(Func<bool> done)
         {

@@ -481,9 +481,14 @@ namespace CyveVik.Core.Systems.Communication
                 ChatService.HandleCurrentPlayerRoleChanged();
         }
 
+        // Only the user itself, or a user who may assign roles (the admin screen's players' roles), changes a user's roles
         private static void PlayerRoleCommandHandler(PlayerRoleCommandData data)
         {
-            if (UsersModel.CurrentUserId == data.UserId)
+            var isSenderAllowed = data.SenderUserId == data.UserId
+                || UsersModel.HasPlayerRole(data.SenderUserId, PlayerRoleIds.Admin)
+                || UsersModel.HasPlayerRole(data.SenderUserId, PlayerRoleIds.PlayerRolesAdmin);
+
+            if (UsersModel.CurrentUserId == data.UserId && isSenderAllowed)
             {
                 UsersModel.CurrentPlayerRole.Mask = data.PlayerRolesMask;
 
