@@ -34,10 +34,11 @@ namespace CyveVik.Core.Services.Firestore
             var firestoreId = eventInfo.FirestoreDocId;
             foreach (var d in data)
             {
-                var docRef = _database.Collection("usersAvailableEvents").Document(d.DocId).Collection("events").Document(firestoreId);
+                var eventsRef = _database.Collection("usersAvailableEvents").Document(d.DocId).Collection("events");
+                // Each event's data on its own document (this event's when it names none)
                 foreach (var e in d.Events)
                 {
-                    batch.Set(docRef, e);
+                    batch.Set(eventsRef.Document(e.FirestoreDocId ?? firestoreId), e);
                 }
             }
 
