@@ -116,7 +116,8 @@ namespace CyveVik.Core.Model.Common.Data.Firestore
             FirestoreTypeContainer container = FirestoreTypeContainerByType[type];
             PropertyContainer[] propertyContainers = container.PropertyContainers;
 
-            CompareHashes(objects, container, type);
+            if (!CompareHashes(objects, container, type))
+                return;
 
             for (int i = 0; i < propertyContainers.Length; i++)
                 DeserializeFrom(objects[i + 1], propertyContainers[i]);
@@ -270,10 +271,16 @@ namespace CyveVik.Core.Model.Common.Data.Firestore
                 collection?.Add(firestoreData);
         }
 
-        private static void CompareHashes(IReadOnlyList<object> objects, FirestoreTypeContainer container, Type type)
+        // The values stand in the order of the properties' names: with other properties they are not read
+        private static bool CompareHashes(IReadOnlyList<object> objects, FirestoreTypeContainer container, Type type)
         {
             if (objects[0] is not string || (string)objects[0] != container.Hash)
-                Debug.LogError($"Serialized data {type.Name} and current project data have different hashes. An inconsistent data is possible.");
+            {
+                Debug.LogError($"Serialized data {type.Name} and current project data have different hashes. The data is not read.");
+                return false;
+            }
+
+            return true;
         }
     }
 }
