@@ -141,7 +141,7 @@ namespace CyveVik.Tests
             Assert.Equal(0, Launching.Find("GameApp/AdminScreen").transform.Cast<UnityEngine.Transform>().Count(t => t.gameObject.activeSelf));
             var command = new PlayerRoleCommandData {UserId = UsersModel.CurrentUserId, PlayerRolesMask = 1L << (PlayerRoleIds.WeatherAdmin - 1)};
 
-            // A user without the roles' admin roles changes no one's roles.
+            // A user without Admin or PlayerRolesAdmin changes no one's roles.
             _other.Ping();
             _other.SendPrivate(UsersModel.CurrentUserId, command);
             play.Play("wait 1");

@@ -271,7 +271,6 @@ namespace CyveVik.Core.Model.Common.Data.Firestore
                 collection?.Add(firestoreData);
         }
 
-        // The values stand in the order of the properties' names: with other properties they are not read
         private static bool CompareHashes(IReadOnlyList<object> objects, FirestoreTypeContainer container, Type type)
         {
             if (objects[0] is not string || (string)objects[0] != container.Hash)

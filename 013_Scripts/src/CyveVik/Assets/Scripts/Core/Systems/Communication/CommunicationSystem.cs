@@ -481,7 +481,6 @@ namespace CyveVik.Core.Systems.Communication
                 ChatService.HandleCurrentPlayerRoleChanged();
         }
 
-        // Only the user itself, or a user who may assign roles (the admin screen's players' roles), changes a user's roles
         private static void PlayerRoleCommandHandler(PlayerRoleCommandData data)
         {
             var isSenderAllowed = data.SenderUserId == data.UserId

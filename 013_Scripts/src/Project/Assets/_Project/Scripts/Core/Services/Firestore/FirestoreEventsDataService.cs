@@ -35,7 +35,6 @@ namespace CyveVik.Core.Services.Firestore
             foreach (var d in data)
             {
                 var eventsRef = _database.Collection("usersAvailableEvents").Document(d.DocId).Collection("events");
-                // Each event's data on its own document (this event's when it names none)
                 foreach (var e in d.Events)
                 {
                     batch.Set(eventsRef.Document(e.FirestoreDocId ?? firestoreId), e);
